@@ -10,7 +10,6 @@ namespace A1TeilnehmerLibrary.Shared
     using System.Net.Http.Headers;
     using System.Threading.Tasks;
     using A1TeilnehmerLibrary.Classes;
-    using A1TeilnehmerLibrary.Models;
     using lorvirex.AcademyOne.DomainLayer.Core.Enums;
     using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
     using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;

@@ -1,10 +1,7 @@
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
 using lorvirex.AcademyOne.DomainLayer.Core.Constants;
-using lorvirex.AcademyOne.DomainLayer.Core.Extensions;
-using lorvirex.AcademyOne.DomainLayer.Core.Helper;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Indicator;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Navigation;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels.Bildungspartner;
 using Microsoft.AspNetCore.Components;

@@ -1,0 +1,27 @@
+// The campus's browser helpers: theme, clipboard and file downloads.
+window.themeChanger = {
+    changeCss: function (theme) {
+        document.documentElement.setAttribute("data-bs-theme", theme);
+        document.body.classList.toggle("dark", theme === "dark");
+    }
+};
+
+window.copyTextToClipboard = function (text) {
+    const plain = new DOMParser().parseFromString(text ?? "", "text/html").body.textContent;
+    return navigator.clipboard.writeText(plain);
+};
+
+// Saves bytes (a base64 string from .NET) as a file, or opens them in a new tab.
+window.campusFile = function (fileName, contentType, base64, open) {
+    const bytes = Uint8Array.from(atob(base64), c => c.charCodeAt(0));
+    const url = URL.createObjectURL(new Blob([bytes], { type: contentType }));
+    if (open) {
+        window.open(url, "_blank");
+    } else {
+        const link = document.createElement("a");
+        link.href = url;
+        link.download = fileName;
+        link.click();
+    }
+    setTimeout(() => URL.revokeObjectURL(url), 60000);
+};

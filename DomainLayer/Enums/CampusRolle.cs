@@ -1,0 +1,10 @@
+namespace lorvirex.AcademyOne.DomainLayer.Core.Enums;
+
+/// <summary>The learner's role in a course.</summary>
+public enum CampusRolle
+{
+    Teilnehmer,
+    Student,
+    Dozent,
+    Alumni
+}

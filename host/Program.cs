@@ -1,0 +1,15 @@
+using A1Teilnehmer.Host;
+using A1Teilnehmer.Host.Components;
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+builder.Services.AddCampus(builder.Configuration);
+
+var app = builder.Build();
+app.UseStaticFiles();
+app.UseAntiforgery();
+app.MapStaticAssets();
+app.MapRazorComponents<App>()
+    .AddInteractiveServerRenderMode()
+    .AddAdditionalAssemblies(typeof(A1TeilnehmerLibrary.DependencyInjection).Assembly);
+app.Run();

@@ -1,0 +1,57 @@
+using A1TeilnehmerLibrary.Classes;
+using Bunit;
+using Xunit;
+
+namespace A1Teilnehmer.Tests;
+
+/// <summary>Sign-in and campus shell.</summary>
+public class CampusShellTests() : CampusTestContext()
+{
+    [Fact]
+    public void SigningInThroughTheLayoutsLoginFormShowsTheLearner()
+    {
+        var campus = Open("/notFound");
+        campus.WaitForElement("#username").Change("anna");
+        campus.Find("#password").Change("Campus-2026");
+        campus.Find("form.login-form").Submit();
+
+        // On a small screen the learner is shown in the drawer that the app bar's menu opens.
+        campus.WaitForElement(".appbar-row .p-2").Click();
+        campus.WaitForAssertion(() => Assert.Contains("Anna Test", campus.Markup));
+    }
+
+    [Fact]
+    public void AWrongPasswordShowsTheLayoutsMessage()
+    {
+        var campus = Open("/notFound");
+        campus.WaitForElement("#username").Change("anna");
+        campus.Find("#password").Change("falsch");
+        campus.Find("form.login-form").Submit();
+
+        campus.WaitForAssertion(() => Assert.Contains("Die Login-Daten waren nicht korrekt", campus.Find(".alert-danger").TextContent));
+    }
+
+    [Fact]
+    public async Task AStoredCourseKeyThatMatchesNoCourseFallsBackToTheFirstCourse()
+    {
+        await SignIn("anna");
+        await Storage.SetItemAsStringAsync(LayoutBasePage.KursKeyStorageKey, "gibt-es-nicht");
+
+        var campus = Open("/notFound");
+
+        campus.WaitForAssertion(() => Assert.Contains(ApiData("Aktivitaeten"), a => (string?)a["KursKey"] == "K1"));
+        Assert.Equal("gibt-es-nicht", Storage[LayoutBasePage.KursKeyStorageKey]);
+    }
+
+    [Fact]
+    public async Task NoticesOfTheCourseVariantComeBeforeTheGeneralOnesAndDraftsStayHidden()
+    {
+        await SignIn("anna");
+        await Storage.SetItemAsStringAsync(LayoutBasePage.KursKeyStorageKey, "K1");
+
+        var campus = Open("/notFound");
+
+        campus.WaitForAssertion(() => Assert.Contains("Meldung für Variante 2", campus.Markup));
+        Assert.DoesNotContain("Allgemeine Meldung", campus.Markup);
+    }
+}
