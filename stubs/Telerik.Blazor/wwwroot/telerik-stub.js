@@ -85,11 +85,12 @@ export function anchors(dotnet, selector, showOn, popupSelector) {
     const onClick = e => {
         const el = target(e);
         if (el) {
+            // Shown again even when it is the current anchor: .NET may have closed the popup.
             if (current === el) {
-                hide();
-            } else {
-                show(el);
+                restore(el);
+                current = null;
             }
+            show(el);
         } else if (!insidePopup(e)) {
             hide();
         }
