@@ -18,8 +18,11 @@ public static class Api
         builder.WebHost.UseUrls(builder.Configuration["Urls"] ?? "http://localhost:5081");
         var store = Store.Load(builder.Configuration["Data"] ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
         builder.Services.AddSingleton(store);
+        // The campus's uploads are posted by the browser, from the host's own address.
+        builder.Services.AddCors(cors => cors.AddDefaultPolicy(policy => policy.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
 
         var app = builder.Build();
+        app.UseCors();
         app.MapGet("outbox", () => store.Read(data => data.List("Outbox").DeepClone()));
         app.MapPost("api/upload/save", (HttpContext context) => Uploads.Save(context, store));
         app.MapPost("{area}/{method}", async (string area, string method, HttpContext context) => await Dispatch(area, method, context, store));
