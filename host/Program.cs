@@ -2,6 +2,8 @@ using A1Teilnehmer.Host;
 using A1Teilnehmer.Host.Components;
 
 var builder = WebApplication.CreateBuilder(args);
+// Serves the libraries' files (_content/...) when started from the build output with dotnet run.
+builder.WebHost.UseStaticWebAssets();
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddCampus(builder.Configuration);
 
