@@ -1,5 +1,9 @@
 using A1Teilnehmer.Host;
 using A1Teilnehmer.Host.Components;
+using System.Globalization;
+
+// The campus speaks German: dates, times and numbers as in Germany.
+CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
 
 var builder = WebApplication.CreateBuilder(args);
 // Serves the libraries' files (_content/...) when started from the build output with dotnet run.

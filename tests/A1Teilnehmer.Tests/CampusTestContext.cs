@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
+using System.Globalization;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -23,6 +24,9 @@ namespace A1Teilnehmer.Tests;
 public class CampusTestContext : BunitContext, IAsyncLifetime
 {
     private WebApplication? api;
+
+    // As the host: German dates, times and numbers.
+    static CampusTestContext() => CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
 
     /// <summary>The data file under Data/ the stand-in starts with; the platform the host runs.</summary>
     protected CampusTestContext(string dataFile = "campus.json", string plattform = "IST")
