@@ -41,6 +41,8 @@ public class TelerikButton : ComponentBase
         builder.AddAttribute(5, "disabled", !Enabled);
         builder.AddAttribute(6, "tabindex", TabIndex);
         builder.AddAttribute(7, "onclick", OnClick);
+        // A badge in the content sits on the button's corner.
+        builder.AddAttribute(10, "style", "position:relative;");
         builder.AddContent(8, Internal.Icon.Of(Icon));
         builder.AddContent(9, ChildContent);
         builder.CloseElement();
