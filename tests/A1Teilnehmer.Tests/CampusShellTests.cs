@@ -1,5 +1,7 @@
 using A1TeilnehmerLibrary.Classes;
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace A1Teilnehmer.Tests;
@@ -53,5 +55,30 @@ public class CampusShellTests() : CampusTestContext()
 
         campus.WaitForAssertion(() => Assert.Contains("Meldung für Variante 2", campus.Markup));
         Assert.DoesNotContain("Allgemeine Meldung", campus.Markup);
+    }
+
+    [Fact]
+    public async Task ATokenLinkSignsInAndDropsTheTokenFromTheAddress()
+    {
+        await SignIn("anna");
+        var token = Storage["IST_user_token"]!.Trim('"');
+        await Storage.ClearAsync();
+
+        var campus = Open("/notFound?token=" + token);
+
+        var navigation = Services.GetRequiredService<NavigationManager>();
+        campus.WaitForAssertion(() => Assert.EndsWith("/notFound", navigation.Uri));
+        Assert.Contains(ApiData("Aktivitaeten"), a => (int?)a["Studid"] == 1);
+    }
+
+    [Fact]
+    public async Task AnApplicantOnlyLandsInTheEnrolmentCentre()
+    {
+        await SignIn("david");
+
+        var campus = Open("/notFound");
+
+        var navigation = Services.GetRequiredService<NavigationManager>();
+        campus.WaitForAssertion(() => Assert.EndsWith("/anmeldecenter", navigation.Uri));
     }
 }

@@ -26,7 +26,12 @@ public class CampusTestContext : BunitContext, IAsyncLifetime
     private WebApplication? api;
 
     // As the host: German dates, times and numbers.
-    static CampusTestContext() => CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
+    // The stand-in answers over real HTTP: waits allow for a busy machine.
+    static CampusTestContext()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
+        DefaultWaitTimeout = TimeSpan.FromSeconds(15);
+    }
 
     /// <summary>The data file under Data/ the stand-in starts with; the platform the host runs.</summary>
     protected CampusTestContext(string dataFile = "campus.json", string plattform = "IST")
