@@ -1,15 +1,10 @@
-using A1TeilnehmerLibrary.Components;
 using A1TeilnehmerLibrary.Classes;
-using A1TeilnehmerLibrary.Containers;
-using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.NQuestions;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.NSurvey;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Models;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
 using Microsoft.AspNetCore.Components;
 using System.ComponentModel.DataAnnotations;
-using BlazorClassLibrary.Models;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Services;
-using static lorvirex.AcademyOne.DomainLayer.Core.Constants.EnumConstants;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using Telerik.Blazor.Components;
 using lorvirex.AcademyOne.DomainLayer.Core.Constants;

@@ -4,12 +4,9 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using A1TeilnehmerLibrary.Classes;
 using lorvirex.AcademyOne.DomainLayer.Core.Constants;
-using lorvirex.AcademyOne.DomainLayer.Core.DomainModels.UserDomainModels;
-using lorvirex.AcademyOne.DomainLayer.Core.Extensions;
 using lorvirex.AcademyOne.DomainLayer.Core.HttpClients.A1LibraryApi;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.NSurvey;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Model;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -92,7 +89,7 @@ namespace A1TeilnehmerLibrary.Shared
                         builder.AddComponentParameter(19, "Count", (int?)pruefung.CountLibraries);
                         // Singular only for exactly one; zero and negative counts get the plural
                         // form.
-                        builder.AddComponentParameter(20, "CountSuffix", pruefung.CountLibraries > 1 ? "Fragenkataloge" : "Fragenkatalog");
+                        builder.AddComponentParameter(20, "CountSuffix", pruefung.CountLibraries != 1 ? "Fragenkataloge" : "Fragenkatalog");
                         builder.AddComponentParameter(21, "IconCssClass", fontawesome.Ueben);
                         // The lambda captures this loop's pruefung, so each card opens its own
                         // catalog.

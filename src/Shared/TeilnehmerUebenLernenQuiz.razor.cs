@@ -3,7 +3,6 @@ using lorvirex.AcademyOne.DomainLayer.Core.Constants;
 using lorvirex.AcademyOne.DomainLayer.Core.HttpClients.A1LibraryApi;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.NSurvey;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Model;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
