@@ -8,9 +8,6 @@ namespace A1Teilnehmer.Tests;
 /// <summary>Practice: catalogues of the learner's exams, practice mode, quiz and results.</summary>
 public class UebenTests() : CampusTestContext("ueben.json")
 {
-    /// <summary>The first render of a part runs cold on a busy machine; the default wait is too short for it.</summary>
-    private static readonly TimeSpan Zeit = TimeSpan.FromSeconds(10);
-
     [Fact]
     public async Task APractisedQuestionIsStoredInTheHistoryAndThenCountsAsWrong()
     {
@@ -20,20 +17,20 @@ public class UebenTests() : CampusTestContext("ueben.json")
         Card(page, "Management").Click();
 
         // The exam has one catalogue, so practice mode opens at once; question 1012 was answered before.
-        page.WaitForAssertion(() => Assert.Equal("1", Badge(page, "Unbeantwortet")), Zeit);
+        page.WaitForAssertion(() => Assert.Equal("1", Badge(page, "Unbeantwortet")));
         Assert.Equal("0", Badge(page, "Falsch beantwortet"));
         Assert.Equal("2", Badge(page, "Alle Fragen"));
 
         Card(page, "Unbeantwortet").Click();
-        page.WaitForElement("input[id='10112']", Zeit).Change(true);
+        page.WaitForElement("input[id='10112']").Change(true);
         page.Find("button[title='Lösung anzeigen']").Click();
 
-        page.WaitForAssertion(() => Assert.Contains("Zur nächsten Frage", page.Markup), Zeit);
+        page.WaitForAssertion(() => Assert.Contains("Zur nächsten Frage", page.Markup));
         var eintrag = Assert.Single(ApiData("UebungsHistorie"), h => (int?)h["FrageId"] == 1011);
         Assert.Contains(eintrag["Antworten"]!.AsArray(), a => (int?)a!["AntwortId"] == 10112 && (bool?)a["IsChecked"] == true);
 
         page.Find(".closable-header-close").Click();
-        page.WaitForAssertion(() => Assert.Equal("1", Badge(page, "Falsch beantwortet")), Zeit);
+        page.WaitForAssertion(() => Assert.Equal("1", Badge(page, "Falsch beantwortet")));
         Assert.Equal("0", Badge(page, "Unbeantwortet"));
     }
 
@@ -45,9 +42,9 @@ public class UebenTests() : CampusTestContext("ueben.json")
         Card(page, "Üben").Click();
         Card(page, "Management").Click();
 
-        page.WaitForElement("button[title='Übungsfragen zurücksetzen']", Zeit).Click();
+        page.WaitForElement("button[title='Übungsfragen zurücksetzen']").Click();
 
-        page.WaitForAssertion(() => Assert.Equal("2", Badge(page, "Unbeantwortet")), Zeit);
+        page.WaitForAssertion(() => Assert.Equal("2", Badge(page, "Unbeantwortet")));
         Assert.Empty(ApiData("UebungsHistorie"));
     }
 
@@ -60,10 +57,10 @@ public class UebenTests() : CampusTestContext("ueben.json")
         Card(page, "Marketing").Click();
 
         // Schema 1 scores each answer: Price ticked, Place missed, People left out gives 2 of 3.
-        page.WaitForElement("input[id='10211']", Zeit).Change(true);
+        page.WaitForElement("input[id='10211']").Change(true);
         page.Find("button[title='Zum Ergebnis']").Click();
 
-        page.WaitForAssertion(() => Assert.Contains("(2/3)", page.Markup), Zeit);
+        page.WaitForAssertion(() => Assert.Contains("(2/3)", page.Markup));
         Assert.Contains("Note 3+ (Leistung: \"befriedigend\")", page.Find(".container").TextContent);
         Assert.Contains(ApiData("QuizHistorie"), q => (int?)q["PruefungId"] == 2 && (int?)q["QuizPunkte"] == 9);
     }
@@ -76,10 +73,10 @@ public class UebenTests() : CampusTestContext("ueben.json")
         Card(page, "Meine Ergebnisse").Click();
         Card(page, "Marketing").Click();
 
-        page.WaitForAssertion(() => Assert.Contains("Note 2 (Leistung: \"gut\")", page.Markup), Zeit);
+        page.WaitForAssertion(() => Assert.Contains("Note 2 (Leistung: \"gut\")", page.Markup));
         page.FindAll("div[role=button]").Single(b => b.TextContent.Contains("Ergebnisse zurücksetzen")).Click();
 
-        page.WaitForAssertion(() => Assert.Contains("Du hast diesen Quiz noch nicht absolviert", page.Markup), Zeit);
+        page.WaitForAssertion(() => Assert.Contains("Du hast diesen Quiz noch nicht absolviert", page.Markup));
         Assert.Empty(ApiData("QuizHistorie"));
     }
 
@@ -94,13 +91,13 @@ public class UebenTests() : CampusTestContext("ueben.json")
         Card(page, "Üben").Click();
         Card(page, pruefung).Click();
 
-        page.WaitForAssertion(() => Assert.Contains(meldung, page.Markup), Zeit);
+        page.WaitForAssertion(() => Assert.Contains(meldung, page.Markup));
     }
 
     private static IElement Card(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string titel)
     {
         IElement? card = null;
-        page.WaitForAssertion(() => card = Assert.Single(page.FindAll(".quiz-katalog-card"), c => c.GetAttribute("title") == titel), Zeit);
+        page.WaitForAssertion(() => card = Assert.Single(page.FindAll(".quiz-katalog-card"), c => c.GetAttribute("title") == titel));
         return card!;
     }
 
