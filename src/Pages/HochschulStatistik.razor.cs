@@ -2,7 +2,6 @@ using A1TeilnehmerLibrary.Classes;
 using lorvirex.AcademyOne.DomainLayer.Core.HttpClients.A1WebApi;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Hochschulstatistik;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Hochschulstatistik;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Texte;
 using Microsoft.AspNetCore.Components;
