@@ -1,6 +1,4 @@
 using A1TeilnehmerLibrary.Classes;
-using A1TeilnehmerLibrary.Components;
-using BlazorClassLibrary.Models;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Models;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels;

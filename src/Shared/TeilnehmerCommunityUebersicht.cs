@@ -1,12 +1,10 @@
 using A1TeilnehmerLibrary.Classes;
-using A1TeilnehmerLibrary.Csharp;
 using boolean = System.Boolean;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
-using A1TeilnehmerLibrary.Components;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 

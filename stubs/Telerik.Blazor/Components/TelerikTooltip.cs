@@ -9,6 +9,8 @@ public class TooltipTemplateContext
 {
     /// <summary>The data-* attributes of the target element, keyed without the "data-" prefix.</summary>
     public Dictionary<string, string> DataAttributes { get; init; }
+    /// <summary>The title of the target element.</summary>
+    public string Title { get; init; }
 }
 
 /// <summary>
@@ -41,7 +43,7 @@ public class TelerikTooltip : AnchoredPopup
         builder.AddAttribute(3, "style", Placement + "z-index:40000;max-width:90vw;" + Css.Style(("width", Width)));
         if (Template is not null)
         {
-            builder.AddContent(4, Template(new TooltipTemplateContext { DataAttributes = AnchorData }));
+            builder.AddContent(4, Template(new TooltipTemplateContext { DataAttributes = AnchorData, Title = AnchorTitle }));
         }
         else
         {
