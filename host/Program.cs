@@ -11,6 +11,9 @@ var app = builder.Build();
 app.UseStaticFiles();
 app.UseAntiforgery();
 app.MapStaticAssets();
+// The campus opens the files the web API hands out (material/...) beside its own pages.
+app.MapGet("material/{**pfad}", (string pfad, IConfiguration configuration) =>
+    Results.Redirect((configuration["A1WebApi:BaseUrl"] ?? "http://localhost:5081/") + "material/" + pfad));
 app.MapRazorComponents<App>()
     .AddInteractiveServerRenderMode()
     .AddAdditionalAssemblies(typeof(A1TeilnehmerLibrary.DependencyInjection).Assembly);

@@ -25,6 +25,7 @@ public static class Api
         app.UseCors();
         app.MapGet("outbox", () => store.Read(data => data.List("Outbox").DeepClone()));
         app.MapPost("api/upload/save", (HttpContext context) => Uploads.Save(context, store));
+        AktenDateien.Map(app, store);
         app.MapPost("{area}/{method}", async (string area, string method, HttpContext context) => await Dispatch(area, method, context, store));
         return app;
     }

@@ -15,7 +15,6 @@ using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using System.Threading.Tasks;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
-using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Grundlagen;
 using Telerik.Blazor;
 
 namespace A1TeilnehmerLibrary.Shared.Anmeldecenter;

@@ -8,10 +8,7 @@ using Telerik.SvgIcons;
 using Telerik.Blazor;
 using Microsoft.JSInterop;
 using Blazored.LocalStorage;
-using Telerik.SvgIcons.Extensions;
 using Telerik.FontIcons;
-using Telerik.Blazor.Extensions;
-using A1TeilnehmerLibrary.Extensions;
 using A1TeilnehmerLibrary.Classes;
 
 namespace A1TeilnehmerLibrary.Shared.Anmeldecenter

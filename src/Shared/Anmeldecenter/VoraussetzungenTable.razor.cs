@@ -1,13 +1,6 @@
-using A1OnlineCampus.Models;
 using A1TeilnehmerLibrary.Classes;
-using A1TeilnehmerLibrary.Models;
-using CMS.Core.ViewModels.Actions;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Anmeldecenter;
-using lorvirex.AcademyOne.Models.Core.ABType;
-using lorvirex.AcademyOne.Models.Core.StudentAkte;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Aktionen;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Models.StudentenAkte;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
