@@ -2,15 +2,9 @@ using A1TeilnehmerLibrary.Classes;
 using Blazored.Video;
 using lorvirex.AcademyOne.DomainLayer.Core;
 using lorvirex.AcademyOne.DomainLayer.Core.Enums;
-using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.DokumentenPool;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
-using lorvirex.AcademyOne.Models.Core.DataModels;
 using lorvirex.AcademyOne.Models.Core.Enums;
-using lorvirex.AcademyOne.Models.Core.Models;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Models.Configuration;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.SeminarEinheit;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Services.Interfaces;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Texte;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels;
 using Microsoft.AspNetCore.Components;
@@ -249,8 +243,8 @@ public class TeilnehmerModulContent : TeilnehmerComponentBaseClass
         {
             await Dialogs.AlertAsync($"Erfolgreich vom Modul \"{TeilnehmerModulItem?.ModulTitel}\" abgemeldet.", "Abmeldung");
             // After unenrolling, the page goes back to the module list, because this module's page
-            // no longer applies.
-            navigationManager.NavigateTo("module", false, false);
+            // no longer applies. The page is loaded anew: /module itself keeps an opened module open.
+            navigationManager.NavigateTo("module", true, false);
         }
         else
         {

@@ -1,14 +1,7 @@
 using lorvirex.AcademyOne.DomainLayer.Core.Enums;
-using lorvirex.AcademyOne.DomainLayer.Core.Models.Files;
-using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Shared;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
-using lorvirex.AcademyOne.Models.Core.Request;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Dokumente;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Logik.Students;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Persistence.LocalStorage;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Services.Core.Terms;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels;
 using Microsoft.AspNetCore.Components;
