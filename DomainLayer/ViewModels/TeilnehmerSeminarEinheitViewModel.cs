@@ -12,6 +12,7 @@ public class TeilnehmerSeminarEinheitViewModel : SeminarEinheitViewModel
     public bool BuchbarNurUnterlagenGesperrt { get; set; }
     public bool EvaluationAbgegeben { get; set; }
     public List<EvaluationViewModel> EvaluationFragen { get; set; } = new();
-    public DateTime? Von { get; set; }
-    public string? DatumOrtAnmeldeFrist { get; set; }
+    public DateTime? Von => DatumVon;
+    public string? OrtsName { get; set; }
+    public string DatumOrtAnmeldeFrist => $"{DatumsAngabe} {OrtsName} (Anmeldung bis {AblaufDatum:dd.MM.yyyy})";
 }

@@ -9,5 +9,9 @@ public enum SeminarFormen
     Onlinetutorium = 5,
     OnlineTutorium = Onlinetutorium,
     Tutorien = Onlinetutorium,
-    PRÜFUNG = 6
+    PRÜFUNG = 6,
+    Pruefung = PRÜFUNG,
+    Klausur = 7,
+    Intensivseminar = 8,
+    AnwesenheitOnline = 9
 }

@@ -240,12 +240,12 @@ public static partial class TeilnehmerApi
                     ["Titel"] = s["Titel"]?.DeepClone(),
                     ["DatumVon"] = von,
                     ["DatumBis"] = s["DatumBis"]?.DeepClone(),
-                    ["Von"] = von,
+                    ["DatumsAngabe"] = von.ToString("dd.MM.yyyy HH:mm", de) + " Uhr,",
                     ["OrtsAngabe"] = s["Ort"]?.DeepClone(),
+                    ["OrtsName"] = s["Ort"]?.DeepClone(),
                     ["AblaufDatum"] = von.Date.AddDays(-frist),
                     ["FreiePlaetze"] = frei,
-                    ["HasFreiePlaetze"] = frei > 0,
-                    ["DatumOrtAnmeldeFrist"] = $"{von.ToString("dd.MM.yyyy HH:mm", de)} Uhr, {s["Ort"]} (Anmeldung bis {von.Date.AddDays(-frist).ToString("dd.MM.yyyy", de)})"
+                    ["HasFreiePlaetze"] = frei > 0
                 };
             }).ToArray());
     }
