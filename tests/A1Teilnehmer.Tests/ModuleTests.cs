@@ -22,7 +22,7 @@ public class ModuleTests() : CampusTestContext("module.json")
         var page = Open("/module");
 
         page.WaitForAssertion(() => Assert.Contains("Σ 25", page.Markup), Wait);
-        Assert.Contains("Ø 2.3", page.Markup);
+        Assert.Contains("Ø 2,3", page.Markup);
         Do(() => Row(page, "Kostenrechnung").Click());
 
         page.WaitForAssertion(() => Assert.Contains("BWL-110 Kostenrechnung", page.Markup), Wait);
