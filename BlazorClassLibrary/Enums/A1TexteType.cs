@@ -19,5 +19,6 @@ public enum A1TexteType
     Studium,
     TeilnehmerCampus,
     TeilnehmerModule,
-    LandingpageTeilnehmerBuchbareTermine
+    LandingpageTeilnehmerBuchbareTermine,
+    HilfeGruen3
 }

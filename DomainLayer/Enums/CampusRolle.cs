@@ -6,5 +6,12 @@ public enum CampusRolle
     Teilnehmer,
     Student,
     Dozent,
-    Alumni
+    Alumni,
+    Gasthoerer,
+    Hörer,
+    Anmeldung,
+    Tn,
+    Admin,
+    HochschuleDozent,
+    InstitutionDozent
 }

@@ -8,4 +8,6 @@ public class DokumenteViewModel
     public string? Dateiname { get; set; }
     public bool LoadPdfBytes { get; set; }
     public byte[]? PdfBytes { get; set; }
+    public long Dateigroeße { get; set; }
+    public bool DateiVorhanden { get; set; }
 }

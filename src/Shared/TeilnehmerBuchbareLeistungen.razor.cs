@@ -1,6 +1,5 @@
 using A1TeilnehmerLibrary.Classes;
 using lorvirex.AcademyOne.DomainLayer.Core.Enums;
-using lorvirex.AcademyOne.DomainLayer.Core.Services.A1;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Veranstaltung;
 using lorvirex.AcademyOne.Models.Core.Enums;
@@ -153,7 +152,7 @@ namespace A1TeilnehmerLibrary.Shared
                     }
                     else
                     {
-                        await Dialogs.AlertAsync(this.ServiceErrorMessage,
+                        await Dialogs.AlertAsync(ServiceErrorMessage,
                                                    "Fehler");
                     }
                 }
@@ -162,7 +161,7 @@ namespace A1TeilnehmerLibrary.Shared
             }
             else
             {
-                await Dialogs.AlertAsync(this.ServiceErrorMessage,
+                await Dialogs.AlertAsync(ServiceErrorMessage,
                                                    "Fehler");
             }
 
@@ -192,13 +191,13 @@ namespace A1TeilnehmerLibrary.Shared
                 }
                 else
                 {
-                    await Dialogs.AlertAsync(this.ServiceErrorMessage,
+                    await Dialogs.AlertAsync(ServiceErrorMessage,
                                                    "Fehler");
                 }
             }
             else
             {
-                await Dialogs.AlertAsync(this.ServiceErrorMessage,
+                await Dialogs.AlertAsync(ServiceErrorMessage,
                                    "Fehler");
             }
 
@@ -249,7 +248,7 @@ namespace A1TeilnehmerLibrary.Shared
                 }
                 else
                 {
-                    await Dialogs.AlertAsync(this.ServiceErrorMessage,
+                    await Dialogs.AlertAsync(ServiceErrorMessage,
                                                    "Fehler");
                 }
             }
@@ -401,13 +400,13 @@ namespace A1TeilnehmerLibrary.Shared
                 }
                 else
                 {
-                    await Dialogs.AlertAsync(this.ServiceErrorMessage,
+                    await Dialogs.AlertAsync(ServiceErrorMessage,
                                                    "Fehler");
                 }
             }
             else
             {
-                await Dialogs.AlertAsync(this.ServiceErrorMessage,
+                await Dialogs.AlertAsync(ServiceErrorMessage,
                                                    "Fehler");
             }
 

@@ -5,7 +5,6 @@ using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.Models.Core.Enums;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Dokumente;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
@@ -13,7 +12,6 @@ using Microsoft.JSInterop;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
 using Telerik.DataSource;
-using fontawesome = lorvirex.AcademyOne.Models.Core.Settings.FontAwesomeSettings;
 
 
 namespace A1TeilnehmerLibrary.Shared;

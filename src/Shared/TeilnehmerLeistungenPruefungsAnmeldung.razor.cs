@@ -1,4 +1,3 @@
-using lorvirex.AcademyOne.DomainLayer.Core.Services.Webservices;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -1,5 +1,4 @@
 using A1TeilnehmerLibrary.Classes;
-using lorvirex.AcademyOne.CoursesViewModels.Models;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.Models.Core.Enums;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
