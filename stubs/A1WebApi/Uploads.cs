@@ -7,7 +7,9 @@ public static class Uploads
 {
     /// <summary>
     /// Keeps each posted file (name, type, bytes) in the list "Uploads" with the learner, the
-    /// course and the other form fields that came with it, and answers with the new ids.
+    /// course and the other form fields that came with it, and answers with the new ids. A post
+    /// without a token (the campus's upload fields send none) keeps the file without a learner
+    /// until a call of his names its id.
     /// </summary>
     public static async Task<IResult> Save(HttpContext context, Store store)
     {
@@ -23,14 +25,14 @@ public static class Uploads
         return store.Write(data =>
         {
             var learner = data.LearnerByToken(token);
-            if (learner is null) return Results.Unauthorized();
+            if (learner is null && !string.IsNullOrEmpty(token)) return Results.Unauthorized();
             var ids = new JsonArray();
             foreach (var (file, bytes) in files)
             {
                 var upload = new JsonObject(Data.NodeOptions)
                 {
                     ["UploadId"] = data.NextId("Uploads", "UploadId"),
-                    ["Studid"] = (int)learner["Studid"]!,
+                    ["Studid"] = (int?)learner?["Studid"],
                     ["Dateiname"] = file.FileName,
                     ["ContentType"] = file.ContentType,
                     ["Inhalt"] = Convert.ToBase64String(bytes),
@@ -45,5 +47,34 @@ public static class Uploads
             }
             return Results.Json(ids);
         });
+    }
+
+    /// <summary>
+    /// Hands a stored file to its learner; a browser tab sends no bearer header, so the link
+    /// names his sign-in token.
+    /// </summary>
+    public static IResult Download(int id, string? token, Store store) => store.Read(data =>
+    {
+        var learner = data.LearnerByToken(token ?? "");
+        var upload = data.Items("Uploads").FirstOrDefault(u => (int?)u["UploadId"] == id);
+        if (learner is null || upload is null || (int?)upload["Studid"] != (int?)learner["Studid"]) return Results.NotFound();
+        return Results.File(Convert.FromBase64String((string?)upload["Inhalt"] ?? ""), (string?)upload["ContentType"] ?? "application/octet-stream", (string?)upload["Dateiname"]);
+    });
+
+    /// <summary>The address of a stored file for the learner of the call.</summary>
+    public static string Link(Call call, JsonNode upload) => $"{call.BaseUrl}api/upload/{upload["UploadId"]}?token={call.Token}";
+
+    /// <summary>
+    /// The uploads whose ids the upload route answered (e.g. "[7]"), given to the learner of the
+    /// call: kept without a learner or already his.
+    /// </summary>
+    public static List<JsonObject> Claim(Call call, string? answer)
+    {
+        var ids = JsonNode.Parse(string.IsNullOrEmpty(answer) ? "[]" : answer) as JsonArray ?? new JsonArray();
+        var uploads = call.Data.Items("Uploads")
+            .Where(u => ids.Any(id => (int?)id == (int?)u["UploadId"]) && ((int?)u["Studid"] is null || (int?)u["Studid"] == call.Studid))
+            .ToList();
+        uploads.ForEach(u => u["Studid"] = call.Studid);
+        return uploads;
     }
 }

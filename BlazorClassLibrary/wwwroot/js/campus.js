@@ -25,3 +25,13 @@ window.campusFile = function (fileName, contentType, base64, open) {
     }
     setTimeout(() => URL.revokeObjectURL(url), 60000);
 };
+
+// Saves a file whose bytes .NET hands over as a stream reference.
+window.downloadFileFromStream = async function (fileName, streamReference) {
+    const url = URL.createObjectURL(new Blob([await streamReference.arrayBuffer()]));
+    const link = document.createElement("a");
+    link.href = url;
+    link.download = fileName ?? "";
+    link.click();
+    URL.revokeObjectURL(url);
+};

@@ -1,12 +1,15 @@
 namespace lorvirex.AcademyOne.Models.Core.Enums;
 
-/// <summary>Where a piece of work to hand in stands: to fetch, handed over, in correction, corrected, open for another go.</summary>
+/// <summary>
+/// Where a piece of work to hand in stands. Open for handing in (to fetch and hand in), handed
+/// over, in correction, corrected (may go into another round).
+/// </summary>
 public enum LzArbeitsschritt
 {
-    Abholung,
-    Übergeben,
-    Korrektur,
-    Nachbesserung,
-    AbgabeMoeglich,
-    AbgabeKorrigiert
+    Abholung = 0,
+    AbgabeMoeglich = Abholung,
+    Übergeben = 1,
+    Korrektur = 2,
+    Nachbesserung = 3,
+    AbgabeKorrigiert = Nachbesserung
 }
