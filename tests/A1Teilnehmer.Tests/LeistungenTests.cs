@@ -70,8 +70,9 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         page.Find(".k-dialog .btn-primary").Click();
         Assert.Equal(102, (int?)Leistung(2)["SeminarEinheitDetailId"]);
 
+        Until(page, () => Assert.Contains("13:00 - 15:00", Row(page, "Marketing").TextContent));
         Until(page, () => Row(page, "Marketing").QuerySelector("i[title='Termin ändern oder stornieren']")!.ParentElement!.Click());
-        Button(page, "Stornieren").Click();
+        Until(page, () => Button(page, "Stornieren").Click());
         Until(page, () => Assert.Contains("Die Klausur wurde erfolgreich storniert!", page.Find(".k-dialog").TextContent));
         Assert.False((bool?)Leistung(2)["Angemeldet"]);
         Assert.Null(Leistung(2)["SeminarEinheitDetailId"]);
