@@ -9,4 +9,12 @@ public class SeminarEinheitDetailViewModel
     public string? DozentenListe { get; set; }
     public string ZeitraumVonBis => $"{Von:dd.MM.yyyy HH:mm} - {Bis:HH:mm}";
     public string TitelMitUhrzeit => $"{Von:HH:mm} {Titel}";
+    public int SeminarEinheitDetailId { get; set; }
+    public string? Ort { get; set; }
+    public int FreiePlaetze { get; set; }
+    public bool IsVoll => FreiePlaetze <= 0;
+    /// <summary>The modules whose exams may not take this slot.</summary>
+    public List<Guid> ExcludeModulIds { get; set; } = new();
+    public string OrtMitUhrzeit => $"{Ort}, {Von:dd.MM.yyyy HH:mm} - {Bis:HH:mm} Uhr";
+    public string UhrzeitMitFreiePlaetze => $"{Von:HH:mm} - {Bis:HH:mm} Uhr ({FreiePlaetze} freie Plätze)";
 }

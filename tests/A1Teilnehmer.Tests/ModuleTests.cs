@@ -73,7 +73,7 @@ public class ModuleTests() : CampusTestContext("module.json")
         Do(() => page.Find("button[title='Zur Prüfung anmelden']").Click());
 
         page.WaitForAssertion(() => Assert.Contains("Du hast Dich erfolgreich zur Prüfung angemeldet.", page.Find(".k-dialog").TextContent), Wait);
-        Assert.Contains(ApiData("Buchungen"), b => (int?)b["SeminarEinheitId"] == 61);
+        Assert.Contains(ApiData("PruefungsAnmeldungen"), b => (int?)b["SeminarEinheitId"] == 61);
         Do(() => page.Find(".k-dialog button").Click());
         page.WaitForAssertion(() => Assert.Contains("Eine Prüfungsanmeldung liegt bereits vor.", page.Markup), Wait);
         Assert.True(page.Find("button[title='Zur Prüfung anmelden']").HasAttribute("disabled"));

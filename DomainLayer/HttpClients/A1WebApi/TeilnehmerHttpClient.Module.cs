@@ -23,7 +23,6 @@ public partial interface ITeilnehmerHttpClient
     Task<(HttpResponseMessage, TeilnehmerModulEvaluationViewModel?)> GetTeilnehmerModulEvaluation(BaseTeilnehmer teilnehmer, Guid modulId);
     Task<(HttpResponseMessage, bool)> SaveModulEvaluation(TeilnehmerModulEvaluationViewModel modulEvaluation);
     Task<(HttpResponseMessage, TeilnehmerValidierungsResultViewModel?)> CheckModulAbschlusspruefungVoraussetzungen(BaseTeilnehmer teilnehmer, Guid teilnehmerModulId);
-    Task<(HttpResponseMessage, List<TeilnehmerSeminarEinheitViewModel>?)> GetPruefungsSeminare(SeminarFormen seminarForm, int? seminarTemplateId = null);
     Task<HttpResponseMessage> AddModulAbschlussPruefung(BaseTeilnehmer teilnehmer, Guid teilnehmerModulId, int seminarEinheitId);
     Task<(HttpResponseMessage, bool)> RemoveTeilnehmerBuchbaresModulAsync(TeilnehmerModulBaseViewModel teilnehmerModul, string kursKey);
 }
@@ -47,7 +46,6 @@ public partial class TeilnehmerHttpClient
     public Task<(HttpResponseMessage, TeilnehmerModulEvaluationViewModel?)> GetTeilnehmerModulEvaluation(BaseTeilnehmer teilnehmer, Guid modulId) => PostAsync<TeilnehmerModulEvaluationViewModel>(nameof(GetTeilnehmerModulEvaluation), new { teilnehmer, modulId });
     public Task<(HttpResponseMessage, bool)> SaveModulEvaluation(TeilnehmerModulEvaluationViewModel modulEvaluation) => PostAsync<bool>(nameof(SaveModulEvaluation), new { modulEvaluation });
     public Task<(HttpResponseMessage, TeilnehmerValidierungsResultViewModel?)> CheckModulAbschlusspruefungVoraussetzungen(BaseTeilnehmer teilnehmer, Guid teilnehmerModulId) => PostAsync<TeilnehmerValidierungsResultViewModel>(nameof(CheckModulAbschlusspruefungVoraussetzungen), new { teilnehmer, teilnehmerModulId });
-    public Task<(HttpResponseMessage, List<TeilnehmerSeminarEinheitViewModel>?)> GetPruefungsSeminare(SeminarFormen seminarForm, int? seminarTemplateId = null) => PostAsync<List<TeilnehmerSeminarEinheitViewModel>>(nameof(GetPruefungsSeminare), new { seminarForm, seminarTemplateId });
     public Task<HttpResponseMessage> AddModulAbschlussPruefung(BaseTeilnehmer teilnehmer, Guid teilnehmerModulId, int seminarEinheitId) => SendAsync(nameof(AddModulAbschlussPruefung), new { teilnehmer, teilnehmerModulId, seminarEinheitId });
     public Task<(HttpResponseMessage, bool)> RemoveTeilnehmerBuchbaresModulAsync(TeilnehmerModulBaseViewModel teilnehmerModul, string kursKey) => PostAsync<bool>(nameof(RemoveTeilnehmerBuchbaresModulAsync), new { teilnehmerModul, kursKey });
 }

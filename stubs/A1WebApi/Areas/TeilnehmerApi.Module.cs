@@ -218,50 +218,18 @@ public static partial class TeilnehmerApi
     public static TeilnehmerValidierungsResultViewModel CheckModulAbschlusspruefungVoraussetzungen(Call call) =>
         new() { AblehnungsGründe = Ablehnungsgruende(call, TeilnehmerModul(call, (Guid?)call["teilnehmerModulId"])) };
 
-    /// <summary>The coming dates of a form of exam (of one exam template where given), with their free places and sign-up deadline.</summary>
-    public static JsonArray GetPruefungsSeminare(Call call)
-    {
-        var form = (int?)call["seminarForm"];
-        var template = (int?)call["seminarTemplateId"];
-        var frist = (int?)call.Data.Root["Settings"]?[(string)call.Learner!["Plattform"]!]?["MinFristAnmeldungKlausur"] ?? 0;
-        var de = CultureInfo.GetCultureInfo("de-DE");
-        return new(call.Data.Items("SeminarEinheiten")
-            .Where(s => (int?)s["SeminarFormId"] == form && (template is null || (int?)s["SeminarTemplateId"] == template) && (DateTime?)s["DatumVon"] > DateTime.Now)
-            .OrderBy(s => (DateTime?)s["DatumVon"])
-            .Select(s =>
-            {
-                var von = (DateTime)s["DatumVon"]!;
-                var frei = FreiePlaetze(call, s);
-                return (JsonNode)new JsonObject(Data.NodeOptions)
-                {
-                    ["SeminarEinheitId"] = s["SeminarEinheitId"]?.DeepClone(),
-                    ["SeminarTemplateId"] = s["SeminarTemplateId"]?.DeepClone(),
-                    ["SeminarFormId"] = form,
-                    ["Titel"] = s["Titel"]?.DeepClone(),
-                    ["DatumVon"] = von,
-                    ["DatumBis"] = s["DatumBis"]?.DeepClone(),
-                    ["DatumsAngabe"] = von.ToString("dd.MM.yyyy HH:mm", de) + " Uhr,",
-                    ["OrtsAngabe"] = s["Ort"]?.DeepClone(),
-                    ["OrtsName"] = s["Ort"]?.DeepClone(),
-                    ["AblaufDatum"] = von.Date.AddDays(-frist),
-                    ["FreiePlaetze"] = frei,
-                    ["HasFreiePlaetze"] = frei > 0
-                };
-            }).ToArray());
-    }
-
     /// <summary>Books a date of the module's final exam: the learner must meet its prerequisites, the date must be open and have room.</summary>
     public static object? AddModulAbschlussPruefung(Call call)
     {
         var tm = TeilnehmerModul(call, (Guid?)call["teilnehmerModulId"]);
         var template = (int?)Modul(call, tm)["AbschlusspruefungSeminarTemplateId"];
-        var termin = call.Data.Items("SeminarEinheiten").FirstOrDefault(s => (int?)s["SeminarEinheitId"] == (int?)call["seminarEinheitId"]
+        var termin = PruefungsSeminare(call).FirstOrDefault(s => (int?)s["SeminarEinheitId"] == (int?)call["seminarEinheitId"]
             && (int?)s["SeminarFormId"] == PruefungSeminarFormId && template is not null && (int?)s["SeminarTemplateId"] == template);
-        if (termin is null || (DateTime?)termin["DatumVon"] <= DateTime.Now || FreiePlaetze(call, termin) <= 0 || Ablehnungsgruende(call, tm).Count > 0)
+        if (termin is null || FreiePlaetze(call, termin) <= 0 || Ablehnungsgruende(call, tm).Count > 0)
         {
             throw new ApiException(HttpStatusCode.Conflict);
         }
-        call.Data.List("Buchungen").Add(new JsonObject(Data.NodeOptions) { ["Studid"] = call.Studid, ["KursKey"] = tm["KursKey"]?.DeepClone(), ["SeminarEinheitId"] = termin["SeminarEinheitId"]?.DeepClone(), ["TeilnehmerModulId"] = tm["TeilnehmerModulId"]?.DeepClone() });
+        call.Data.List("PruefungsAnmeldungen").Add(new JsonObject(Data.NodeOptions) { ["Studid"] = call.Studid, ["KursKey"] = tm["KursKey"]?.DeepClone(), ["SeminarEinheitId"] = termin["SeminarEinheitId"]?.DeepClone(), ["TeilnehmerModulId"] = tm["TeilnehmerModulId"]?.DeepClone(), ["Datum"] = DateTime.Now });
         return null;
     }
 
@@ -285,7 +253,7 @@ public static partial class TeilnehmerApi
         if ((bool?)tm["Anerkannt"] == true) gruende.Add("Das Modul wurde Dir angerechnet.");
         if ((DateTime?)tm["ModulStartDatum"] > DateTime.Today) gruende.Add("Das Modul hat noch nicht begonnen.");
         if (tm["Note"] is not null) gruende.Add("Für das Modul liegt bereits eine Note vor.");
-        if (call.Data.Items("SeminarEinheiten").Any(s => template is not null && (int?)s["SeminarTemplateId"] == template && Gebucht(call, s)))
+        if (call.Data.Items("PruefungsAnmeldungen").Any(a => (int?)a["Studid"] == call.Studid && (Guid?)a["TeilnehmerModulId"] == (Guid?)tm["TeilnehmerModulId"]))
         {
             gruende.Add("Eine Prüfungsanmeldung liegt bereits vor.");
         }
@@ -348,6 +316,4 @@ public static partial class TeilnehmerApi
     private static bool Gebucht(Call call, JsonObject seminarEinheit) =>
         call.Data.Items("Buchungen").Any(b => (int?)b["Studid"] == call.Studid && (int?)b["SeminarEinheitId"] == (int?)seminarEinheit["SeminarEinheitId"]);
 
-    private static int FreiePlaetze(Call call, JsonObject seminarEinheit) =>
-        ((int?)seminarEinheit["Plaetze"] ?? 0) - call.Data.Items("Buchungen").Count(b => (int?)b["SeminarEinheitId"] == (int?)seminarEinheit["SeminarEinheitId"]);
 }
