@@ -256,6 +256,9 @@ namespace A1TeilnehmerLibrary.Shared
                 contentTemplateItems[2].Count = countBuchbareOts;
                 contentTemplateItems[2].Visible = countBuchbareOts > 0;
 
+                countGebuchte = countGebuchte - 1;
+                contentTemplateItems[0].Count = countGebuchte;
+
                 await InvokeAsync(StateHasChanged);
             }
             else
@@ -353,6 +356,9 @@ namespace A1TeilnehmerLibrary.Shared
                 // The booked module is removed from the shared list by ModulId. The settings are
                 // reloaded afterwards, because booking a module may change what else is allowed.
                 BuchbareModule.RemoveAll(s => s.ModulId == modul.ModulId);
+                // The module entries (Ids 4 to 6 for ModulTypId 2 to 4) count what is left.
+                foreach (var item in contentTemplateItems.Where(c => c.Id >= 4))
+                    item.Count = BuchbareModule.Count(bm => bm.ModulTypId == item.Id - 2);
 
             }
             var (respStudiengangSettings, settings) = await teilnehmerService.GetStudiengangsettingsForBuchbareModuleAsync(baseTeilnehmer);

@@ -53,7 +53,7 @@ public class TelerikArcGauge : ComponentBase
         }
 
         builder.CloseElement();
-        if (CenterLabel?.Template is { } template)
+        if (CenterLabel?.Template is { } template && Pointers.Count > 0)
         {
             builder.OpenElement(8, "div");
             builder.AddAttribute(9, "class", "k-arcgauge-label");
@@ -63,6 +63,13 @@ public class TelerikArcGauge : ComponentBase
         }
 
         builder.CloseElement();
+    }
+
+    /// <summary>A pointer registers after the first render; the gauge then draws it.</summary>
+    internal void AddPointer(ArcGaugePointer pointer)
+    {
+        Pointers.Add(pointer);
+        StateHasChanged();
     }
 
     private static RenderFragment Arc(double share, string color) => builder =>
@@ -138,7 +145,7 @@ public class ArcGaugePointer : ComponentBase, IDisposable
     [Parameter] public double Value { get; set; }
     [Parameter] public string Color { get; set; }
 
-    protected override void OnInitialized() => Gauge?.Pointers.Add(this);
+    protected override void OnInitialized() => Gauge?.AddPointer(this);
 
     public void Dispose() => Gauge?.Pointers.Remove(this);
 }
