@@ -68,7 +68,7 @@ public class CampusShellTests() : CampusTestContext()
 
         var navigation = Services.GetRequiredService<NavigationManager>();
         campus.WaitForAssertion(() => Assert.EndsWith("/notFound", navigation.Uri));
-        Assert.Contains(ApiData("Aktivitaeten"), a => (int?)a["Studid"] == 1);
+        campus.WaitForAssertion(() => Assert.Contains(ApiData("Aktivitaeten"), a => (int?)a["Studid"] == 1));
     }
 
     [Fact]
