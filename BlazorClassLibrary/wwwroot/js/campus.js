@@ -25,3 +25,39 @@ window.campusFile = function (fileName, contentType, base64, open) {
     }
     setTimeout(() => URL.revokeObjectURL(url), 60000);
 };
+
+// Starts a video where the learner stopped and reports its position to .NET (about once a second) while it plays.
+window.campusVideo = function (video, dotnet, start) {
+    const seek = () => { if (start > 0 && start < video.duration) video.currentTime = start; };
+    if (video.readyState >= 1) seek(); else video.addEventListener("loadedmetadata", seek, { once: true });
+    if (!dotnet) return;
+    let last = -1;
+    video.addEventListener("timeupdate", () => {
+        if (Math.abs(video.currentTime - last) >= 1) {
+            last = video.currentTime;
+            dotnet.invokeMethodAsync("TimeUpdated", video.currentTime);
+        }
+    });
+};
+
+// PayPal: the page keeps the .NET component that is told when the learner approved a payment.
+window.GLOBAL = window.GLOBAL || {};
+window.GLOBAL.SetDotnetReference = function (reference) {
+    window.GLOBAL.DotNetReference = reference;
+};
+
+// Stand-in for PayPal's checkout button (the billing service is not reachable here): a button in
+// #paypal-button-container that reports the approval to .NET, which then asks the web API whether
+// PayPal has the payment.
+window.paypalButton = function (amount, description, callback) {
+    const container = document.getElementById("paypal-button-container");
+    if (!container) return;
+    container.innerHTML = "";
+    const button = document.createElement("button");
+    button.type = "button";
+    button.className = "k-button k-button-solid-primary k-button-md k-rounded-md";
+    button.textContent = `Mit PayPal bezahlen (${amount} €)`;
+    button.title = description;
+    button.onclick = () => window.GLOBAL.DotNetReference.invokeMethodAsync(callback);
+    container.appendChild(button);
+};
