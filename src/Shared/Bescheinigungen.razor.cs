@@ -4,6 +4,9 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
+using Core = lorvirex.AcademyOne.DomainLayer.Core;
+using HttpClients = lorvirex.AcademyOne.DomainLayer.Core.HttpClients;
+using ViewModels = lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
 
 namespace A1TeilnehmerLibrary.Shared;
 

@@ -1,16 +1,12 @@
 namespace A1TeilnehmerLibrary.Shared
 {
     using Microsoft.AspNetCore.Components;
-    using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Location;
     using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
     using System.Net.Http.Headers;
     using System.Net.Http;
     using Telerik.Blazor;
     using Telerik.Blazor.Components;
     using Microsoft.AspNetCore.Components.Forms;
-    using lorvirex.AcademyOne.DomainLayer.Core.Helper;
-    using lorvirex.AcademyOne.DomainLayer.Core.Options;
-    using A1TeilnehmerLibrary.Pages.ForumNachricht;
     using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Nachrichten;
 
     public partial class NachrichtDetail

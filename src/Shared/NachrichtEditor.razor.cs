@@ -1,8 +1,6 @@
 namespace A1TeilnehmerLibrary.Shared
 {
     using Microsoft.AspNetCore.Components;
-    using BlazorClassLibrary.Validation;
-    using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Location;
     using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Nachrichten;
     using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
     using System.Net.Http.Headers;

@@ -1,12 +1,10 @@
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Nachrichten;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
-using A1TeilnehmerLibrary.Components;
 using A1TeilnehmerLibrary.Services;
 using A1TeilnehmerLibrary.Classes;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using lorvirex.AcademyOne.DomainLayer.Core.Extensions;
 using Telerik.SvgIcons;
 using System.Text.RegularExpressions;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;

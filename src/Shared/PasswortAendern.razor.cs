@@ -1,5 +1,4 @@
 using A1TeilnehmerLibrary.Classes;
-using BlazorClassLibrary.Services;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

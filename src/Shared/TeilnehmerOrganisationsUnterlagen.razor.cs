@@ -37,10 +37,10 @@ namespace A1TeilnehmerLibrary.Shared
             // and the error path, so the grid always appears, left empty if the load failed.
             isLoading = true;
             var res = await teilnehmerService.GetOrganisationsunterlagen(baseTeilnehmer);
-            var resTuple = res.response;
+            var resTuple = res.httpResponseMessage;
             if (resTuple.IsSuccessStatusCode)
             {
-                OrganisationsUnterlagen = res.dokumnete;
+                OrganisationsUnterlagen = res.dokumente;
             }
 
             else
@@ -76,11 +76,11 @@ namespace A1TeilnehmerLibrary.Shared
                         dokument.LoadPdfBytes = true;
                         var response = await teilnehmerService.GetOrganisationsunterlagenDetails(dokument);
 
-                        if (response.response.IsSuccessStatusCode)
+                        if (response.httpResponseMessage.IsSuccessStatusCode)
                         {
                             // The returned document replaces the clicked one, so PdfBytes,
                             // selectedDocument and the tracking call all use the loaded instance.
-                            dokument = response.dokument;
+                            dokument = response.dokumenteViewModel;
                         }
 
                         else

@@ -1,10 +1,8 @@
 using A1TeilnehmerLibrary.Classes;
-using A1TeilnehmerLibrary.Dialogs;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Nachrichten;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels;
 using Microsoft.AspNetCore.Components;
 using System;
-using static lorvirex.AcademyOne.DomainLayer.Core.Enums;
 
 namespace A1TeilnehmerLibrary.Shared
 {

@@ -1,6 +1,5 @@
 using A1TeilnehmerLibrary.Pages;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Nachrichten;
-using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Pruefungen;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels;
 using Microsoft.AspNetCore.Components;

@@ -240,7 +240,7 @@ public class Zahlungen : TeilnehmerComponentBaseClass
 	{
 		isLoading = true;
 		(HttpResponseMessage, List<ZahlungViewModel>) tuple = await teilnehmerService.GetZahlungen(baseTeilnehmer);
-		tuple.Deconstruct(out var item, out var item2);
+		(var item, var item2) = tuple;
 		HttpResponseMessage httpResponseMessage = item;
 		List<ZahlungViewModel> list = item2;
 		if (httpResponseMessage.IsSuccessStatusCode)
@@ -252,7 +252,7 @@ public class Zahlungen : TeilnehmerComponentBaseClass
 			await Dialogs.AlertAsync(ServiceErrorMessage, "Fehler");
 		}
 		(HttpResponseMessage, ZahlungsInformationenViewModel) tuple2 = await teilnehmerService.GetZahlungsInformationen(baseTeilnehmer);
-		tuple2.Deconstruct(out item, out var item3);
+		(item, var item3) = tuple2;
 		HttpResponseMessage httpResponseMessage2 = item;
 		ZahlungsInformationenViewModel zahlungsInformationenViewModel = item3;
 		if (httpResponseMessage2.IsSuccessStatusCode)
@@ -305,14 +305,14 @@ public class Zahlungen : TeilnehmerComponentBaseClass
 	public async Task OnPaypalPayed()
 	{
 		(HttpResponseMessage, ZahlungViewModel) tuple = await teilnehmerService.PayedByPaypal(currentZahlung);
-		tuple.Deconstruct(out var item, out var item2);
+		(var item, var item2) = tuple;
 		HttpResponseMessage item3 = item;
 		ZahlungViewModel zahlungViewModel = item2;
-		currentZahlung.Betrag = zahlungViewModel.Betrag;
-		currentZahlung.Datum = zahlungViewModel.Datum;
-		currentZahlung.ZahlungID = zahlungViewModel.ZahlungID;
 		if (item3.IsSuccessStatusCode)
 		{
+			currentZahlung.Betrag = zahlungViewModel.Betrag;
+			currentZahlung.Datum = zahlungViewModel.Datum;
+			currentZahlung.ZahlungID = zahlungViewModel.ZahlungID;
 			await Dialogs.AlertAsync("Die Zahlung wurde erfolgreich per PayPal beglichen.", "Zahlung erfolgreich");
 		}
 		else
