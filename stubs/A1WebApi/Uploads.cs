@@ -46,4 +46,32 @@ public static class Uploads
             return Results.Json(ids);
         });
     }
+
+    /// <summary>
+    /// A profile picture (api/upload/profilbild/save, sent without a token): kept in the list
+    /// "Profilbilder"; the answer is the path it is then served under, which the profile saves.
+    /// A file that is not an image: 415.
+    /// </summary>
+    public static async Task<IResult> SaveProfilbild(HttpContext context, Store store)
+    {
+        var file = (await context.Request.ReadFormAsync()).Files.FirstOrDefault();
+        if (file is null || !file.ContentType.StartsWith("image/")) return Results.StatusCode(StatusCodes.Status415UnsupportedMediaType);
+        using var stream = new MemoryStream();
+        await file.CopyToAsync(stream);
+        return store.Write(data =>
+        {
+            var id = data.NextId("Profilbilder", "ProfilbildId");
+            data.List("Profilbilder").Add(new JsonObject(Data.NodeOptions) { ["ProfilbildId"] = id, ["Dateiname"] = file.FileName, ["ContentType"] = file.ContentType, ["Inhalt"] = Convert.ToBase64String(stream.ToArray()) });
+            return Results.Text($"profilbild/{id}");
+        });
+    }
+
+    /// <summary>GET profilbild/{id}: the picture.</summary>
+    public static IResult GetProfilbild(Store store, int id) => store.Read(data =>
+        data.Items("Profilbilder").FirstOrDefault(b => (int?)b["ProfilbildId"] == id) is { } bild
+            ? Results.File(Convert.FromBase64String((string)bild["Inhalt"]!), (string?)bild["ContentType"])
+            : Results.NotFound());
+
+    public static bool IsProfilbild(Data data, string path) =>
+        data.Items("Profilbilder").Any(b => path == $"profilbild/{b["ProfilbildId"]}");
 }

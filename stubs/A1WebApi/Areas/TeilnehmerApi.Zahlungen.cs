@@ -1,0 +1,45 @@
+// Stand-in for the institute's web API server(s): the learner's payments and where he pays them
+// (area "teilnehmer"); a PayPal payment counts only once the billing stand-in (PaypalApi) has it.
+using System.Net;
+using System.Text.Json.Nodes;
+
+namespace A1WebApi.Areas;
+
+public static partial class TeilnehmerApi
+{
+    /// <summary>The charges of the learner's course ("Zahlungen"); an open one past its due date is marked.</summary>
+    public static JsonArray GetZahlungen(Call call) => new(call.Mine("Zahlungen").Select(z => (JsonNode)Zahlung(z)).ToArray());
+
+    /// <summary>The course's payee and how it takes payments ("Zahlungsinformationen"); none: 204.</summary>
+    public static JsonNode? GetZahlungsInformationen(Call call)
+    {
+        var kursKey = call.KursKey;
+        return call.Data.Items("Zahlungsinformationen").FirstOrDefault(z => (string?)z["KursKey"] == kursKey);
+    }
+
+    /// <summary>
+    /// Books what PayPal has captured for an open charge of the learner's course: paid now, by
+    /// PayPal. Nothing captured for it: 402, the charge stays open; another charge: 404.
+    /// </summary>
+    public static JsonObject PayedByPaypal(Call call)
+    {
+        var zahlung = call.Mine("Zahlungen").FirstOrDefault(z => (int?)z["ZahlungID"] == (int?)call["zahlung"]?["zahlungID"])
+            ?? throw new ApiException(HttpStatusCode.NotFound);
+        var captures = call.Data.Items("PayPalZahlungen").Where(p => (int?)p["ZahlungID"] == (int?)zahlung["ZahlungID"]).ToList();
+        if (captures.Count == 0) throw new ApiException(HttpStatusCode.PaymentRequired);
+        var betrag = captures.Sum(p => (decimal?)p["Betrag"] ?? 0);
+        captures.ForEach(p => call.Data.List("PayPalZahlungen").Remove(p));
+        zahlung["Betrag"] = ((decimal?)zahlung["Betrag"] ?? 0) + betrag;
+        zahlung["Offen"] = ((decimal?)zahlung["Offen"] ?? 0) - betrag;
+        zahlung["Eingang"] = DateTime.Now;
+        zahlung["Zahlform"] = "PayPal";
+        return Zahlung(zahlung);
+    }
+
+    private static JsonObject Zahlung(JsonObject zahlung)
+    {
+        var item = (JsonObject)zahlung.DeepClone();
+        item["FirstAbgelaufen"] = (decimal?)zahlung["Offen"] > 0 && (DateTime?)zahlung["Datum"] < DateTime.Today;
+        return item;
+    }
+}
