@@ -18,12 +18,12 @@ public static partial class TeilnehmerApi
     }
 
     /// <summary>
-    /// Books what PayPal has captured for an open charge of the learner's course: paid now, by
-    /// PayPal. Nothing captured for it: 402, the charge stays open; another charge: 404.
+    /// Books what PayPal has captured for an open charge of the learner: paid now, by
+    /// PayPal. Nothing captured for it: 402, the charge stays open; a charge not the learner's: 404.
     /// </summary>
     public static JsonObject PayedByPaypal(Call call)
     {
-        var zahlung = call.Mine("Zahlungen").FirstOrDefault(z => (int?)z["ZahlungID"] == (int?)call["zahlung"]?["zahlungID"])
+        var zahlung = call.Data.Items("Zahlungen").FirstOrDefault(z => (int?)z["Studid"] == call.Studid && (int?)z["ZahlungID"] == (int?)call["zahlung"]?["zahlungID"])
             ?? throw new ApiException(HttpStatusCode.NotFound);
         var captures = call.Data.Items("PayPalZahlungen").Where(p => (int?)p["ZahlungID"] == (int?)zahlung["ZahlungID"]).ToList();
         if (captures.Count == 0) throw new ApiException(HttpStatusCode.PaymentRequired);
