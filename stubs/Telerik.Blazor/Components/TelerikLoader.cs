@@ -27,6 +27,7 @@ public class TelerikLoaderContainer : ComponentBase
     [Parameter] public LoaderType LoaderType { get; set; }
     [Parameter] public LoaderPosition LoaderPosition { get; set; }
     [Parameter] public string OverlayThemeColor { get; set; }
+    [Parameter] public string Size { get; set; }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
