@@ -6,5 +6,8 @@ public enum CampusRolle
     Teilnehmer,
     Student,
     Dozent,
-    Alumni
+    Alumni,
+    Verwaltungspartner,
+    TeilnehmerGast,
+    Bewerber
 }

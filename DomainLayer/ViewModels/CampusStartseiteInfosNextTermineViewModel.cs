@@ -9,4 +9,6 @@ public class CampusStartseiteInfosNextTermineViewModel
     public DateTime? Datum { get; set; }
     public string? DatumString { get; set; }
     public string? DeepLink { get; set; }
+    public DateTime Von { get; set; }
+    public string? SeminarForm { get; set; }
 }

@@ -2,7 +2,6 @@ using A1TeilnehmerLibrary.Classes;
 using A1TeilnehmerLibrary.Shared;
 using CMS.Data.HttpClients;
 using CMS.Data.ViewModels;
-using lorvirex.AcademyOne.Models.Core.Modules.Texte;
 using lorvirex.AcademyOne.DomainLayer.Core.HttpClients.A1WebApi;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Texte;
