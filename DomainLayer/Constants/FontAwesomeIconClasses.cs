@@ -134,4 +134,5 @@ public class FontAwesomeIconClasses
     public string Zip { get; } = "fa-solid fa-file-zipper";
     public string Zurueck { get; } = "fa-solid fa-chevron-left";
     public string Zuruecksetzen { get; } = "fa-solid fa-arrow-rotate-left";
+    public string Help { get; } = "fa-solid fa-circle-question";
 }

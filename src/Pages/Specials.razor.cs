@@ -42,8 +42,10 @@ public class Specials : TeilnehmerBasePage
         }
         else
         {
-            builder.OpenComponent<NewsListe>(9);
+            builder.OpenComponent<A1TeilnehmerLibrary.Shared.Specials>(9);
             builder.AddComponentParameter(10, "News", News);
+            builder.AddComponentParameter(11, "IsHochschule", IsHochschule);
+            builder.AddComponentParameter(12, "Plattform", AppSettings?.Plattform);
             builder.CloseComponent();
         }
     }
