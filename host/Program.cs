@@ -9,6 +9,8 @@ builder.Services.AddCampus(builder.Configuration);
 
 var app = builder.Build();
 app.UseStaticFiles();
+// An address no page has gets the library's not-found page.
+app.UseStatusCodePagesWithReExecute("/notFound", createScopeForStatusCodePages: true);
 app.UseAntiforgery();
 app.MapStaticAssets();
 app.MapRazorComponents<App>()

@@ -9,5 +9,6 @@ public enum CampusRolle
     Alumni,
     Verwaltungspartner,
     TeilnehmerGast,
-    Bewerber
+    Bewerber,
+    Leads
 }

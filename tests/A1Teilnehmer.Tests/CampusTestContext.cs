@@ -29,6 +29,9 @@ public class CampusTestContext : BunitContext, IAsyncLifetime
     {
         DataFile = dataFile;
         Plattform = plattform;
+        // Sign-in and the layout's loading take several calls to the stand-in; on a busy machine
+        // that is more than bunit's default second.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
     }
 
     protected string DataFile { get; }

@@ -14,7 +14,7 @@ public class SpecialsTests() : CampusTestContext("specials.json")
 
         var campus = Open("/specials");
 
-        campus.WaitForAssertion(() => Assert.Contains("Anleser für BWL", campus.Markup), TimeSpan.FromSeconds(10));
+        campus.WaitForAssertion(() => Assert.Contains("Anleser für BWL", campus.Markup));
         Assert.Contains("Anleser für alle", campus.Markup);
         Assert.DoesNotContain("Für Fitness", campus.Markup);
         Assert.Equal(["Specials", "Datenbanken"], campus.FindAll(".k-tabstrip-items button").Select(t => t.TextContent.Trim()));
@@ -30,7 +30,7 @@ public class SpecialsTests() : CampusTestContext("specials.json")
         await SignIn("anna");
 
         var campus = Open("/datenbanken");
-        campus.WaitForAssertion(() => Assert.Equal(2, campus.FindAll(".datenbanken .k-card").Count), TimeSpan.FromSeconds(10));
+        campus.WaitForAssertion(() => Assert.Equal(2, campus.FindAll(".datenbanken .k-card").Count));
         campus.FindAll(".datenbanken button")[1].Click();
 
         // The page tracks without waiting for it, so the test does.
@@ -44,7 +44,7 @@ public class SpecialsTests() : CampusTestContext("specials.json")
     {
         await SignIn("anna");
         var campus = Open("/aktionen");
-        campus.WaitForElement("input[type=radio]", TimeSpan.FromSeconds(10));
+        campus.WaitForElement("input[type=radio]");
 
         Button(campus, "Anmelden").Click();
         campus.WaitForAssertion(() => Assert.Contains("Bitte wähle zuerst eine Aktion aus.", campus.Find(".k-dialog").TextContent));
@@ -75,7 +75,7 @@ public class NewsDORBEDEXTests() : CampusTestContext("specials.json", "DORBEDEX"
 
         var campus = Open("/news");
 
-        campus.WaitForAssertion(() => Assert.Contains("Anleser für DORBEDEX", campus.Markup), TimeSpan.FromSeconds(10));
+        campus.WaitForAssertion(() => Assert.Contains("Anleser für DORBEDEX", campus.Markup));
         Assert.DoesNotContain("Für alle", campus.Markup);
         Assert.Equal("News", campus.Find("h3").TextContent);
         Assert.Equal(["News"], campus.FindAll(".k-tabstrip-items button").Select(t => t.TextContent.Trim()));

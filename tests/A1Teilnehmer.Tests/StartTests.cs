@@ -21,7 +21,7 @@ public class StartTests() : CampusTestContext("start.json")
             Assert.Contains("Hinweis Finanzamt", campus.Markup);
             Assert.Contains("Hinweis Betreuungszeitraum", campus.Markup);
             Assert.Contains("Meldung für alle Studierenden", campus.Markup);
-        }, TimeSpan.FromSeconds(10));
+        });
         Assert.DoesNotContain("Meldung für einen anderen Studiengang", campus.Markup);
         Assert.NotEmpty(campus.FindAll(".homecard[title='Datenbanken']"));
         Assert.NotNull(Storage["FinanzamtStorageKey"]);
@@ -35,7 +35,7 @@ public class StartTests() : CampusTestContext("start.json")
 
         var campus = Open("/");
 
-        campus.WaitForAssertion(() => Assert.Contains("Meldung für alle Studierenden", campus.Markup), TimeSpan.FromSeconds(10));
+        campus.WaitForAssertion(() => Assert.Contains("Meldung für alle Studierenden", campus.Markup));
         Assert.DoesNotContain("Hinweis Finanzamt", campus.Markup);
     }
 
@@ -46,7 +46,7 @@ public class StartTests() : CampusTestContext("start.json")
 
         var campus = Open("/");
 
-        campus.WaitForAssertion(() => Assert.NotEmpty(campus.FindAll("#username")), TimeSpan.FromSeconds(10));
+        campus.WaitForAssertion(() => Assert.NotEmpty(campus.FindAll("#username")));
         Assert.Null(Storage["IST_user_token"]);
     }
 }
@@ -65,7 +65,7 @@ public class StartDORBEDEXTests() : CampusTestContext("start.json", "DORBEDEX")
         {
             Assert.Equal("3", campus.Find(".homecard[title='Module'] .k-badge").TextContent.Trim());
             Assert.Contains("Anleser für DORBEDEX", campus.Markup);
-        }, TimeSpan.FromSeconds(10));
+        });
         Assert.NotEmpty(campus.FindAll(".homecard[title='News'] a[href='news']"));
         var carousel = campus.FindComponent<TelerikCarousel<CampusStartseiteInfosNextTermineViewModel>>().Instance;
         Assert.Equal([null, "Recht im Gesundheitswesen"], carousel.Data.Select(t => t.Titel));

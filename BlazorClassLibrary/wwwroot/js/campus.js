@@ -25,3 +25,20 @@ window.campusFile = function (fileName, contentType, base64, open) {
     }
     setTimeout(() => URL.revokeObjectURL(url), 60000);
 };
+
+// Starts a video where the learner stopped and reports its position to .NET (about once a second) while it plays.
+window.campusVideo = function (video, dotnet, start) {
+    const seek = () => { if (start > 0 && start < video.duration) video.currentTime = start; };
+    if (video.readyState >= 1) seek(); else video.addEventListener("loadedmetadata", seek, { once: true });
+    if (!dotnet) return;
+    let last = -1;
+    video.addEventListener("timeupdate", () => {
+        if (Math.abs(video.currentTime - last) >= 1) {
+            last = video.currentTime;
+            dotnet.invokeMethodAsync("TimeUpdated", video.currentTime);
+        }
+    });
+};
+
+// The browser's user agent, sent with a support request.
+window.getUserAgent = () => navigator.userAgent;
