@@ -13,6 +13,8 @@ builder.Services.AddCampus(builder.Configuration);
 
 var app = builder.Build();
 app.UseStaticFiles();
+// An address no page has gets the library's not-found page.
+app.UseStatusCodePagesWithReExecute("/notFound", createScopeForStatusCodePages: true);
 app.UseAntiforgery();
 app.MapStaticAssets();
 // The campus opens the files the web API hands out (material/...) beside its own pages.

@@ -13,5 +13,9 @@ public enum CampusRolle
     Tn,
     Admin,
     HochschuleDozent,
-    InstitutionDozent
+    InstitutionDozent,
+    Verwaltungspartner,
+    TeilnehmerGast,
+    Bewerber,
+    Leads
 }

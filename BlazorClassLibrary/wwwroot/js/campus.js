@@ -73,3 +73,5 @@ window.paypalButton = function (amount, description, callback) {
     button.onclick = () => window.GLOBAL.DotNetReference.invokeMethodAsync(callback);
     container.appendChild(button);
 };
+// The browser's user agent, sent with a support request.
+window.getUserAgent = () => navigator.userAgent;

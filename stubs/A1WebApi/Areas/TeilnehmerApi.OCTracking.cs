@@ -5,10 +5,15 @@ namespace A1WebApi.Areas;
 
 public static partial class TeilnehmerApi
 {
-    /// <summary>Records that the learner opened or played something: the call's course and the item as sent.</summary>
+    /// <summary>
+    /// Records that the learner opened or played something: the item as sent, with the course it
+    /// names (an argument <c>kursKey</c> or that of an argument object), which must be his.
+    /// </summary>
     public static object? InsertOCTracking(Call call)
     {
-        var eintrag = new JsonObject(Data.NodeOptions) { ["Studid"] = call.Studid, ["KursKey"] = (string?)call["kursKey"] ?? (string?)call["teilnehmer"]?["kursKey"], ["Datum"] = DateTime.Now };
+        var kursKey = (string?)call["kursKey"] ?? call.Args.Select(a => (string?)(a.Value as JsonObject)?["kursKey"]).FirstOrDefault(k => k is not null);
+        if (kursKey is not null) call.Kurs(kursKey);
+        var eintrag = new JsonObject(Data.NodeOptions) { ["Studid"] = call.Studid, ["KursKey"] = kursKey, ["Datum"] = DateTime.Now };
         foreach (var (name, value) in call.Args.Where(a => a.Key is not "kursKey" and not "teilnehmer"))
         {
             eintrag[name] = value?.DeepClone();
