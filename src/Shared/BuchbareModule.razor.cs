@@ -1,5 +1,4 @@
 using A1TeilnehmerLibrary.Classes;
-using lorvirex.AcademyOne.BlazorClassLibrary.Classes;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Texte;
 using lorvirex.AcademyOne.Models.Core.Enums;

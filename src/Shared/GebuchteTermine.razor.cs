@@ -1,6 +1,4 @@
-using A1TeilnehmerLibrary.Auth;
 using A1TeilnehmerLibrary.Classes;
-using A1TeilnehmerLibrary.Services.Teilnehmer.Interfaces;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Texte;
@@ -8,7 +6,6 @@ using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.TextKeys;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Veranstaltung;
 using lorvirex.AcademyOne.Models.Core.Enums;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Services.Texte.Interfaces;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -19,7 +16,6 @@ using System.Net.Http.Json;
 using System.Runtime.Serialization.Json;
 using Telerik.Blazor;
 using Telerik.Blazor.Components;
-using fontawesome = lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes.FontAwesomeIcon;
 using FontAwesomeIconComponent = lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared.FontAwesomeIcon;
 using static Telerik.SvgIcons.SvgIcon;
 

@@ -1,6 +1,4 @@
 using A1TeilnehmerLibrary.Classes;
-using BlazorClassLibrary.Base;
-using CMS.Data.Helper;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
 using lorvirex.AcademyOne.DomainLayer.Core;

@@ -25,3 +25,16 @@ window.campusFile = function (fileName, contentType, base64, open) {
     }
     setTimeout(() => URL.revokeObjectURL(url), 60000);
 };
+
+// The playback position (seconds) of an audio or video element.
+window.campusMediaTime = el => el.currentTime;
+
+// Saves a file streamed from .NET (a DotNetStreamReference) under its name.
+window.downloadFileFromStream = async function (fileName, streamRef) {
+    const url = URL.createObjectURL(new Blob([await streamRef.arrayBuffer()]));
+    const link = document.createElement("a");
+    link.href = url;
+    link.download = fileName ?? "";
+    link.click();
+    URL.revokeObjectURL(url);
+};

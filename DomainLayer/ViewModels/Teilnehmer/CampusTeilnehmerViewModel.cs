@@ -14,5 +14,5 @@ public class CampusTeilnehmerViewModel : BaseTeilnehmer
     public bool IsAnmeldecenterOnly { get; set; }
     public bool? HasOffeneAkten { get; set; }
     public bool IsStudidLogin { get; set; }
-    public int? CurrentTeilnehmerModulId { get; set; }
+    public Guid? CurrentTeilnehmerModulId { get; set; }
 }
