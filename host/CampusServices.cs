@@ -29,6 +29,8 @@ public static class CampusServices
         services.AddHttpClient<LibraryHttpClient>(Api);
         services.AddHttpClient<DMSHttpClient>(Api);
         services.AddHttpClient<IAuthService, AuthService>(Api);
+        // A plain client for the files the web API hands out by address (work material).
+        services.AddScoped(_ => new HttpClient { BaseAddress = baseAddress });
 
         services.AddSingleton(configuration.GetSection("AppSettings").Get<AppSettings>() ?? new AppSettings());
         services.AddSingleton<FontAwesomeIconClasses>();

@@ -29,7 +29,7 @@ public abstract class A1HttpClient
 
     public string UserTokenKey { get; }
 
-    public Uri? BaseAddress => http.BaseAddress;
+    public string? BaseAddress => http.BaseAddress?.ToString();
 
     protected async Task<HttpResponseMessage> SendAsync(string method, object? arguments = null)
     {

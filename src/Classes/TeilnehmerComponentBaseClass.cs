@@ -31,7 +31,7 @@ namespace A1TeilnehmerLibrary.Classes
         public required IDocumentService documentService { get; set; }
 
         [Inject]
-        public required FontAwesomeIconClasses fontawesome { get; set; }
+        public FontAwesomeIconClasses fontawesome { get; set; }
 
         [Inject]
         public required TexteHttpClient texteService { get; set; }

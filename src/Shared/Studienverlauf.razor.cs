@@ -15,7 +15,6 @@ using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
 using lorvirex.AcademyOne.Models.Core.Enums;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Shared;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Veranstaltung;
-using Telerik.Blazor.Components.Common;
 
 namespace A1TeilnehmerLibrary.Shared
 {

@@ -52,6 +52,7 @@ namespace A1TeilnehmerLibrary.Shared
 					};
 				}
 
+				await InvokeAsync(StateHasChanged);
 			}
 		}
 

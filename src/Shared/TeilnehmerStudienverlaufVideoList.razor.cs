@@ -1,4 +1,3 @@
-using A1TeilnehmerLibrary.BusinessLayer;
 using A1TeilnehmerLibrary.Classes;
 using lorvirex.AcademyOne.DomainLayer.Core.Enums;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;

@@ -25,6 +25,7 @@ public static class Api
         app.UseCors();
         app.MapGet("outbox", () => store.Read(data => data.List("Outbox").DeepClone()));
         app.MapPost("api/upload/save", (HttpContext context) => Uploads.Save(context, store));
+        app.MapGet("dateien/{list}/{id:int}/{name}", (string list, int id, string name) => Dateien.Get(store, list, id, name));
         app.MapPost("{area}/{method}", async (string area, string method, HttpContext context) => await Dispatch(area, method, context, store));
         return app;
     }
@@ -43,7 +44,7 @@ public static class Api
         var token = context.Request.Headers.Authorization.ToString().Replace("Bearer ", "");
         return store.Write(data =>
         {
-            var call = new Call(data, args, token, data.LearnerByToken(token));
+            var call = new Call(data, args, token, data.LearnerByToken(token)) { BaseUrl = $"{context.Request.Scheme}://{context.Request.Host}/" };
             if (call.Learner is null && handler.GetCustomAttribute<AnonymousAttribute>() is null)
             {
                 return Results.Unauthorized();

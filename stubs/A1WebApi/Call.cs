@@ -12,6 +12,8 @@ public class Call(Data data, JsonObject args, string token, JsonObject? learner)
     public JsonObject Args { get; } = (JsonObject)JsonNode.Parse(args.ToJsonString(), Data.NodeOptions)!;
     public string Token { get; } = token;
     public JsonObject? Learner { get; } = learner;
+    /// <summary>This server's own address, for the addresses of the files it hands out.</summary>
+    public string BaseUrl { get; init; } = "";
 
     public int Studid => (int)Learner!["Studid"]!;
 

@@ -38,3 +38,17 @@ window.downloadFileFromStream = async function (fileName, streamRef) {
     link.click();
     URL.revokeObjectURL(url);
 };
+
+// Starts a video where the learner stopped and reports its position to .NET (about once a second) while it plays.
+window.campusVideo = function (video, dotnet, start) {
+    const seek = () => { if (start > 0 && start < video.duration) video.currentTime = start; };
+    if (video.readyState >= 1) seek(); else video.addEventListener("loadedmetadata", seek, { once: true });
+    if (!dotnet) return;
+    let last = -1;
+    video.addEventListener("timeupdate", () => {
+        if (Math.abs(video.currentTime - last) >= 1) {
+            last = video.currentTime;
+            dotnet.invokeMethodAsync("TimeUpdated", video.currentTime);
+        }
+    });
+};

@@ -10,7 +10,7 @@ namespace lorvirex.AcademyOne.DomainLayer.Core.HttpClients.A1WebApi;
 /// </summary>
 public partial interface ITeilnehmerHttpClient
 {
-    Uri? BaseAddress { get; }
+    string? BaseAddress { get; }
     Task<(HttpResponseMessage, A1SettingsCollection?)> GetA1SettingsAsync();
     Task<HttpResponseMessage> RecoverPassword(PasswortVergessenViewModel model);
     Task<HttpResponseMessage> InsertOnlineCampusActivity(string kursKey);

@@ -20,4 +20,6 @@ public class A1SettingsCollection
     public int MaxFristMonateAnmeldungSeminar { get; set; }
     public string? WiderrufUrl { get; set; }
     public string? AGBUrl { get; set; }
+    /// <summary>How many days before its date a material may be played or downloaded.</summary>
+    public int AnzahlTageDownloadVorVersandDatum { get; set; }
 }

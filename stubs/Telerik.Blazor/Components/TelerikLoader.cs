@@ -54,12 +54,14 @@ public class TelerikLoaderContainer : ComponentBase
 public class TelerikSkeleton : ComponentBase
 {
     [Parameter] public SkeletonShapeType ShapeType { get; set; }
+    [Parameter] public string Width { get; set; }
+    [Parameter] public string Height { get; set; }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenElement(0, "span");
         builder.AddAttribute(1, "class", "k-skeleton k-skeleton-text placeholder");
-        builder.AddAttribute(2, "style", "display:block;height:1em;background:#e0e0e0;border-radius:4px;");
+        builder.AddAttribute(2, "style", Css.Style(("display", "block"), ("width", Width), ("height", Height ?? "1em"), ("background", "#e0e0e0"), ("border-radius", "4px")));
         builder.CloseElement();
     }
 }

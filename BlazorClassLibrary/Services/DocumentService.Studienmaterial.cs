@@ -1,0 +1,32 @@
+using lorvirex.AcademyOne.DomainLayer.Core.Services;
+using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
+using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
+using Microsoft.JSInterop;
+
+namespace lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Services;
+
+public partial class DocumentService
+{
+    /// <summary>The browser plays and downloads through the page itself, so these are never raised.</summary>
+    public event EventHandler<VideoProgressChangedEventArgs>? VideoProgressChanged { add { } remove { } }
+
+    public event EventHandler<MaterialDownloadedEventArgs>? MaterialDownloaded { add { } remove { } }
+
+    /// <summary>The browser's own player: the video in a new tab.</summary>
+    public async Task ShowVideoExtern(ModulDokumenteViewModel video, bool showOnline) =>
+        await js.InvokeVoidAsync("open", video.VirtualFilePathMP4, "_blank");
+
+    public async Task DownloadVideoExtern(ModulDokumenteViewModel video) =>
+        await js.InvokeVoidAsync("open", video.VirtualFilePathMP4, "_blank");
+
+    public async Task LoadStudienmaterialExtern(TeilnehmerStudienmaterialViewModel material)
+    {
+        if (material.PdfBytes is not null)
+        {
+            await SaveFile(material.Dateiname ?? material.Titel + ".pdf", "application/pdf", material.PdfBytes, true);
+        }
+    }
+
+    public async Task OpenUri(Uri uri, bool inApp) =>
+        await js.InvokeVoidAsync("open", uri.ToString(), inApp ? "_self" : "_blank");
+}

@@ -1,0 +1,91 @@
+using A1TeilnehmerLibrary.Classes;
+using Bunit;
+using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Media;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace A1Teilnehmer.Tests;
+
+/// <summary>Course of study and media: the study plan, study material, videos, the booklet rating, work material and the media library.</summary>
+public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
+{
+    [Fact]
+    public async Task TheCourseOfStudyShowsThePlanAndOpensBookletAndWorkMaterialInThePdfViewer()
+    {
+        await SignIn("anna");
+        var page = Open("/studienverlauf");
+
+        page.WaitForAssertion(() => Assert.Contains("Marketing-Workshop", page.Markup), Loading);
+        Assert.DoesNotContain("Trainingsprinzipien", page.Markup);
+
+        page.WaitForAssertion(() => page.FindAll("button").First(b => b.InnerHtml.Contains("Wirtschaftsmathematik in Pdf-Viewer öffnen")).Click());
+        page.WaitForAssertion(() => Assert.StartsWith("data:application/pdf;base64,", page.Find(".k-window iframe").GetAttribute("src")), Loading);
+        page.WaitForAssertion(() => Assert.Contains(ApiData("OCTracking"), t => (int?)t["material"]?["lhid"] == 101), Loading);
+
+        page.Find(".k-window button[data-action=Close]").Click();
+        page.Find("button[title='Vorlage Hausarbeit']").Click();
+        page.WaitForAssertion(() => Assert.StartsWith("data:application/pdf;base64,", page.Find(".k-window iframe").GetAttribute("src")), Loading);
+    }
+
+    [Fact]
+    public async Task PlayingAVideoStoresHowFarTheLearnerGotAndNeverGoesBack()
+    {
+        await SignIn("anna");
+        var page = Open("/studienverlauf");
+        page.WaitForAssertion(() => page.FindAll("tr").First(r => r.TextContent.Contains("Online-Vorlesungen")).QuerySelector("button")!.Click(), Loading);
+        page.WaitForElement("span[title=Start]").Click();
+        var video = page.WaitForComponent<VideoItem>();
+
+        await page.InvokeAsync(() => video.Instance.TimeUpdated(12));
+        page.WaitForAssertion(() => Assert.Equal("00:00:12", (string?)Vorlesung()["DokumentPosition"]), Loading);
+        await page.InvokeAsync(() => video.Instance.TimeUpdated(8));
+
+        page.WaitForAssertion(() => Assert.Contains("00:00:12", page.Find(".k-progress-status").TextContent));
+        Assert.Equal("00:00:12", (string?)Vorlesung()["DokumentPosition"]);
+    }
+
+    [Fact]
+    public async Task ABookletIsRatedOnceAndTheRatingIsSaved()
+    {
+        await SignIn("anna");
+        var page = Open("/studienverlauf");
+
+        page.WaitForAssertion(() => page.FindAll("div[title='Jetzt Bewerten'] a")[0].Click(), Loading);
+        page.WaitForAssertion(() => Assert.Contains("Du hast dieses Studienheft bereits bewertet.", page.Markup), Loading);
+
+        page.WaitForAssertion(() => page.FindAll("div[title='Jetzt Bewerten'] a")[1].Click());
+        page.WaitForAssertion(() => page.FindAll(".k-window input[type=radio]")[1].Change(true), Loading);
+        page.FindAll(".k-window button").Single(b => b.TextContent == "Bewertung absenden").Click();
+
+        page.WaitForAssertion(() => Assert.Contains(ApiData("StudienheftEvaluationen"), e => (string?)e["Druckvorstufe"] == "MKT-01" && (int?)e["Antworten"]?[0]?["bewertung"] == 2), Loading);
+        Assert.Contains("Vielen Dank", page.Markup);
+    }
+
+    [Fact]
+    public async Task ACourseWithoutMaterialShowsOnlyThePlan()
+    {
+        await SignIn("anna");
+        await Storage.SetItemAsStringAsync(LayoutBasePage.KursKeyStorageKey, "K2");
+        var page = Open("/studienverlauf");
+
+        page.WaitForAssertion(() => Assert.Contains("Verlauf", Assert.Single(page.FindAll(".k-tabstrip-items [role=tab]")).TextContent), Loading);
+        page.WaitForAssertion(() => Assert.Contains("Trainingsprinzipien", page.Markup), Loading);
+    }
+
+    [Fact]
+    public async Task TheMediaLibraryShowsTheLearnersItemAndAnUnknownOneTheErrorDialog()
+    {
+        await SignIn("anna");
+        var page = Open("/mediathek/215");
+        page.WaitForAssertion(() => Assert.EndsWith("/vorlesung.mp4", page.Find("video").GetAttribute("src")), Loading);
+        Assert.Contains("Vorlesung Marktforschung", page.Markup);
+
+        page = Open("/mediathek/999");
+        page.WaitForAssertion(() => Assert.Contains("Fehler bei der Ermittlung des Studienmaterials.", page.Find(".k-dialog").TextContent), Loading);
+    }
+
+    /// <summary>The first render of the campus loads the learner, his notices and the page's lists one after another.</summary>
+    private static readonly TimeSpan Loading = TimeSpan.FromSeconds(30);
+
+    private JsonObject Vorlesung() => (JsonObject)ApiData("Studienmaterial").Single(m => (int?)m["LHID"] == 104)["ZusatzMaterial"]![0]!;
+}
