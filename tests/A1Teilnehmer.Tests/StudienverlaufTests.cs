@@ -20,7 +20,7 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
 
         page.WaitForAssertion(() => page.FindAll("button").First(b => b.InnerHtml.Contains("Wirtschaftsmathematik in Pdf-Viewer öffnen")).Click());
         page.WaitForAssertion(() => Assert.StartsWith("data:application/pdf;base64,", page.Find(".k-window iframe").GetAttribute("src")), Loading);
-        page.WaitForAssertion(() => Assert.Contains(ApiData("OCTracking"), t => (int?)t["material"]?["lhid"] == 101), Loading);
+        await Eventually(() => Assert.Contains(ApiData("OCTracking"), t => (int?)t["material"]?["lhid"] == 101));
 
         page.Find(".k-window button[data-action=Close]").Click();
         page.Find("button[title='Vorlage Hausarbeit']").Click();
@@ -37,7 +37,7 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
         var video = page.WaitForComponent<VideoItem>();
 
         await page.InvokeAsync(() => video.Instance.TimeUpdated(12));
-        page.WaitForAssertion(() => Assert.Equal("00:00:12", (string?)Vorlesung()["DokumentPosition"]), Loading);
+        await Eventually(() => Assert.Equal("00:00:12", (string?)Vorlesung()["DokumentPosition"]));
         await page.InvokeAsync(() => video.Instance.TimeUpdated(8));
 
         page.WaitForAssertion(() => Assert.Contains("00:00:12", page.Find(".k-progress-status").TextContent));
@@ -57,8 +57,8 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
         page.WaitForAssertion(() => page.FindAll(".k-window input[type=radio]")[1].Change(true), Loading);
         page.FindAll(".k-window button").Single(b => b.TextContent == "Bewertung absenden").Click();
 
-        page.WaitForAssertion(() => Assert.Contains(ApiData("StudienheftEvaluationen"), e => (string?)e["Druckvorstufe"] == "MKT-01" && (int?)e["Antworten"]?[0]?["bewertung"] == 2), Loading);
-        Assert.Contains("Vielen Dank", page.Markup);
+        await Eventually(() => Assert.Contains(ApiData("StudienheftEvaluationen"), e => (string?)e["Druckvorstufe"] == "MKT-01" && (int?)e["Antworten"]?[0]?["bewertung"] == 2));
+        page.WaitForAssertion(() => Assert.Contains("Vielen Dank", page.Markup), Loading);
     }
 
     [Fact]
@@ -86,6 +86,16 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
 
     /// <summary>The first render of the campus loads the learner, his notices and the page's lists one after another.</summary>
     private static readonly TimeSpan Loading = TimeSpan.FromSeconds(30);
+
+    /// <summary>Waits for what the page hands to the stand-in in the background, which renders nothing that bunit would wait for.</summary>
+    private static async Task Eventually(Action assertion)
+    {
+        for (var start = DateTime.Now; ; await Task.Delay(100))
+        {
+            try { assertion(); return; }
+            catch when (DateTime.Now - start < Loading) { }
+        }
+    }
 
     private JsonObject Vorlesung() => (JsonObject)ApiData("Studienmaterial").Single(m => (int?)m["LHID"] == 104)["ZusatzMaterial"]![0]!;
 }
