@@ -66,10 +66,6 @@ namespace A1TeilnehmerLibrary.Shared
                 // initialization completes before that, it is still false and the window opens in
                 // Default state.
                 windowState = isMediumDown ? WindowState.Maximized : WindowState.Default;
-                // This runs after the assignment from UseCampusWithAI above, so on the first load
-                // with a current course the floating AI button starts hidden. Only a later course
-                // change through KursChanged can show it.
-                showAIButton = false;
             }
         }
 
@@ -619,9 +615,7 @@ namespace A1TeilnehmerLibrary.Shared
                 builder.OpenComponent<Kurspicker>(9);
                 builder.AddComponentParameter(10, "Kurse", Teilnehmer.Kurse);
                 builder.AddComponentParameter(11, "SelectedKurs", SelectedKurs);
-                // This picker calls OnKursChanged directly instead of KursChanged, so a course
-                // chosen from the drawer does not update showAIButton.
-                builder.AddComponentParameter(12, "SelectedKursChanged", EventCallback.Factory.Create<KursBaseViewModel>(this, OnKursChanged));
+                builder.AddComponentParameter(12, "SelectedKursChanged", EventCallback.Factory.Create<KursBaseViewModel>(this, KursChanged));
                 builder.CloseComponent();
                 builder.CloseElement();
                 builder.CloseElement();

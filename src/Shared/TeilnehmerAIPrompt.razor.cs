@@ -97,6 +97,7 @@ namespace A1TeilnehmerLibrary.Shared
                 OutputItem = output
             };
             await HandlePromptRequest(args);
+            output.Output = args.Output;
         }
 
         private async Task OpenCitation(AzureChatCitationViewModel citation)
@@ -299,6 +300,17 @@ namespace A1TeilnehmerLibrary.Shared
                         __builder4.AddComponentParameter(79, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => CopyOutput(aiContext.Output)));
                         __builder4.AddAttribute(80, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
                             __builder5.AddContent(81, "Kopieren");
+                        }
+                        ));
+                        __builder4.CloseComponent();
+                        __builder4.OpenComponent<global::Telerik.Blazor.Components.TelerikButton>(92);
+                        __builder4.AddComponentParameter(93, "ThemeColor", "primary");
+                        __builder4.AddComponentParameter(94, "TabIndex", -1);
+                        __builder4.AddComponentParameter(95, "Icon", fontawesome.Wiederholen);
+                        __builder4.AddComponentParameter(96, "FillMode", "flat");
+                        __builder4.AddComponentParameter(97, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => HandleRetry(aiContext.Output)));
+                        __builder4.AddAttribute(98, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
+                            __builder5.AddContent(99, "Wiederholen");
                         }
                         ));
                         __builder4.CloseComponent();

@@ -117,7 +117,8 @@ public class TelerikWindow : ComponentBase
             ? "top:0;left:0;width:100vw;height:100vh;"
             : Top is { Length: > 0 } || Left is { Length: > 0 }
                 ? Css.Style(("top", Top), ("left", Left))
-                : "top:50%;left:50%;transform:translate(-50%,-50%);";
+                // Centred without a transform, so a window opened inside another one is placed on the page, not in it.
+                : "inset:0;margin:auto;width:fit-content;height:fit-content;";
         var size = maximized
             ? string.Empty
             : Css.Style(("width", Width), ("height", Height), ("max-width", MaxWidth ?? "100vw"), ("max-height", MaxHeight ?? "100vh"), ("min-height", MinHeight));
