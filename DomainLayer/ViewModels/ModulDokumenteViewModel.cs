@@ -12,4 +12,17 @@ public class ModulDokumenteViewModel
     public string? Dateigroeße { get; set; }
     public byte[]? PdfBytes { get; set; }
     public double? Position { get; set; }
+    public string? KursKey { get; set; }
+    public int Studid { get; set; }
+    public DateTime DatumVon { get; set; }
+    public Enums.DocumentType DokumentenTyp { get; set; }
+    public bool LoadPdfBytes { get; set; }
+    public bool Lernblitz { get; set; }
+    public string? LernblitzKey { get; set; }
+    public Enums.LernblitzTyp LernBlitzTyp { get; set; }
+    /// <summary>Where the learner stopped watching.</summary>
+    public TimeSpan? DokumentPosition { get; set; }
+    public bool DateiVorhandenMP4 { get; set; }
+    public string? VirtualFilePathMP4 { get; set; }
+    public long? DateigroeßeMP4 { get; set; }
 }

@@ -100,7 +100,8 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await Upload(page, "entwurf.txt");
         Until(page, () => Assert.Contains("entwurf.txt", page.Markup));
         page.Find(".k-window button[title='Löschen']").Click();
-        Until(page, () => Assert.DoesNotContain("entwurf.txt", page.Markup));
+        // While the delete runs the list gives way to a skeleton; it is back once the stand-in answered.
+        Until(page, () => { Assert.Empty(page.FindAll(".grid-skeleton")); Assert.DoesNotContain("entwurf.txt", page.Markup); });
         Assert.DoesNotContain(ApiData("Uploads"), u => (string?)u["Dateiname"] == "entwurf.txt");
 
         await Upload(page, "loesung.txt");

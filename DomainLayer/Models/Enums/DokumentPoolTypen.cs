@@ -6,5 +6,7 @@ public enum DokumentPoolTypen
     Modulmaterial = 1,
     Literatur = 2,
     Aufgaben = 3,
-    Zusatzmaterial = 4
+    Zusatzmaterial = 4,
+    Video = 10,
+    WBT = 11
 }

@@ -145,13 +145,13 @@ public static partial class TeilnehmerApi
     }
 
     /// <summary>
-    /// The questions on a study booklet of one of the learner's modules; none for an unknown booklet.
+    /// The questions on one of the learner's study booklets (module or study material); none for an unknown booklet.
     /// A booklet the learner has rated already comes with 208 Already Reported.
     /// </summary>
     public static object? GetStudienheftEvaluation(Call call)
     {
         var druckvorstufe = (string?)call["druckvorstufe"];
-        var lehreinheit = call.Data.Items("Lehreinheiten").FirstOrDefault(l => (string?)l["Druckvorstufe"] == druckvorstufe && HatModul(call, (Guid?)l["ModulId"]));
+        var lehreinheit = Studienheft(call, druckvorstufe);
         if (lehreinheit is null) return null;
         var evaluation = new JsonObject(Data.NodeOptions)
         {
@@ -164,11 +164,11 @@ public static partial class TeilnehmerApi
             : evaluation;
     }
 
-    /// <summary>Keeps the learner's answers on a study booklet of his modules.</summary>
+    /// <summary>Keeps the learner's answers on one of his study booklets.</summary>
     public static object? SaveStudienheftEvaluation(Call call)
     {
         var evaluation = call["evaluation"];
-        Lehreinheit(call, (string?)evaluation?["druckvorstufe"]);
+        if (Studienheft(call, (string?)evaluation?["druckvorstufe"]) is null) throw new ApiException(HttpStatusCode.NotFound);
         call.Data.List("StudienheftEvaluationen").Add(new JsonObject(Data.NodeOptions)
         {
             ["Studid"] = call.Studid,
@@ -284,6 +284,11 @@ public static partial class TeilnehmerApi
         call.Data.Items("TeilnehmerModule").Any(tm => (int?)tm["Studid"] == call.Studid && (Guid?)tm["ModulId"] == modulId);
 
     /// <summary>A teaching unit of one of the learner's modules by its print stage; 404 otherwise.</summary>
+    /// <summary>One of the learner's study booklets by its print stage: a teaching unit of his modules or a booklet of his study material.</summary>
+    private static JsonObject? Studienheft(Call call, string? druckvorstufe) =>
+        call.Data.Items("Lehreinheiten").FirstOrDefault(l => (string?)l["Druckvorstufe"] == druckvorstufe && HatModul(call, (Guid?)l["ModulId"]))
+        ?? MeinStudienmaterial(call).FirstOrDefault(m => (string?)m["LehrformId"] == "l" && (string?)m["Dateiname"] == druckvorstufe);
+
     private static JsonObject Lehreinheit(Call call, string? druckvorstufe) =>
         call.Data.Items("Lehreinheiten").FirstOrDefault(l => (string?)l["Druckvorstufe"] == druckvorstufe && HatModul(call, (Guid?)l["ModulId"]))
         ?? throw new ApiException(HttpStatusCode.NotFound);
