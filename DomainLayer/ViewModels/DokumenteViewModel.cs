@@ -8,7 +8,7 @@ public class DokumenteViewModel
     public string? Dateiname { get; set; }
     public bool LoadPdfBytes { get; set; }
     public byte[]? PdfBytes { get; set; }
-    public long Dateigroeße { get; set; }
+    public long? Dateigroeße { get; set; }
     public bool DateiVorhanden { get; set; }
     /// <summary>1 PDF, 10 video, 11 web-based training, 17 podcast (the document pools).</summary>
     public int DokumentenTyp { get; set; }
