@@ -17,14 +17,7 @@ public static class AktenDateien
     /// <summary>Keeps each posted file with the applicant's prerequisite; another's or an unknown one: 404.</summary>
     private static async Task<IResult> Upload(HttpRequest request, Store store, int id)
     {
-        var form = await request.ReadFormAsync();
-        var files = new List<(IFormFile File, byte[] Bytes)>();
-        foreach (var file in form.Files)
-        {
-            using var stream = new MemoryStream();
-            await file.CopyToAsync(stream);
-            files.Add((file, stream.ToArray()));
-        }
+        var files = await Uploads.Read((await request.ReadFormAsync()).Files);
         return store.Write(data =>
         {
             var fehler = Pruefen(data, request, id);

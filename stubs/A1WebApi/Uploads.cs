@@ -15,13 +15,7 @@ public static class Uploads
     {
         var form = await context.Request.ReadFormAsync();
         var token = context.Request.Headers.Authorization.ToString().Replace("Bearer ", "");
-        var files = new List<(IFormFile File, byte[] Bytes)>();
-        foreach (var file in form.Files)
-        {
-            using var stream = new MemoryStream();
-            await file.CopyToAsync(stream);
-            files.Add((file, stream.ToArray()));
-        }
+        var files = await Read(form.Files);
         return store.Write(data =>
         {
             var learner = data.LearnerByToken(token);
@@ -105,4 +99,17 @@ public static class Uploads
 
     public static bool IsProfilbild(Data data, string path) =>
         data.Items("Profilbilder").Any(b => path == $"profilbild/{b["ProfilbildId"]}");
+
+    /// <summary>The posted files with their bytes, read before the data is locked.</summary>
+    public static async Task<List<(IFormFile File, byte[] Bytes)>> Read(IEnumerable<IFormFile> files)
+    {
+        var read = new List<(IFormFile File, byte[] Bytes)>();
+        foreach (var file in files)
+        {
+            using var stream = new MemoryStream();
+            await file.CopyToAsync(stream);
+            read.Add((file, stream.ToArray()));
+        }
+        return read;
+    }
 }
