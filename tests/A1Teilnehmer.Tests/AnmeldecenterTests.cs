@@ -1,4 +1,5 @@
 using Bunit;
+using Bunit.TestDoubles;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -8,13 +9,10 @@ namespace A1Teilnehmer.Tests;
 /// <summary>Enrolment centre: admission route, prerequisites with their state, contracts, the applicant kept on the page.</summary>
 public class AnmeldecenterTests() : CampusTestContext("anmeldecenter.json")
 {
-    /// <summary>Each step waits for the stand-in's answer, which a busy machine may give late.</summary>
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
-
-    private static void Choose(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, int dropDown, string text)
+    private void Choose(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, int dropDown, string text)
     {
-        page.FindAll(".k-dropdownlist button")[dropDown].Click();
-        page.FindAll("li").First(li => li.TextContent.Trim() == text).Click();
+        Act(() => page.FindAll(".k-dropdownlist button")[dropDown].Click());
+        Act(() => page.FindAll("li").First(li => li.TextContent.Trim() == text).Click());
     }
 
     [Fact]
@@ -22,16 +20,19 @@ public class AnmeldecenterTests() : CampusTestContext("anmeldecenter.json")
     {
         await SignIn("david");
         var page = Open("/anmeldecenter");
-        page.WaitForAssertion(() => Assert.Contains("Bitte wähle zunächst Deinen Zulassungsweg", page.Markup), Wait);
+        page.WaitForAssertion(() => Assert.Contains("Bitte wähle zunächst Deinen Zulassungsweg", page.Markup));
 
         Choose(page, 0, "Hochschulreife");
         Choose(page, 1, "Nein");
-        page.FindAll("button").First(b => b.TextContent.Contains("Weiter zum nächsten Anmeldeschritt")).Click();
+        Act(() => page.FindAll("button").First(b => b.TextContent.Contains("Weiter zum nächsten Anmeldeschritt")).Click());
 
-        page.WaitForAssertion(() => Assert.Contains("Studiengang: BWL", page.Markup), Wait);
-        var akte = ApiData("StudentAkten").Single(a => (int)a["StudentAkteId"]! == 1);
-        Assert.Equal((1, false), ((int)akte["ZulassungswegId"]!, (bool)akte["ImmatrikulationAndereHS"]!));
-        Assert.Contains(ApiData("StudentVoraussetzungen"), v => (int)v["StudentAkteId"]! == 1 && (int)v["VoraussetzungId"]! == 3);
+        page.WaitForAssertion(() => Assert.Contains("Studiengang: BWL", page.Markup));
+        await Eventually(() =>
+        {
+            var akte = ApiData("StudentAkten").Single(a => (int)a["StudentAkteId"]! == 1);
+            Assert.Equal((1, false), ((int)akte["ZulassungswegId"]!, (bool)akte["ImmatrikulationAndereHS"]!));
+            Assert.Contains(ApiData("StudentVoraussetzungen"), v => (int)v["StudentAkteId"]! == 1 && (int)v["VoraussetzungId"]! == 3);
+        });
     }
 
     [Fact]
@@ -39,7 +40,7 @@ public class AnmeldecenterTests() : CampusTestContext("anmeldecenter.json")
     {
         await SignIn("eva");
         var page = Open("/anmeldecenter");
-        page.WaitForAssertion(() => Assert.Equal(5, page.FindAll("tbody tr").Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(5, page.FindAll("tbody tr").Count));
 
         string Status(string name) => page.FindAll("tbody tr").Single(r => r.TextContent.Contains(name)).Children.Last().TextContent.Trim();
         Assert.Contains("Geprüft", Status("Personalausweis"));
@@ -54,14 +55,14 @@ public class AnmeldecenterTests() : CampusTestContext("anmeldecenter.json")
     {
         await SignIn("eva");
         var page = Open("/anmeldecenter");
-        page.WaitForAssertion(() => page.FindAll("button").First(b => b.TextContent.Contains("Voraussetzungen verwalten")).Click(), Wait);
-        page.WaitForAssertion(() => page.FindAll("button").First(b => b.TextContent.Contains("Verträge")).Click(), Wait);
+        Act(() => page.FindAll("button").First(b => b.TextContent.Contains("Voraussetzungen verwalten")).Click());
+        Act(() => page.FindAll("button").First(b => b.TextContent.Contains("Verträge")).Click());
 
-        page.WaitForAssertion(() => page.FindAll("span").First(s => s.TextContent.Contains("Download studienvertrag.pdf")).Click(), Wait);
-        page.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations, i => i.Identifier == "open" && ((string)i.Arguments[0]!).StartsWith("material/") && ((string)i.Arguments[0]!).EndsWith("/studienvertrag.pdf")), Wait);
+        Act(() => page.FindAll("span").First(s => s.TextContent.Contains("Download studienvertrag.pdf")).Click());
+        await Eventually(() => Assert.Contains(JSInterop.Invocations, i => i.Identifier == "open" && ((string)i.Arguments[0]!).StartsWith("material/") && ((string)i.Arguments[0]!).EndsWith("/studienvertrag.pdf")));
 
-        page.WaitForAssertion(() => page.FindAll("span").First(s => s.TextContent.Contains("Download alt.pdf")).Click(), Wait);
-        page.WaitForAssertion(() => Assert.Contains("Fehler bei der Verbindung zum Datendienst", page.Markup), Wait);
+        Act(() => page.FindAll("span").First(s => s.TextContent.Contains("Download alt.pdf")).Click());
+        page.WaitForAssertion(() => Assert.Contains("Fehler bei der Verbindung zum Datendienst", page.Markup));
     }
 
     [Fact]
@@ -69,15 +70,16 @@ public class AnmeldecenterTests() : CampusTestContext("anmeldecenter.json")
     {
         await SignIn("david");
         var page = Open("/anmeldecenter");
-        page.WaitForAssertion(() => Assert.Contains("Willkommen im Anmeldecenter", page.Markup), Wait);
+        page.WaitForAssertion(() => Assert.Contains("Willkommen im Anmeldecenter", page.Markup));
         var navigation = Services.GetRequiredService<NavigationManager>();
 
         navigation.NavigateTo("/hilfe");
+        await Eventually(() => Assert.Equal(NavigationState.Prevented, ((BunitNavigationManager)navigation).History.First().State));
         Assert.EndsWith("/anmeldecenter", navigation.Uri);
 
         await DisposeComponentsAsync();
         await SignIn("anna");
         page = Open("/anmeldecenter");
-        page.WaitForAssertion(() => Assert.Equal(navigation.BaseUri, navigation.Uri), Wait);
+        await Eventually(() => Assert.Equal(navigation.BaseUri, navigation.Uri));
     }
 }

@@ -13,12 +13,12 @@ public class CampusShellTests() : CampusTestContext()
     public void SigningInThroughTheLayoutsLoginFormShowsTheLearner()
     {
         var campus = Open("/notFound");
-        campus.WaitForElement("#username").Change("anna");
-        campus.Find("#password").Change("Campus-2026");
-        campus.Find("form.login-form").Submit();
+        Act(() => campus.Find("#username").Change("anna"));
+        Act(() => campus.Find("#password").Change("Campus-2026"));
+        Act(() => campus.Find("form.login-form").Submit());
 
         // On a small screen the learner is shown in the drawer that the app bar's menu opens.
-        campus.WaitForElement(".appbar-row .p-2").Click();
+        Act(() => campus.Find(".appbar-row .p-2").Click());
         campus.WaitForAssertion(() => Assert.Contains("Anna Test", campus.Markup));
     }
 
@@ -26,9 +26,9 @@ public class CampusShellTests() : CampusTestContext()
     public void AWrongPasswordShowsTheLayoutsMessage()
     {
         var campus = Open("/notFound");
-        campus.WaitForElement("#username").Change("anna");
-        campus.Find("#password").Change("falsch");
-        campus.Find("form.login-form").Submit();
+        Act(() => campus.Find("#username").Change("anna"));
+        Act(() => campus.Find("#password").Change("falsch"));
+        Act(() => campus.Find("form.login-form").Submit());
 
         campus.WaitForAssertion(() => Assert.Contains("Die Login-Daten waren nicht korrekt", campus.Find(".alert-danger").TextContent));
     }
@@ -41,7 +41,7 @@ public class CampusShellTests() : CampusTestContext()
 
         var campus = Open("/notFound");
 
-        campus.WaitForAssertion(() => Assert.Contains(ApiData("Aktivitaeten"), a => (string?)a["KursKey"] == "K1"));
+        await Eventually(() => Assert.Contains(ApiData("Aktivitaeten"), a => (string?)a["KursKey"] == "K1"));
         Assert.Equal("gibt-es-nicht", Storage[LayoutBasePage.KursKeyStorageKey]);
     }
 
@@ -67,8 +67,8 @@ public class CampusShellTests() : CampusTestContext()
         var campus = Open("/notFound?token=" + token);
 
         var navigation = Services.GetRequiredService<NavigationManager>();
-        campus.WaitForAssertion(() => Assert.EndsWith("/notFound", navigation.Uri));
-        campus.WaitForAssertion(() => Assert.Contains(ApiData("Aktivitaeten"), a => (int?)a["Studid"] == 1));
+        await Eventually(() => Assert.EndsWith("/notFound", navigation.Uri));
+        await Eventually(() => Assert.Contains(ApiData("Aktivitaeten"), a => (int?)a["Studid"] == 1));
     }
 
     [Fact]
@@ -79,6 +79,6 @@ public class CampusShellTests() : CampusTestContext()
         var campus = Open("/notFound");
 
         var navigation = Services.GetRequiredService<NavigationManager>();
-        campus.WaitForAssertion(() => Assert.EndsWith("/anmeldecenter", navigation.Uri));
+        await Eventually(() => Assert.EndsWith("/anmeldecenter", navigation.Uri));
     }
 }

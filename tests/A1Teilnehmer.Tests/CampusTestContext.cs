@@ -3,6 +3,7 @@ using A1Teilnehmer.Host.Components;
 using A1TeilnehmerLibrary.Classes;
 using Blazored.LocalStorage;
 using Bunit;
+using Bunit.Rendering;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Components;
@@ -25,12 +26,14 @@ public class CampusTestContext : BunitContext, IAsyncLifetime
 {
     private WebApplication? api;
 
+    /// <summary>How long a step waits: the campus and its stand-in talk over real HTTP on a busy machine.</summary>
+    protected static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
+
     // As the host: German dates, times and numbers.
-    // The stand-in answers over real HTTP: waits allow for a busy machine.
     static CampusTestContext()
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
-        DefaultWaitTimeout = TimeSpan.FromSeconds(15);
+        DefaultWaitTimeout = Wait;
     }
 
     /// <summary>The data file under Data/ the stand-in starts with; the platform the host runs.</summary>
@@ -90,4 +93,29 @@ public class CampusTestContext : BunitContext, IAsyncLifetime
     /// <summary>The items of a list of the stand-in's data as they are now, e.g. to see that a job changed them.</summary>
     protected List<JsonObject> ApiData(string list) =>
         api!.Services.GetRequiredService<A1WebApi.Store>().Read(data => data.Items(list).Select(i => (JsonObject)i.DeepClone()).ToList());
+
+    /// <summary>
+    /// Finds an element and acts on it in one step on the renderer's thread, so no render comes
+    /// between; while the element is not there yet, or a render replaced its handler before the event
+    /// reached it, the step is tried again.
+    /// </summary>
+    protected void Act(Action action)
+    {
+        for (var until = DateTime.Now + Wait; ; Thread.Sleep(50))
+        {
+            try { Renderer.Dispatcher.InvokeAsync(action).GetAwaiter().GetResult(); return; }
+            catch (Exception e) when (e is UnknownEventHandlerIdException or ElementNotFoundException or InvalidOperationException or ArgumentException
+                && DateTime.Now < until) { }
+        }
+    }
+
+    /// <summary>Polls an assertion on what renders nothing bunit could wait for (the stand-in's data, navigation, storage) until it holds.</summary>
+    protected static async Task Eventually(Action assertion)
+    {
+        for (var until = DateTime.Now + Wait; ; await Task.Delay(100))
+        {
+            try { assertion(); return; }
+            catch when (DateTime.Now < until) { }
+        }
+    }
 }

@@ -6,16 +6,12 @@ namespace A1Teilnehmer.Tests;
 /// <summary>Community and contacts: fellow learners, writing them a message, the contacts.</summary>
 public class CommunityTests() : CampusTestContext("community.json")
 {
-    /// <summary>Each step waits for the stand-in's answer, which a busy machine may give late.</summary>
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
-
     private IRenderedComponent<A1Teilnehmer.Host.Components.Routes> OpenMessageToLena()
     {
         var page = Open("/community/teil");
-        page.WaitForAssertion(() => Assert.Contains("Lena Nachbar", page.Markup), Wait);
-        // The layout may still render around the list, so the button is looked up again until a click lands.
-        page.WaitForAssertion(() => page.FindAll("button").First(b => b.TextContent.Contains("Nachricht schreiben")).Click(), Wait);
-        page.WaitForElement("form.k-form", Wait);
+        page.WaitForAssertion(() => Assert.Contains("Lena Nachbar", page.Markup));
+        Act(() => page.FindAll("button").First(b => b.TextContent.Contains("Nachricht schreiben")).Click());
+        page.WaitForElement("form.k-form");
         return page;
     }
 
@@ -25,15 +21,17 @@ public class CommunityTests() : CampusTestContext("community.json")
         await SignIn("anna");
         var page = OpenMessageToLena();
 
-        page.Find("form.k-form input.k-textbox").Change("Lerngruppe");
-        page.Find("form.k-form textarea").Change("<p>Hallo Lena</p>");
-        page.Find("form.k-form").Submit();
+        Act(() => page.Find("form.k-form input.k-textbox").Change("Lerngruppe"));
+        Act(() => page.Find("form.k-form textarea").Change("<p>Hallo Lena</p>"));
+        Act(() => page.Find("form.k-form").Submit());
 
-        page.WaitForAssertion(() => Assert.Contains("Die Nachricht wurde erfolgreich versendet.", page.Markup), Wait);
-        var message = Assert.Single(ApiData("ForumMessages"));
-        Assert.Equal((1, 11, "Lerngruppe", "<p>Hallo Lena</p>"),
-            ((int)message["FromUserId"]!, (int)message["ToUserId"]!, (string)message["Betreff"]!, (string)message["Nachricht"]!));
-        Assert.Empty(page.FindAll("form.k-form"));
+        page.WaitForAssertion(() => { Assert.Contains("Die Nachricht wurde erfolgreich versendet.", page.Markup); Assert.Empty(page.FindAll("form.k-form")); });
+        await Eventually(() =>
+        {
+            var message = Assert.Single(ApiData("ForumMessages"));
+            Assert.Equal((1, 11, "Lerngruppe", "<p>Hallo Lena</p>"),
+                ((int)message["FromUserId"]!, (int)message["ToUserId"]!, (string)message["Betreff"]!, (string)message["Nachricht"]!));
+        });
     }
 
     [Fact]
@@ -42,9 +40,9 @@ public class CommunityTests() : CampusTestContext("community.json")
         await SignIn("anna");
         var page = OpenMessageToLena();
 
-        page.Find("form.k-form").Submit();
+        Act(() => page.Find("form.k-form").Submit());
 
-        page.WaitForAssertion(() => Assert.Contains("Bitte gib einen Text ein.", page.Markup), Wait);
+        page.WaitForAssertion(() => Assert.Contains("Bitte gib einen Text ein.", page.Markup));
         Assert.Empty(ApiData("ForumMessages"));
     }
 
@@ -54,12 +52,12 @@ public class CommunityTests() : CampusTestContext("community.json")
         await SignIn("anna");
         var page = OpenMessageToLena();
 
-        page.Find("form.k-form .k-chip-remove-action").Click();
-        page.Find("form.k-form input.k-textbox").Change("Lerngruppe");
-        page.Find("form.k-form textarea").Change("Hallo");
-        page.Find("form.k-form").Submit();
+        Act(() => page.Find("form.k-form .k-chip-remove-action").Click());
+        Act(() => page.Find("form.k-form input.k-textbox").Change("Lerngruppe"));
+        Act(() => page.Find("form.k-form textarea").Change("Hallo"));
+        Act(() => page.Find("form.k-form").Submit());
 
-        page.WaitForAssertion(() => Assert.Contains("Fehler beim Versenden der E-Mail.", page.Markup), Wait);
+        page.WaitForAssertion(() => Assert.Contains("Fehler beim Versenden der E-Mail.", page.Markup));
         Assert.Empty(ApiData("ForumMessages"));
     }
 
@@ -68,13 +66,13 @@ public class CommunityTests() : CampusTestContext("community.json")
     {
         await SignIn("anna");
         var page = Open("/ansprechpartner");
-        page.WaitForAssertion(() => Assert.Contains("Petra Prüfer", page.Markup), Wait);
+        page.WaitForAssertion(() => Assert.Contains("Petra Prüfer", page.Markup));
         Assert.True(page.Markup.IndexOf("Studienberatung") < page.Markup.IndexOf("Prüfungsamt"));
 
-        page.Find("[title='Petra Prüfer']").Click();
+        Act(() => page.Find("[title='Petra Prüfer']").Click());
         Assert.DoesNotContain(page.FindAll(".k-window-title"), t => t.TextContent.Contains("Petra Prüfer"));
 
-        page.Find("[title='Sabine Rat']").Click();
-        page.WaitForAssertion(() => Assert.Contains(page.FindAll(".k-window"), w => w.TextContent.Contains("Sabine Rat") && w.TextContent.Contains("Ich berate Dich gern.")), Wait);
+        Act(() => page.Find("[title='Sabine Rat']").Click());
+        page.WaitForAssertion(() => Assert.Contains(page.FindAll(".k-window"), w => w.TextContent.Contains("Sabine Rat") && w.TextContent.Contains("Ich berate Dich gern.")));
     }
 }

@@ -17,14 +17,17 @@ public class HilfeTests() : CampusTestContext("hilfe.json")
         await SignIn("anna");
         var campus = Open("/support");
 
-        campus.WaitForElement("#support-betreff").Change("Video startet nicht");
-        campus.Find("#support-nachricht").Change("Das Tutorial lädt nicht.");
-        campus.Find("form.support-formular").Submit();
+        Act(() => campus.Find("#support-betreff").Change("Video startet nicht"));
+        Act(() => campus.Find("#support-nachricht").Change("Das Tutorial lädt nicht."));
+        Act(() => campus.Find("form.support-formular").Submit());
 
         campus.WaitForAssertion(() => Assert.Contains("Die Anfrage wurde erfolgreich versendet", campus.Markup));
-        var mail = Assert.Single(ApiData("Outbox"));
-        Assert.Equal("Video startet nicht", (string?)mail["Betreff"]);
-        Assert.Contains("Das Tutorial lädt nicht.<br/><br/>Client: Testbrowser; AppVersion: ", (string?)mail["Text"]);
+        await Eventually(() =>
+        {
+            var mail = Assert.Single(ApiData("Outbox"));
+            Assert.Equal("Video startet nicht", (string?)mail["Betreff"]);
+            Assert.Contains("Das Tutorial lädt nicht.<br/><br/>Client: Testbrowser; AppVersion: ", (string?)mail["Text"]);
+        });
     }
 
     [Fact]
@@ -33,7 +36,7 @@ public class HilfeTests() : CampusTestContext("hilfe.json")
         await SignIn("anna");
         var campus = Open("/support");
 
-        campus.WaitForElement("form.support-formular").Submit();
+        Act(() => campus.Find("form.support-formular").Submit());
 
         campus.WaitForAssertion(() => Assert.Contains("Bitte gib einen Betreff an.", campus.Markup));
         Assert.Contains("Bitte beschreibe Dein Anliegen.", campus.Markup);
@@ -48,10 +51,10 @@ public class HilfeTests() : CampusTestContext("hilfe.json")
         campus.WaitForAssertion(() => Assert.Equal(3, campus.FindAll(".k-stack-layout input[role=switch]").Count));
         Assert.Equal([true, true, true], campus.FindAll(".k-stack-layout input[role=switch]").Select(s => s.HasAttribute("checked")));
 
-        campus.FindAll(".k-stack-layout input[role=switch]")[0].Change(false);
-        campus.WaitForAssertion(() => Assert.Contains(ApiData("TeilnehmerPushSettings"), t => (int?)t["PushSettingId"] == 1 && (bool?)t["Active"] == false));
+        Act(() => campus.FindAll(".k-stack-layout input[role=switch]")[0].Change(false));
+        await Eventually(() => Assert.Contains(ApiData("TeilnehmerPushSettings"), t => (int?)t["PushSettingId"] == 1 && (bool?)t["Active"] == false));
 
-        campus.FindAll(".k-stack-layout input[role=switch]")[2].Change(false);
+        Act(() => campus.FindAll(".k-stack-layout input[role=switch]")[2].Change(false));
         campus.WaitForAssertion(() => Assert.Contains("Fehler beim Speichern der Push-Einstellungen.", campus.Find(".k-dialog").TextContent));
         Assert.DoesNotContain(ApiData("TeilnehmerPushSettings"), t => (int?)t["PushSettingId"] == 3);
     }
@@ -64,8 +67,7 @@ public class HilfeTests() : CampusTestContext("hilfe.json")
         await SignIn("anna");
         var campus = Open("/hilfe");
 
-        var video = campus.WaitForElement("video");
-        Assert.Equal("https://campus.example.org/videos/Tutorials/OnlineCampus/HS/OC_Tutorial_Hochschule_2024.mp4", video.GetAttribute("src"));
+        campus.WaitForAssertion(() => Assert.Equal("https://campus.example.org/videos/Tutorials/OnlineCampus/HS/OC_Tutorial_Hochschule_2024.mp4", campus.Find("video").GetAttribute("src")));
 
         Services.GetRequiredService<NavigationManager>().NavigateTo("/gibt-es-nicht");
         campus.WaitForAssertion(() => Assert.Contains("Diese Seite existiert nicht", campus.Markup));
@@ -83,6 +85,6 @@ public class HilfeDORBEDEXTests() : CampusTestContext("hilfe.json", "DORBEDEX")
 
         var campus = Open("/hilfe");
 
-        campus.WaitForAssertion(() => Assert.Equal(navigation.BaseUri, navigation.Uri));
+        await Eventually(() => Assert.Equal(navigation.BaseUri, navigation.Uri));
     }
 }

@@ -15,16 +15,19 @@ public class HochschulstatistikTests() : CampusTestContext("hochschulstatistik.j
 
         Waehle(page, "Einschreibungsart", "Ersteinschreibung");
         Waehle(page, "Zugangsberechtigung", "Fachhochschulreife");
-        page.Find("[data-field=ZugangsberechtigungJahr] input").Change("2015");
+        Act(() => page.Find("[data-field=ZugangsberechtigungJahr] input").Change("2015"));
         Waehle(page, "ZugangsberechtigungLand", "Nordrhein-Westfalen");
         Waehle(page, "ErsteinschreibungSemester", "Sommersemester 2024");
         Waehle(page, "ErsteinschreibungHochschule", "Universität zu Köln");
-        page.Find("form").Submit();
+        Act(() => page.Find("form").Submit());
 
         page.WaitForAssertion(() => Assert.Contains("Deine Daten wurden erfolgreich übermittelt", page.Markup));
-        var statistik = Assert.Single(ApiData("Hochschulstatistiken"));
-        Assert.Equal((1, 2, 2015, 1, 2, 2), ((int)statistik["EinschreibungsartId"]!, (int)statistik["ZugangsberechtigungId"]!, (int)statistik["ZugangsberechtigungJahr"]!,
-            (int)statistik["AbschlussId"]!, (int)statistik["ErsteinschreibungSemesterId"]!, (int)statistik["ErsteinschreibungHochschuleId"]!));
+        await Eventually(() =>
+        {
+            var statistik = Assert.Single(ApiData("Hochschulstatistiken"));
+            Assert.Equal((1, 2, 2015, 1, 2, 2), ((int)statistik["EinschreibungsartId"]!, (int)statistik["ZugangsberechtigungId"]!, (int)statistik["ZugangsberechtigungJahr"]!,
+                (int)statistik["AbschlussId"]!, (int)statistik["ErsteinschreibungSemesterId"]!, (int)statistik["ErsteinschreibungHochschuleId"]!));
+        });
 
         var campus = Open("/notFound");
         campus.WaitForAssertion(() => Assert.Contains("Allgemeine Meldung", campus.Markup));
@@ -37,7 +40,7 @@ public class HochschulstatistikTests() : CampusTestContext("hochschulstatistik.j
         await SignIn("anna");
         var page = Open("/hochschulstatistik");
 
-        page.WaitForElement("form").Submit();
+        Act(() => page.Find("form").Submit());
 
         page.WaitForAssertion(() => Assert.Contains("Bitte wähle die Art der Einschreibung.", page.Markup));
         Assert.DoesNotContain("Bitte wähle den angestrebten Abschluss.", page.Markup);
@@ -73,25 +76,23 @@ public class HochschulstatistikTests() : CampusTestContext("hochschulstatistik.j
         var page = Open("/hochschulstatistik");
         Waehle(page, "Einschreibungsart", "Ersteinschreibung");
         Waehle(page, "Zugangsberechtigung", "Fachhochschulreife");
-        page.Find("[data-field=ZugangsberechtigungJahr] input").Change("2015");
+        Act(() => page.Find("[data-field=ZugangsberechtigungJahr] input").Change("2015"));
         Waehle(page, "ZugangsberechtigungLand", "Hamburg");
         Waehle(page, "ErsteinschreibungSemester", "Sommersemester 2024");
         Waehle(page, "ErsteinschreibungHochschule", "IST-Hochschule");
 
         // The session has ended: the stand-in answers 401.
         await Storage.RemoveItemAsync("IST" + lorvirex.AcademyOne.DomainLayer.Core.HttpClients.A1HttpClient.UserTokenKeySuffix);
-        page.Find("form").Submit();
+        Act(() => page.Find("form").Submit());
 
         page.WaitForAssertion(() => Assert.Contains("Die Daten konnten nicht gespeichert werden.", page.Markup));
         Assert.True((bool)ApiData("Notifications")[0]["ShowHochschulstatistik"]!);
     }
 
-    private static void Waehle(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string id, string eintrag)
+    private void Waehle(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string id, string eintrag)
     {
-        page.WaitForElement($"#{id}").Click();
-        AngleSharp.Dom.IElement? option = null;
-        page.WaitForAssertion(() => option = Assert.Single(page.FindAll(".k-list-item"), li => li.TextContent.Trim() == eintrag));
-        option!.Click();
+        Act(() => page.Find($"#{id}").Click());
+        Act(() => page.FindAll(".k-list-item").Single(li => li.TextContent.Trim() == eintrag).Click());
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".k-list-item")));
     }
 }

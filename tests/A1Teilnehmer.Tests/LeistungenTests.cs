@@ -16,18 +16,21 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        page.Find("i[title='Termin buchen']").ParentElement!.Click();
+        Act(() => page.Find("i[title='Termin buchen']").ParentElement!.Click());
         Choose(page, "#pruefungsseminar", "Online");
         Choose(page, "#pruefungstermin", "10:00");
-        Until(page, () => Assert.False(Button(page, "Buchen").HasAttribute("disabled")));
-        Button(page, "Buchen").Click();
+        page.WaitForAssertion(() => Assert.False(Button(page, "Buchen").HasAttribute("disabled")));
+        Act(() => Button(page, "Buchen").Click());
 
-        Until(page, () => Assert.Contains("Die Klausur wurde erfolgreich gebucht!", page.Find(".k-dialog").TextContent));
-        page.Find(".k-dialog .btn-primary").Click();
-        Until(page, () => Assert.Contains("Online, 10.04.2099 10:00 - 12:00 Uhr", Row(page, "Kostenrechnung").TextContent));
-        var leistung = Leistung(1);
-        Assert.True((bool?)leistung["Angemeldet"]);
-        Assert.Equal(111, (int?)leistung["SeminarEinheitDetailId"]);
+        page.WaitForAssertion(() => Assert.Contains("Die Klausur wurde erfolgreich gebucht!", page.Find(".k-dialog").TextContent));
+        Act(() => page.Find(".k-dialog .btn-primary").Click());
+        page.WaitForAssertion(() => Assert.Contains("Online, 10.04.2099 10:00 - 12:00 Uhr", Row(page, "Kostenrechnung").TextContent));
+        await Eventually(() =>
+        {
+            var leistung = Leistung(1);
+            Assert.True((bool?)leistung["Angemeldet"]);
+            Assert.Equal(111, (int?)leistung["SeminarEinheitDetailId"]);
+        });
     }
 
     [Fact]
@@ -47,13 +50,13 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        page.Find("i[title='Termin buchen']").ParentElement!.Click();
+        Act(() => page.Find("i[title='Termin buchen']").ParentElement!.Click());
         Choose(page, "#pruefungsseminar", "Köln");
         Choose(page, "#pruefungstermin", "09:00");
 
-        Until(page, () => Assert.Contains("Du hast an diesem Termin um 09:00 Uhr bereits eine Buchung für Marketing", page.Find(".k-dialog").TextContent));
-        page.Find(".k-dialog .btn-primary").Click();
-        Assert.True(Button(page, "Buchen").HasAttribute("disabled"));
+        page.WaitForAssertion(() => Assert.Contains("Du hast an diesem Termin um 09:00 Uhr bereits eine Buchung für Marketing", page.Find(".k-dialog").TextContent));
+        Act(() => page.Find(".k-dialog .btn-primary").Click());
+        page.WaitForAssertion(() => Assert.True(Button(page, "Buchen").HasAttribute("disabled")));
     }
 
     [Fact]
@@ -62,20 +65,19 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        Row(page, "Marketing").QuerySelector("i[title='Termin ändern oder stornieren']")!.ParentElement!.Click();
+        Act(() => Row(page, "Marketing").QuerySelector("i[title='Termin ändern oder stornieren']")!.ParentElement!.Click());
         Choose(page, "#pruefungstermin", "13:00");
-        Until(page, () => Assert.False(Button(page, "Termin ändern").HasAttribute("disabled")));
-        Button(page, "Termin ändern").Click();
-        Until(page, () => Assert.Contains("Der Klausurtermin wurde erfolgreich geändert!", page.Find(".k-dialog").TextContent));
-        page.Find(".k-dialog .btn-primary").Click();
-        Assert.Equal(102, (int?)Leistung(2)["SeminarEinheitDetailId"]);
+        page.WaitForAssertion(() => Assert.False(Button(page, "Termin ändern").HasAttribute("disabled")));
+        Act(() => Button(page, "Termin ändern").Click());
+        page.WaitForAssertion(() => Assert.Contains("Der Klausurtermin wurde erfolgreich geändert!", page.Find(".k-dialog").TextContent));
+        Act(() => page.Find(".k-dialog .btn-primary").Click());
+        await Eventually(() => Assert.Equal(102, (int?)Leistung(2)["SeminarEinheitDetailId"]));
 
-        Until(page, () => Assert.Contains("13:00 - 15:00", Row(page, "Marketing").TextContent));
-        Until(page, () => Row(page, "Marketing").QuerySelector("i[title='Termin ändern oder stornieren']")!.ParentElement!.Click());
-        Until(page, () => Button(page, "Stornieren").Click());
-        Until(page, () => Assert.Contains("Die Klausur wurde erfolgreich storniert!", page.Find(".k-dialog").TextContent));
-        Assert.False((bool?)Leistung(2)["Angemeldet"]);
-        Assert.Null(Leistung(2)["SeminarEinheitDetailId"]);
+        page.WaitForAssertion(() => Assert.Contains("13:00 - 15:00", Row(page, "Marketing").TextContent));
+        Act(() => Row(page, "Marketing").QuerySelector("i[title='Termin ändern oder stornieren']")!.ParentElement!.Click());
+        Act(() => Button(page, "Stornieren").Click());
+        page.WaitForAssertion(() => Assert.Contains("Die Klausur wurde erfolgreich storniert!", page.Find(".k-dialog").TextContent));
+        await Eventually(() => { Assert.False((bool?)Leistung(2)["Angemeldet"]); Assert.Null(Leistung(2)["SeminarEinheitDetailId"]); });
     }
 
     [Fact]
@@ -84,8 +86,8 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        Button(page, "Prüfungsanmeldung").Click();
-        Until(page, () => Assert.Contains("„Statistik“ ist noch nicht bestanden.", page.Markup));
+        Act(() => Button(page, "Prüfungsanmeldung").Click());
+        page.WaitForAssertion(() => Assert.Contains("„Statistik“ ist noch nicht bestanden.", page.Markup));
         Choose(page, ".k-window #pruefungsseminar", "Köln");
         Assert.True(Button(page, "Anmelden").HasAttribute("disabled"));
     }
@@ -96,21 +98,21 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        page.Find("button[title='Das Dokument wurde noch nicht eingereicht']").Click();
+        Act(() => page.Find("button[title='Das Dokument wurde noch nicht eingereicht']").Click());
         await Upload(page, "entwurf.txt");
-        Until(page, () => Assert.Contains("entwurf.txt", page.Markup));
-        page.Find(".k-window button[title='Löschen']").Click();
+        page.WaitForAssertion(() => Assert.Contains("entwurf.txt", page.Markup));
+        Act(() => page.Find(".k-window button[title='Löschen']").Click());
         // While the delete runs the list gives way to a skeleton; it is back once the stand-in answered.
-        Until(page, () => { Assert.Empty(page.FindAll(".grid-skeleton")); Assert.DoesNotContain("entwurf.txt", page.Markup); });
-        Assert.DoesNotContain(ApiData("Uploads"), u => (string?)u["Dateiname"] == "entwurf.txt");
+        page.WaitForAssertion(() => { Assert.Empty(page.FindAll(".grid-skeleton")); Assert.DoesNotContain("entwurf.txt", page.Markup); });
+        await Eventually(() => Assert.DoesNotContain(ApiData("Uploads"), u => (string?)u["Dateiname"] == "entwurf.txt"));
 
         await Upload(page, "loesung.txt");
-        Until(page, "#cbEigenstaendingkeitsErklaerung").Change(true);
-        Button(page, "Abgeben").Click();
+        Act(() => page.Find("#cbEigenstaendingkeitsErklaerung").Change(true));
+        Act(() => Button(page, "Abgeben").Click());
 
-        Until(page, () => Assert.Contains("Die Arbeit wurde erfolgreich eingereicht.", page.Find(".k-dialog").TextContent));
-        Assert.Equal(2, (int?)Leistung(5)["Arbeitsschritt"]);
-        Assert.Equal(5, (int?)ApiData("Uploads").Single(u => (string?)u["Dateiname"] == "loesung.txt")["ModulLzDetailId"]);
+        page.WaitForAssertion(() => Assert.Contains("Die Arbeit wurde erfolgreich eingereicht.", page.Find(".k-dialog").TextContent));
+        await Eventually(() => Assert.Equal(2, (int?)Leistung(5)["Arbeitsschritt"]));
+        await Eventually(() => Assert.Equal(5, (int?)ApiData("Uploads").Single(u => (string?)u["Dateiname"] == "loesung.txt")["ModulLzDetailId"]));
     }
 
     [Fact]
@@ -119,17 +121,16 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        Until(page, "button[data-command=Add]").Click();
+        Act(() => page.Find("button[data-command=Add]").Click());
         Choose(page, ".k-window button[role=combobox]", "Wirtschaftsrecht");
-        Button(page, "Speichern").Click();
-        Until(page, () => Assert.Contains("Bitte laden Sie eine Datei hoch!", page.Markup));
+        Act(() => Button(page, "Speichern").Click());
+        page.WaitForAssertion(() => Assert.Contains("Bitte laden Sie eine Datei hoch!", page.Markup));
 
         await Upload(page, "attest.pdf");
-        Button(page, "Speichern").Click();
+        Act(() => Button(page, "Speichern").Click());
 
-        Until(page, () => Assert.Contains("Wirtschaftsrecht", page.FindAll("tr").Last().TextContent));
-        var attest = Assert.Single(ApiData("Atteste"));
-        Assert.Equal(3, (int?)attest["ModulLzDetailId"]);
+        page.WaitForAssertion(() => Assert.Contains("Wirtschaftsrecht", page.FindAll("tr").Last().TextContent));
+        await Eventually(() => Assert.Equal(3, (int?)Assert.Single(ApiData("Atteste"))["ModulLzDetailId"]));
     }
 
     [Fact]
@@ -138,16 +139,19 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        Row(page, "Webtest Buchführung").QuerySelector("button[title='Webtest starten']")!.Click();
-        Until(page, "input[id='1']").Change(true);
-        page.Find("input[id='4']").Change(true);
-        Button(page, "Webtest abschließen").Click();
+        Act(() => Row(page, "Webtest Buchführung").QuerySelector("button[title='Webtest starten']")!.Click());
+        Act(() => page.Find("input[id='1']").Change(true));
+        Act(() => page.Find("input[id='4']").Change(true));
+        Act(() => Button(page, "Webtest abschließen").Click());
 
-        Until(page, () => Assert.Contains("Du hast 1 von 2 Punkten erreicht. Damit hast Du den Webtest nicht bestanden.", page.Markup));
-        var leistung = Leistung(6);
-        Assert.Equal(1, (int?)leistung["Versuch"]);
-        Assert.False((bool?)leistung["Bestanden"]);
-        Assert.NotNull(leistung["VoterId"]);
+        page.WaitForAssertion(() => Assert.Contains("Du hast 1 von 2 Punkten erreicht. Damit hast Du den Webtest nicht bestanden.", page.Markup));
+        await Eventually(() =>
+        {
+            var leistung = Leistung(6);
+            Assert.Equal(1, (int?)leistung["Versuch"]);
+            Assert.False((bool?)leistung["Bestanden"]);
+            Assert.NotNull(leistung["VoterId"]);
+        });
     }
 
     [Fact]
@@ -156,12 +160,12 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("anna");
         var page = OpenLeistungen();
 
-        Row(page, "Webtest Steuern").QuerySelector("button[title='Webtest starten']")!.Click();
-        Until(page, () => Assert.Contains("Der Webtest kann aktuell nicht durchgeführt werden.", page.Find(".k-dialog").TextContent));
-        page.Find(".k-dialog .btn-primary").Click();
+        Act(() => Row(page, "Webtest Steuern").QuerySelector("button[title='Webtest starten']")!.Click());
+        page.WaitForAssertion(() => Assert.Contains("Der Webtest kann aktuell nicht durchgeführt werden.", page.Find(".k-dialog").TextContent));
+        Act(() => page.Find(".k-dialog .btn-primary").Click());
 
-        Row(page, "Webtest Steuern").QuerySelector("button[title='Ergebnis anzeigen']")!.Click();
-        Until(page, () => Assert.Contains("Fehler bei der Verbindung zum Datendienst!", page.Find(".k-dialog").TextContent));
+        Act(() => Row(page, "Webtest Steuern").QuerySelector("button[title='Ergebnis anzeigen']")!.Click());
+        page.WaitForAssertion(() => Assert.Contains("Fehler bei der Verbindung zum Datendienst!", page.Find(".k-dialog").TextContent));
     }
 
     [Fact]
@@ -170,8 +174,8 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         await SignIn("ben");
         var page = Open("/leistungen");
 
-        Until(page, () => Assert.Contains("Prüfungsleistungen", page.Markup));
-        Until(page, () => Assert.NotNull(page.Find(".k-tabstrip")));
+        page.WaitForAssertion(() => Assert.Contains("Prüfungsleistungen", page.Markup));
+        page.WaitForAssertion(() => Assert.NotNull(page.Find(".k-tabstrip")));
         Assert.Empty(page.FindAll(".k-tabstrip-items .nav-link"));
     }
 
@@ -179,7 +183,7 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
     private IRenderedComponent<Routes> OpenLeistungen()
     {
         var page = Open("/leistungen");
-        Until(page, () => Assert.NotEmpty(page.FindAll(".teilnehmer-buchbare-leistungen tr")));
+        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(".teilnehmer-buchbare-leistungen tr")));
         // The browser reports a 1500px wide window to every media query.
         foreach (var query in page.FindComponents<TelerikMediaQuery>())
         {
@@ -197,7 +201,7 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         using var http = new HttpClient();
         using var form = new MultipartFormDataContent { { new ByteArrayContent("Inhalt"u8.ToArray()) { Headers = { ContentType = new MediaTypeHeaderValue("text/plain") } }, "file", name } };
         var answer = await (await http.PostAsync(ApiUrl + "api/upload/save", form)).Content.ReadAsStringAsync();
-        var upload = page.FindComponents<TelerikUpload>().Last();
+        var upload = page.WaitForComponents<TelerikUpload>().Last();
         await page.InvokeAsync(() => upload.Instance.OnSuccess.InvokeAsync(new UploadSuccessEventArgs
         {
             Files = [new() { Name = name }],
@@ -206,17 +210,12 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         }));
     }
 
-    private static void Choose(IRenderedComponent<Routes> page, string dropDown, string text)
+    private void Choose(IRenderedComponent<Routes> page, string dropDown, string text)
     {
-        Until(page, () => Assert.False(page.Find(dropDown).HasAttribute("disabled")));
-        page.Find(dropDown).Click();
-        Until(page, () => page.FindAll("li[role=option]").First(option => option.TextContent.Contains(text)).Click());
+        page.WaitForAssertion(() => Assert.False(page.Find(dropDown).HasAttribute("disabled")));
+        Act(() => page.Find(dropDown).Click());
+        Act(() => page.FindAll("li[role=option]").First(option => option.TextContent.Contains(text)).Click());
     }
-
-    /// <summary>Waits for the campus and its stand-in, which share the machine with other work.</summary>
-    private static void Until(IRenderedComponent<Routes> page, Action assertion) => page.WaitForAssertion(assertion, TimeSpan.FromSeconds(10));
-
-    private static IElement Until(IRenderedComponent<Routes> page, string css) => page.WaitForElement(css, TimeSpan.FromSeconds(10));
 
     private static IElement Button(IRenderedComponent<Routes> page, string text) =>
         page.FindAll("button").First(button => button.TextContent.Trim() == text);

@@ -11,21 +11,19 @@ namespace A1Teilnehmer.Tests;
 /// <summary>Profile, messages, documents and payments.</summary>
 public class ProfilTests() : CampusTestContext("profil.json")
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
     [Fact]
     public async Task AMessageOpenedByItsAddressIsMarkedReadAndAnsweredToItsSender()
     {
         await SignIn("anna");
         var page = Open("/profil/nachrichten/1");
 
-        page.WaitForAssertion(() => Button(page, "Antworten").Click(), Wait);
-        Assert.False((bool?)Message(1)["IsNew"]);
-        page.WaitForElement("[data-field=MailSubject] input", Wait).Change("Danke");
-        page.Find("[data-field=MailBody] textarea").Change("<p>Danke für die Nachricht.</p>");
-        page.Find(".k-window-content form").Submit();
+        Act(() => Button(page, "Antworten").Click());
+        await Eventually(() => Assert.False((bool?)Message(1)["IsNew"]));
+        Act(() => page.Find("[data-field=MailSubject] input").Change("Danke"));
+        Act(() => page.Find("[data-field=MailBody] textarea").Change("<p>Danke für die Nachricht.</p>"));
+        Act(() => page.Find(".k-window-content form").Submit());
 
-        page.WaitForAssertion(() => Assert.Contains(ApiData("ForumMessages"), m => (int?)m["ToUserId"] == 601 && (string?)m["Betreff"] == "Danke"), Wait);
+        await Eventually(() => Assert.Contains(ApiData("ForumMessages"), m => (int?)m["ToUserId"] == 601 && (string?)m["Betreff"] == "Danke"));
     }
 
     [Theory]
@@ -37,11 +35,11 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await SignIn("anna");
         var page = Open("/profil");
 
-        page.WaitForElement("#tbPasswort", Wait).Change(passwort);
-        page.Find("#tbPasswort2").Change(wiederholung);
-        Button(page, "Passwort ändern").Click();
+        Act(() => page.Find("#tbPasswort").Change(passwort));
+        Act(() => page.Find("#tbPasswort2").Change(wiederholung));
+        Act(() => Button(page, "Passwort ändern").Click());
 
-        page.WaitForAssertion(() => Assert.Contains(meldung, page.Find(".alert.k-bg-warning").TextContent), Wait);
+        page.WaitForAssertion(() => Assert.Contains(meldung, page.Find(".alert.k-bg-warning").TextContent));
         Assert.Equal("Campus-2026", (string?)ApiData("Teilnehmer")[0]["Password"]);
     }
 
@@ -51,11 +49,11 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await SignIn("anna");
         var page = Open("/profil");
 
-        page.WaitForElement("#tbPasswort", Wait).Change("Neu-Pass-2027");
-        page.Find("#tbPasswort2").Change("Neu-Pass-2027");
-        Button(page, "Passwort ändern").Click();
+        Act(() => page.Find("#tbPasswort").Change("Neu-Pass-2027"));
+        Act(() => page.Find("#tbPasswort2").Change("Neu-Pass-2027"));
+        Act(() => Button(page, "Passwort ändern").Click());
 
-        page.WaitForAssertion(() => Assert.Contains("Das Passwort wurde erfolgreich geändert.", page.Markup), Wait);
+        page.WaitForAssertion(() => Assert.Contains("Das Passwort wurde erfolgreich geändert.", page.Markup));
         await SignIn("anna", "Neu-Pass-2027");
     }
 
@@ -65,11 +63,11 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await SignIn("anna");
         var page = Open("/profil/bescheinigungen");
         // The main address the certificates go to is loaded first.
-        page.WaitForAssertion(() => { Button(page, "Teilnahmebescheinigung"); Assert.DoesNotContain("Lade Daten", page.Markup); }, Wait);
+        page.WaitForAssertion(() => { Button(page, "Teilnahmebescheinigung"); Assert.DoesNotContain("Lade Daten", page.Markup); });
 
-        Button(page, "Teilnahmebescheinigung").Click();
+        Act(() => Button(page, "Teilnahmebescheinigung").Click());
 
-        var pdf = Pdf(page.WaitForElement("iframe[title=PDF]", Wait));
+        var pdf = Pdf(page.WaitForElement("iframe[title=PDF]"));
         Assert.StartsWith("%PDF-", pdf);
         Assert.Contains("Anna Test, Matrikelnummer 1, nimmt am Lehrgang", pdf);
         Assert.Contains("Hauptstraße 1", pdf);
@@ -81,16 +79,16 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await SignIn("anna");
         var page = Open("/profil/bescheinigungen");
         // The main address the certificates go to is loaded first.
-        page.WaitForAssertion(() => { Button(page, "Teilnahmebescheinigung"); Assert.DoesNotContain("Lade Daten", page.Markup); }, Wait);
+        page.WaitForAssertion(() => { Button(page, "Teilnahmebescheinigung"); Assert.DoesNotContain("Lade Daten", page.Markup); });
 
         ChooseYear(page, "2025");
-        Button(page, "Finanzamtsbescheinigung").Click();
-        page.WaitForAssertion(() => Assert.Contains("Fehlermeldung: No Content. Bitte wende Dich an Deinen Studienbetreuer.", page.Find(".k-dialog").TextContent), Wait);
-        page.Find(".k-dialog button").Click();
+        Act(() => Button(page, "Finanzamtsbescheinigung").Click());
+        page.WaitForAssertion(() => Assert.Contains("Fehlermeldung: No Content. Bitte wende Dich an Deinen Studienbetreuer.", page.Find(".k-dialog").TextContent));
+        Act(() => page.Find(".k-dialog button").Click());
 
         ChooseYear(page, "2026");
-        Button(page, "Finanzamtsbescheinigung").Click();
-        Assert.Contains("01.03.2026  Studiengebühr März  100,00 EUR", Pdf(page.WaitForElement("iframe[title=PDF]", Wait)));
+        Act(() => Button(page, "Finanzamtsbescheinigung").Click());
+        Assert.Contains("01.03.2026  Studiengebühr März  100,00 EUR", Pdf(page.WaitForElement("iframe[title=PDF]")));
     }
 
     [Fact]
@@ -98,19 +96,19 @@ public class ProfilTests() : CampusTestContext("profil.json")
     {
         await SignIn("anna");
         var page = Open("/zahlungsverlauf");
-        page.WaitForElement("div[title=PayPal]", Wait).Click();
+        Act(() => page.Find("div[title=PayPal]").Click());
         var zahlungen = page.FindComponent<Zahlungen>();
 
         _ = zahlungen.InvokeAsync(zahlungen.Instance.OnPaypalPayed);
-        page.WaitForAssertion(() => Assert.Contains(TeilnehmerComponentBaseClass.ServiceErrorMessage, page.Find(".k-dialog").TextContent), Wait);
-        page.Find(".k-dialog button").Click();
+        page.WaitForAssertion(() => Assert.Contains(TeilnehmerComponentBaseClass.ServiceErrorMessage, page.Find(".k-dialog").TextContent));
+        Act(() => page.Find(".k-dialog button").Click());
         Assert.Equal(100m, (decimal?)ApiData("Zahlungen")[1]["Offen"]);
 
         using var paypal = new HttpClient();
         (await paypal.PostAsJsonAsync(ApiUrl + "paypal/Capture", new { zahlungId = 2, betrag = 100m })).EnsureSuccessStatusCode();
         _ = zahlungen.InvokeAsync(zahlungen.Instance.OnPaypalPayed);
-        page.WaitForAssertion(() => Assert.Contains("Die Zahlung wurde erfolgreich per PayPal beglichen.", page.Find(".k-dialog").TextContent), Wait);
-        Assert.Equal(0m, (decimal?)ApiData("Zahlungen")[1]["Offen"]);
+        page.WaitForAssertion(() => Assert.Contains("Die Zahlung wurde erfolgreich per PayPal beglichen.", page.Find(".k-dialog").TextContent));
+        await Eventually(() => Assert.Equal(0m, (decimal?)ApiData("Zahlungen")[1]["Offen"]));
     }
 
     [Fact]
@@ -120,14 +118,14 @@ public class ProfilTests() : CampusTestContext("profil.json")
         var page = Open("/profil/profil");
 
         // The button shows before the period has loaded; the booking window needs the period.
-        page.WaitForAssertion(() => Assert.Contains("2028", Fieldset(page, "Aktueller Betreuungszeitraum").TextContent), Wait);
-        Button(page, "Kostenpflichtig verlängern").Click();
-        page.WaitForElement("#agb", Wait).Change(true);
-        page.Find("#datenschutz").Change(true);
-        page.FindAll(".k-window button").Single(b => b.TextContent.Trim() == "Kostenpflichtig verlängern").Click();
+        page.WaitForAssertion(() => Assert.Contains("2028", Fieldset(page, "Aktueller Betreuungszeitraum").TextContent));
+        Act(() => Button(page, "Kostenpflichtig verlängern").Click());
+        Act(() => page.Find("#agb").Change(true));
+        Act(() => page.Find("#datenschutz").Change(true));
+        Act(() => page.FindAll(".k-window button").Single(b => b.TextContent.Trim() == "Kostenpflichtig verlängern").Click());
 
-        page.WaitForAssertion(() => Assert.Equal(new DateTime(2029, 3, 30), (DateTime?)ApiData("Teilnehmer")[0]["Kurse"]![0]!["BetreungszeitraumEnde"]), Wait);
-        Assert.Contains(ApiData("Zahlungen"), z => (decimal?)z["Forderung"] == 300m && (decimal?)z["Offen"] == 300m);
+        await Eventually(() => Assert.Equal(new DateTime(2029, 3, 30), (DateTime?)ApiData("Teilnehmer")[0]["Kurse"]![0]!["BetreungszeitraumEnde"]));
+        await Eventually(() => Assert.Contains(ApiData("Zahlungen"), z => (decimal?)z["Forderung"] == 300m && (decimal?)z["Offen"] == 300m));
     }
 
     [Fact]
@@ -136,9 +134,9 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await SignIn("clara");
         var page = Open("/notFound");
 
-        page.WaitForAssertion(() => Button(page, "Beitreten").Click(), Wait);
+        Act(() => Button(page, "Beitreten").Click());
 
-        page.WaitForAssertion(() => Assert.True((bool?)ApiData("Teilnehmer")[1]["Kurse"]![0]!["IsAlumni"]), Wait);
+        await Eventually(() => Assert.True((bool?)ApiData("Teilnehmer")[1]["Kurse"]![0]!["IsAlumni"]));
     }
 
     [Fact]
@@ -147,13 +145,13 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await SignIn("anna");
         var page = Open("/profil/adresse");
 
-        page.WaitForElement("#Strasse", Wait).Change("Neue Straße 5");
-        page.Find("#Strasse").Closest("form")!.Submit();
-        page.WaitForAssertion(() => Assert.Equal("Neue Straße 5", (string?)ApiData("KontaktAdressen")[0]["Strasse"]), Wait);
+        Act(() => page.Find("#Strasse").Change("Neue Straße 5"));
+        Act(() => page.Find("#Strasse").Closest("form")!.Submit());
+        await Eventually(() => Assert.Equal("Neue Straße 5", (string?)ApiData("KontaktAdressen")[0]["Strasse"]));
 
-        page.Find("#PLZ").Change("");
-        page.Find("#PLZ").Closest("form")!.Submit();
-        page.WaitForAssertion(() => Assert.Contains("Bitte gib die PLZ an.", page.Markup), Wait);
+        Act(() => page.Find("#PLZ").Change(""));
+        Act(() => page.Find("#PLZ").Closest("form")!.Submit());
+        page.WaitForAssertion(() => Assert.Contains("Bitte gib die PLZ an.", page.Markup));
         Assert.Equal("40213", (string?)ApiData("KontaktAdressen")[0]["PLZ"]);
     }
 
@@ -163,11 +161,11 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await SignIn("anna");
         var page = Open("/profil/organisationsunterlagen");
 
-        page.WaitForAssertion(() => page.FindAll("a[role=button]").Single(a => a.TextContent.Contains("Ordnungen")).Click(), Wait);
-        page.WaitForAssertion(() => Button(page, "Prüfungsordnung").Click(), Wait);
+        Act(() => page.FindAll("a[role=button]").Single(a => a.TextContent.Contains("Ordnungen")).Click());
+        Act(() => Button(page, "Prüfungsordnung").Click());
 
-        Assert.Contains("Die Prüfungsordnung regelt die Fristen.", Pdf(page.WaitForElement("iframe[title=PDF]", Wait)));
-        page.WaitForAssertion(() => Assert.Contains(ApiData("OCTracking"), t => (int?)t["dokument"]?["dokumentId"] == 1 && (string?)t["KursKey"] == "K1"), Wait);
+        Assert.Contains("Die Prüfungsordnung regelt die Fristen.", Pdf(page.WaitForElement("iframe[title=PDF]")));
+        await Eventually(() => Assert.Contains(ApiData("OCTracking"), t => (int?)t["dokument"]?["dokumentId"] == 1 && (string?)t["KursKey"] == "K1"));
     }
 
     private System.Text.Json.Nodes.JsonObject Message(int id) => ApiData("ForumMessages").Single(m => (int?)m["MessageId"] == id);
@@ -178,10 +176,10 @@ public class ProfilTests() : CampusTestContext("profil.json")
     private static IElement Fieldset(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string legend) =>
         page.FindAll("fieldset").Single(f => f.QuerySelector("legend")?.TextContent == legend);
 
-    private static void ChooseYear(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string jahr)
+    private void ChooseYear(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string jahr)
     {
-        Fieldset(page, "Finanzamtsbescheinigung").QuerySelector("button[role=combobox]")!.Click();
-        page.WaitForAssertion(() => page.FindAll("li").Single(li => li.TextContent.Trim() == jahr).Click(), Wait);
+        Act(() => Fieldset(page, "Finanzamtsbescheinigung").QuerySelector("button[role=combobox]")!.Click());
+        Act(() => page.FindAll("li").Single(li => li.TextContent.Trim() == jahr).Click());
     }
 
     /// <summary>The text of the PDF the viewer shows (its data address holds the bytes).</summary>

@@ -19,7 +19,7 @@ public class SpecialsTests() : CampusTestContext("specials.json")
         Assert.DoesNotContain("Für Fitness", campus.Markup);
         Assert.Equal(["Specials", "Datenbanken"], campus.FindAll(".k-tabstrip-items button").Select(t => t.TextContent.Trim()));
 
-        Button(campus, "Mehr lesen").Click();
+        Act(() => Button(campus, "Mehr lesen").Click());
 
         campus.WaitForAssertion(() => Assert.Contains("Details für alle", campus.Markup));
     }
@@ -31,12 +31,10 @@ public class SpecialsTests() : CampusTestContext("specials.json")
 
         var campus = Open("/datenbanken");
         campus.WaitForAssertion(() => Assert.Equal(2, campus.FindAll(".datenbanken .k-card").Count));
-        campus.FindAll(".datenbanken button")[1].Click();
+        Act(() => campus.FindAll(".datenbanken button")[1].Click());
 
-        // The page tracks without waiting for it, so the test does.
-        for (var i = 0; i < 50 && ApiData("OCTracking").Count == 0; i++) await Task.Delay(100);
-        Assert.Contains(ApiData("OCTracking"), t => (string?)t["KursKey"] == "K1" && (string?)t["oCTracking"]?["titel"] == "Statistikportal");
-        JSInterop.VerifyInvoke("open");
+        await Eventually(() => Assert.Contains(ApiData("OCTracking"), t => (string?)t["KursKey"] == "K1" && (string?)t["oCTracking"]?["titel"] == "Statistikportal"));
+        await Eventually(() => JSInterop.VerifyInvoke("open"));
     }
 
     [Fact]
@@ -46,19 +44,19 @@ public class SpecialsTests() : CampusTestContext("specials.json")
         var campus = Open("/aktionen");
         campus.WaitForElement("input[type=radio]");
 
-        Button(campus, "Anmelden").Click();
+        Act(() => Button(campus, "Anmelden").Click());
         campus.WaitForAssertion(() => Assert.Contains("Bitte wähle zuerst eine Aktion aus.", campus.Find(".k-dialog").TextContent));
-        campus.Find(".k-dialog .btn-primary").Click();
+        Act(() => campus.Find(".k-dialog .btn-primary").Click());
 
-        campus.FindAll("input[type=radio]")[0].Change(true);
-        Button(campus, "Anmelden").Click();
+        Act(() => campus.FindAll("input[type=radio]")[0].Change(true));
+        Act(() => Button(campus, "Anmelden").Click());
         campus.WaitForAssertion(() => Assert.Contains("schon angemeldet", campus.Find(".k-dialog").TextContent));
-        campus.Find(".k-dialog .btn-primary").Click();
+        Act(() => campus.Find(".k-dialog .btn-primary").Click());
 
-        campus.FindAll("input[type=radio]")[1].Change(true);
-        Button(campus, "Anmelden").Click();
+        Act(() => campus.FindAll("input[type=radio]")[1].Change(true));
+        Act(() => Button(campus, "Anmelden").Click());
         campus.WaitForAssertion(() => Assert.Contains("„Bewerbungstraining“ angemeldet", campus.Find(".k-dialog").TextContent));
-        Assert.Contains(ApiData("AktionAnmeldungen"), a => (int?)a["Studid"] == 1 && (int?)a["AktionId"] == 2);
+        await Eventually(() => Assert.Contains(ApiData("AktionAnmeldungen"), a => (int?)a["Studid"] == 1 && (int?)a["AktionId"] == 2));
     }
 
     private static IElement Button(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> campus, string text) =>

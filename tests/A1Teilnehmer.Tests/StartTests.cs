@@ -24,7 +24,7 @@ public class StartTests() : CampusTestContext("start.json")
         });
         Assert.DoesNotContain("Meldung für einen anderen Studiengang", campus.Markup);
         Assert.NotEmpty(campus.FindAll(".homecard[title='Datenbanken']"));
-        Assert.NotNull(Storage["FinanzamtStorageKey"]);
+        await Eventually(() => Assert.NotNull(Storage["FinanzamtStorageKey"]));
     }
 
     [Fact]
@@ -47,7 +47,7 @@ public class StartTests() : CampusTestContext("start.json")
         var campus = Open("/");
 
         campus.WaitForAssertion(() => Assert.NotEmpty(campus.FindAll("#username")));
-        Assert.Null(Storage["IST_user_token"]);
+        await Eventually(() => Assert.Null(Storage["IST_user_token"]));
     }
 }
 

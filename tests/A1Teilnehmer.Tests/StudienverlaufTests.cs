@@ -15,16 +15,16 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
         await SignIn("anna");
         var page = Open("/studienverlauf");
 
-        page.WaitForAssertion(() => Assert.Contains("Marketing-Workshop", page.Markup), Loading);
+        page.WaitForAssertion(() => Assert.Contains("Marketing-Workshop", page.Markup));
         Assert.DoesNotContain("Trainingsprinzipien", page.Markup);
 
-        page.WaitForAssertion(() => page.FindAll("button").First(b => b.InnerHtml.Contains("Wirtschaftsmathematik in Pdf-Viewer öffnen")).Click());
-        page.WaitForAssertion(() => Assert.StartsWith("data:application/pdf;base64,", page.Find(".k-window iframe").GetAttribute("src")), Loading);
+        Act(() => page.FindAll("button").First(b => b.InnerHtml.Contains("Wirtschaftsmathematik in Pdf-Viewer öffnen")).Click());
+        page.WaitForAssertion(() => Assert.StartsWith("data:application/pdf;base64,", page.Find(".k-window iframe").GetAttribute("src")));
         await Eventually(() => Assert.Contains(ApiData("OCTracking"), t => (int?)t["material"]?["lhid"] == 101));
 
-        page.Find(".k-window button[data-action=Close]").Click();
-        page.Find("button[title='Vorlage Hausarbeit']").Click();
-        page.WaitForAssertion(() => Assert.StartsWith("data:application/pdf;base64,", page.Find(".k-window iframe").GetAttribute("src")), Loading);
+        Act(() => page.Find(".k-window button[data-action=Close]").Click());
+        Act(() => page.Find("button[title='Vorlage Hausarbeit']").Click());
+        page.WaitForAssertion(() => Assert.StartsWith("data:application/pdf;base64,", page.Find(".k-window iframe").GetAttribute("src")));
     }
 
     [Fact]
@@ -32,8 +32,8 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
     {
         await SignIn("anna");
         var page = Open("/studienverlauf");
-        page.WaitForAssertion(() => page.FindAll("tr").First(r => r.TextContent.Contains("Online-Vorlesungen")).QuerySelector("button")!.Click(), Loading);
-        page.WaitForElement("span[title=Start]").Click();
+        Act(() => page.FindAll("tr").First(r => r.TextContent.Contains("Online-Vorlesungen")).QuerySelector("button")!.Click());
+        Act(() => page.Find("span[title=Start]").Click());
         var video = page.WaitForComponent<VideoItem>();
 
         await page.InvokeAsync(() => video.Instance.TimeUpdated(12));
@@ -50,15 +50,15 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
         await SignIn("anna");
         var page = Open("/studienverlauf");
 
-        page.WaitForAssertion(() => page.FindAll("div[title='Jetzt Bewerten'] a")[0].Click(), Loading);
-        page.WaitForAssertion(() => Assert.Contains("Du hast dieses Studienheft bereits bewertet.", page.Markup), Loading);
+        Act(() => page.FindAll("div[title='Jetzt Bewerten'] a")[0].Click());
+        page.WaitForAssertion(() => Assert.Contains("Du hast dieses Studienheft bereits bewertet.", page.Markup));
 
-        page.WaitForAssertion(() => page.FindAll("div[title='Jetzt Bewerten'] a")[1].Click());
-        page.WaitForAssertion(() => page.FindAll(".k-window input[type=radio]")[1].Change(true), Loading);
-        page.FindAll(".k-window button").Single(b => b.TextContent == "Bewertung absenden").Click();
+        Act(() => page.FindAll("div[title='Jetzt Bewerten'] a")[1].Click());
+        Act(() => page.FindAll(".k-window input[type=radio]")[1].Change(true));
+        Act(() => page.FindAll(".k-window button").Single(b => b.TextContent == "Bewertung absenden").Click());
 
         await Eventually(() => Assert.Contains(ApiData("StudienheftEvaluationen"), e => (string?)e["Druckvorstufe"] == "MKT-01" && (int?)e["Antworten"]?[0]?["bewertung"] == 2));
-        page.WaitForAssertion(() => Assert.Contains("Vielen Dank", page.Markup), Loading);
+        page.WaitForAssertion(() => Assert.Contains("Vielen Dank", page.Markup));
     }
 
     [Fact]
@@ -68,8 +68,8 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
         await Storage.SetItemAsStringAsync(LayoutBasePage.KursKeyStorageKey, "K2");
         var page = Open("/studienverlauf");
 
-        page.WaitForAssertion(() => Assert.Contains("Verlauf", Assert.Single(page.FindAll(".k-tabstrip-items [role=tab]")).TextContent), Loading);
-        page.WaitForAssertion(() => Assert.Contains("Trainingsprinzipien", page.Markup), Loading);
+        page.WaitForAssertion(() => Assert.Contains("Verlauf", Assert.Single(page.FindAll(".k-tabstrip-items [role=tab]")).TextContent));
+        page.WaitForAssertion(() => Assert.Contains("Trainingsprinzipien", page.Markup));
     }
 
     [Fact]
@@ -77,24 +77,11 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
     {
         await SignIn("anna");
         var page = Open("/mediathek/215");
-        page.WaitForAssertion(() => Assert.EndsWith("/vorlesung.mp4", page.Find("video").GetAttribute("src")), Loading);
+        page.WaitForAssertion(() => Assert.EndsWith("/vorlesung.mp4", page.Find("video").GetAttribute("src")));
         Assert.Contains("Vorlesung Marktforschung", page.Markup);
 
         page = Open("/mediathek/999");
-        page.WaitForAssertion(() => Assert.Contains("Fehler bei der Ermittlung des Studienmaterials.", page.Find(".k-dialog").TextContent), Loading);
-    }
-
-    /// <summary>The first render of the campus loads the learner, his notices and the page's lists one after another.</summary>
-    private static readonly TimeSpan Loading = TimeSpan.FromSeconds(30);
-
-    /// <summary>Waits for what the page hands to the stand-in in the background, which renders nothing that bunit would wait for.</summary>
-    private static async Task Eventually(Action assertion)
-    {
-        for (var start = DateTime.Now; ; await Task.Delay(100))
-        {
-            try { assertion(); return; }
-            catch when (DateTime.Now - start < Loading) { }
-        }
+        page.WaitForAssertion(() => Assert.Contains("Fehler bei der Ermittlung des Studienmaterials.", page.Find(".k-dialog").TextContent));
     }
 
     private JsonObject Vorlesung() => (JsonObject)ApiData("Studienmaterial").Single(m => (int?)m["LHID"] == 104)["ZusatzMaterial"]![0]!;

@@ -13,23 +13,23 @@ public class UebenTests() : CampusTestContext("ueben.json")
     {
         await SignIn("anna");
         var page = Open("/ueben");
-        Card(page, "Üben").Click();
-        Card(page, "Management").Click();
+        Act(() => Card(page, "Üben").Click());
+        Act(() => Card(page, "Management").Click());
 
         // The exam has one catalogue, so practice mode opens at once; question 1012 was answered before.
         page.WaitForAssertion(() => Assert.Equal("1", Badge(page, "Unbeantwortet")));
         Assert.Equal("0", Badge(page, "Falsch beantwortet"));
         Assert.Equal("2", Badge(page, "Alle Fragen"));
 
-        Card(page, "Unbeantwortet").Click();
-        page.WaitForElement("input[id='10112']").Change(true);
-        page.Find("button[title='Lösung anzeigen']").Click();
+        Act(() => Card(page, "Unbeantwortet").Click());
+        Act(() => page.Find("input[id='10112']").Change(true));
+        Act(() => page.Find("button[title='Lösung anzeigen']").Click());
 
         page.WaitForAssertion(() => Assert.Contains("Zur nächsten Frage", page.Markup));
-        var eintrag = Assert.Single(ApiData("UebungsHistorie"), h => (int?)h["FrageId"] == 1011);
-        Assert.Contains(eintrag["Antworten"]!.AsArray(), a => (int?)a!["AntwortId"] == 10112 && (bool?)a["IsChecked"] == true);
+        await Eventually(() => Assert.Contains(Assert.Single(ApiData("UebungsHistorie"), h => (int?)h["FrageId"] == 1011)["Antworten"]!.AsArray(),
+            a => (int?)a!["AntwortId"] == 10112 && (bool?)a["IsChecked"] == true));
 
-        page.Find(".closable-header-close").Click();
+        Act(() => page.Find(".closable-header-close").Click());
         page.WaitForAssertion(() => Assert.Equal("1", Badge(page, "Falsch beantwortet")));
         Assert.Equal("0", Badge(page, "Unbeantwortet"));
     }
@@ -39,13 +39,13 @@ public class UebenTests() : CampusTestContext("ueben.json")
     {
         await SignIn("anna");
         var page = Open("/ueben");
-        Card(page, "Üben").Click();
-        Card(page, "Management").Click();
+        Act(() => Card(page, "Üben").Click());
+        Act(() => Card(page, "Management").Click());
 
-        page.WaitForElement("button[title='Übungsfragen zurücksetzen']").Click();
+        Act(() => page.Find("button[title='Übungsfragen zurücksetzen']").Click());
 
         page.WaitForAssertion(() => Assert.Equal("2", Badge(page, "Unbeantwortet")));
-        Assert.Empty(ApiData("UebungsHistorie"));
+        await Eventually(() => Assert.Empty(ApiData("UebungsHistorie")));
     }
 
     [Fact]
@@ -53,16 +53,16 @@ public class UebenTests() : CampusTestContext("ueben.json")
     {
         await SignIn("anna");
         var page = Open("/ueben");
-        Card(page, "Quiz").Click();
-        Card(page, "Marketing").Click();
+        Act(() => Card(page, "Quiz").Click());
+        Act(() => Card(page, "Marketing").Click());
 
         // Schema 1 scores each answer: Price ticked, Place missed, People left out gives 2 of 3.
-        page.WaitForElement("input[id='10211']").Change(true);
-        page.Find("button[title='Zum Ergebnis']").Click();
+        Act(() => page.Find("input[id='10211']").Change(true));
+        Act(() => page.Find("button[title='Zum Ergebnis']").Click());
 
         page.WaitForAssertion(() => Assert.Contains("(2/3)", page.Markup));
         Assert.Contains("Note 3+ (Leistung: \"befriedigend\")", page.Find(".container").TextContent);
-        Assert.Contains(ApiData("QuizHistorie"), q => (int?)q["PruefungId"] == 2 && (int?)q["QuizPunkte"] == 9);
+        await Eventually(() => Assert.Contains(ApiData("QuizHistorie"), q => (int?)q["PruefungId"] == 2 && (int?)q["QuizPunkte"] == 9));
     }
 
     [Fact]
@@ -70,14 +70,14 @@ public class UebenTests() : CampusTestContext("ueben.json")
     {
         await SignIn("anna");
         var page = Open("/ueben");
-        Card(page, "Meine Ergebnisse").Click();
-        Card(page, "Marketing").Click();
+        Act(() => Card(page, "Meine Ergebnisse").Click());
+        Act(() => Card(page, "Marketing").Click());
 
         page.WaitForAssertion(() => Assert.Contains("Note 2 (Leistung: \"gut\")", page.Markup));
-        page.FindAll("div[role=button]").Single(b => b.TextContent.Contains("Ergebnisse zurücksetzen")).Click();
+        Act(() => page.FindAll("div[role=button]").Single(b => b.TextContent.Contains("Ergebnisse zurücksetzen")).Click());
 
         page.WaitForAssertion(() => Assert.Contains("Du hast diesen Quiz noch nicht absolviert", page.Markup));
-        Assert.Empty(ApiData("QuizHistorie"));
+        await Eventually(() => Assert.Empty(ApiData("QuizHistorie")));
     }
 
     [Theory]
@@ -88,18 +88,14 @@ public class UebenTests() : CampusTestContext("ueben.json")
         await SignIn("anna");
         await Storage.SetItemAsStringAsync(LayoutBasePage.KursKeyStorageKey, "K2");
         var page = Open("/ueben");
-        Card(page, "Üben").Click();
-        Card(page, pruefung).Click();
+        Act(() => Card(page, "Üben").Click());
+        Act(() => Card(page, pruefung).Click());
 
         page.WaitForAssertion(() => Assert.Contains(meldung, page.Markup));
     }
 
-    private static IElement Card(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string titel)
-    {
-        IElement? card = null;
-        page.WaitForAssertion(() => card = Assert.Single(page.FindAll(".quiz-katalog-card"), c => c.GetAttribute("title") == titel));
-        return card!;
-    }
+    private static IElement Card(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string titel) =>
+        page.FindAll(".quiz-katalog-card").Single(c => c.GetAttribute("title") == titel);
 
     private static string? Badge(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string titel) =>
         page.FindAll(".quiz-katalog-card").SingleOrDefault(c => c.GetAttribute("title") == titel)?.QuerySelector(".badge")?.TextContent.Trim();
