@@ -94,6 +94,10 @@ public class CampusTestContext : BunitContext, IAsyncLifetime
     protected List<JsonObject> ApiData(string list) =>
         api!.Services.GetRequiredService<A1WebApi.Store>().Read(data => data.Items(list).Select(i => (JsonObject)i.DeepClone()).ToList());
 
+    /// <summary>Adds an item to a list of the stand-in's data, as an outside service would.</summary>
+    protected void ApiAdd(string list, object item) =>
+        api!.Services.GetRequiredService<A1WebApi.Store>().Write(data => { data.List(list).Add(A1WebApi.Data.ToNode(item)); return true; });
+
     /// <summary>
     /// Finds an element and acts on it in one step on the renderer's thread, so no render comes
     /// between; while the element is not there yet, or a render replaced its handler before the event

@@ -104,8 +104,8 @@ public class ProfilTests() : CampusTestContext("profil.json")
         Act(() => page.Find(".k-dialog button").Click());
         Assert.Equal(100m, (decimal?)ApiData("Zahlungen")[1]["Offen"]);
 
-        using var paypal = new HttpClient();
-        (await paypal.PostAsJsonAsync(ApiUrl + "paypal/Capture", new { zahlungId = 2, betrag = 100m })).EnsureSuccessStatusCode();
+        // PayPal has the payment only once this test records it.
+        ApiAdd("PayPalZahlungen", new { ZahlungID = 2, Betrag = 100m, Datum = DateTime.Now });
         _ = zahlungen.InvokeAsync(zahlungen.Instance.OnPaypalPayed);
         page.WaitForAssertion(() => Assert.Contains("Die Zahlung wurde erfolgreich per PayPal beglichen.", page.Find(".k-dialog").TextContent));
         await Eventually(() => Assert.Equal(0m, (decimal?)ApiData("Zahlungen")[1]["Offen"]));

@@ -1,5 +1,6 @@
 // Stand-in for the institute's web API server(s): the learner's payments and where he pays them
-// (area "teilnehmer"); a PayPal payment counts only once the billing stand-in (PaypalApi) has it.
+// (area "teilnehmer"). PayPal, the billing service, is not reachable: a payment counts only once the
+// list "PayPalZahlungen" has it, which nothing but a test writes, so a payment through the campus stays unpaid.
 using System.Net;
 using System.Text.Json.Nodes;
 
