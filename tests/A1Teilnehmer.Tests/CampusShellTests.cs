@@ -23,9 +23,14 @@ public class CampusShellTests() : CampusTestContext()
     }
 
     [Fact]
-    public void AWrongPasswordShowsTheLayoutsMessage()
+    public void AnEmptyUserNameIsRefusedByTheFormAndAWrongPasswordShowsTheLayoutsMessage()
     {
         var campus = Open("/notFound");
+        Act(() => campus.Find("#password").Change("falsch"));
+        Act(() => campus.Find("form.login-form").Submit());
+        campus.WaitForAssertion(() => Assert.Contains("Bitte gib Deinen Benutzernamen ein.", campus.Find(".validation-message").TextContent));
+        Assert.Empty(campus.FindAll(".alert-danger"));
+
         Act(() => campus.Find("#username").Change("anna"));
         Act(() => campus.Find("#password").Change("falsch"));
         Act(() => campus.Find("form.login-form").Submit());
