@@ -55,7 +55,7 @@ public static class AktenDateien
 
     private static IResult? Pruefen(Data data, HttpRequest request, int id)
     {
-        var learner = data.LearnerByToken(request.Headers.Authorization.ToString().Replace("Bearer ", ""));
+        var learner = data.LearnerByToken(Api.Token(request));
         if (learner is null) return Results.Unauthorized();
         var akten = data.Items("StudentAkten").Where(a => (int?)a["Studid"] == (int?)learner["Studid"]).Select(a => (int?)a["StudentAkteId"]).ToHashSet();
         var eintrag = data.Items("StudentVoraussetzungen").FirstOrDefault(e => (int?)e["StudentVoraussetzungId"] == id && akten.Contains((int?)e["StudentAkteId"]));

@@ -45,7 +45,7 @@ public static class Api
         }
 
         var args = (await JsonNode.ParseAsync(context.Request.Body) as JsonObject) ?? new JsonObject();
-        var token = context.Request.Headers.Authorization.ToString().Replace("Bearer ", "");
+        var token = Token(context.Request);
         return store.Write(data =>
         {
             var call = new Call(data, args, token, data.LearnerByToken(token)) { BaseUrl = $"{context.Request.Scheme}://{context.Request.Host}/" };
@@ -68,6 +68,9 @@ public static class Api
             }
         });
     }
+
+    /// <summary>The sign-in token of the request's bearer header ("" without one).</summary>
+    public static string Token(HttpRequest request) => request.Headers.Authorization.ToString().Replace("Bearer ", "");
 }
 
 /// <summary>Marks a route that answers without a signed-in learner.</summary>

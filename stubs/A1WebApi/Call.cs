@@ -21,15 +21,18 @@ public class Call(Data data, JsonObject args, string token, JsonObject? learner)
 
     public T? Arg<T>(string name) => Args[name] is { } node ? node.Deserialize<T>(Data.JsonOptions) : default;
 
+    /// <summary>The learner's courses.</summary>
+    public IEnumerable<JsonObject> Kurse => Learner?["Kurse"]?.AsArray().OfType<JsonObject>() ?? [];
+
     /// <summary>
     /// The course the call is for: the key named in the arguments (<c>kursKey</c>, or that of the
-    /// <c>teilnehmer</c> argument), which must be one of the learner's courses, else 403.
+    /// <c>teilnehmer</c> argument; names match without regard to case), which must be one of the
+    /// learner's courses, else 403.
     /// </summary>
     public JsonObject Kurs(string? kursKey = null)
     {
-        kursKey ??= (string?)Args["kursKey"] ?? (string?)Args["teilnehmer"]?["kursKey"] ?? (string?)Args["kurskey"];
-        return Learner?["Kurse"]?.AsArray().OfType<JsonObject>().FirstOrDefault(k => (string?)k["KursKey"] == kursKey)
-            ?? throw new ApiException(HttpStatusCode.Forbidden);
+        kursKey ??= (string?)Args["kursKey"] ?? (string?)Args["teilnehmer"]?["kursKey"];
+        return Kurse.FirstOrDefault(k => (string?)k["KursKey"] == kursKey) ?? throw new ApiException(HttpStatusCode.Forbidden);
     }
 
     public string KursKey => (string)Kurs()["KursKey"]!;
@@ -39,5 +42,12 @@ public class Call(Data data, JsonObject args, string token, JsonObject? learner)
     {
         var kursKey = KursKey;
         return Data.Items(list).Where(i => (int?)i["Studid"] == Studid && (i["KursKey"] is null || (string?)i["KursKey"] == kursKey));
+    }
+
+    /// <summary>The items of a list that belong to the call's course, whoever they are for.</summary>
+    public IEnumerable<JsonObject> OfKurs(string list)
+    {
+        var kursKey = KursKey;
+        return Data.Items(list).Where(i => (string?)i["KursKey"] == kursKey);
     }
 }

@@ -14,7 +14,7 @@ public static class Uploads
     public static async Task<IResult> Save(HttpContext context, Store store)
     {
         var form = await context.Request.ReadFormAsync();
-        var token = context.Request.Headers.Authorization.ToString().Replace("Bearer ", "");
+        var token = Api.Token(context.Request);
         var files = await Read(form.Files);
         return store.Write(data =>
         {
@@ -81,12 +81,11 @@ public static class Uploads
     {
         var file = (await context.Request.ReadFormAsync()).Files.FirstOrDefault();
         if (file is null || !file.ContentType.StartsWith("image/")) return Results.StatusCode(StatusCodes.Status415UnsupportedMediaType);
-        using var stream = new MemoryStream();
-        await file.CopyToAsync(stream);
+        var bytes = (await Read([file]))[0].Bytes;
         return store.Write(data =>
         {
             var id = data.NextId("Profilbilder", "ProfilbildId");
-            data.List("Profilbilder").Add(new JsonObject(Data.NodeOptions) { ["ProfilbildId"] = id, ["Dateiname"] = file.FileName, ["ContentType"] = file.ContentType, ["Inhalt"] = Convert.ToBase64String(stream.ToArray()) });
+            data.List("Profilbilder").Add(new JsonObject(Data.NodeOptions) { ["ProfilbildId"] = id, ["Dateiname"] = file.FileName, ["ContentType"] = file.ContentType, ["Inhalt"] = Convert.ToBase64String(bytes) });
             return Results.Text($"profilbild/{id}");
         });
     }

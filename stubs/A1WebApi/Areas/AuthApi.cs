@@ -30,7 +30,7 @@ public static class AuthApi
     /// is an open file of the enrolment centre, and a learner with nothing but those only
     /// has the enrolment centre.
     /// </summary>
-    public static JsonObject CampusTeilnehmer(Call call)
+    internal static JsonObject CampusTeilnehmer(Call call)
     {
         var teilnehmer = (JsonObject)call.Learner!.DeepClone();
         teilnehmer.Remove("Username");

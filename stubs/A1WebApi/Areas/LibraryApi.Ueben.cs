@@ -10,8 +10,7 @@ public static partial class LibraryApi
     /// <summary>The exams of the learner's course, each with its catalogues' titles and how many questions a quiz draws of each.</summary>
     public static JsonArray GetTeilnehmerPruefungen(Call call)
     {
-        var kursKey = call.KursKey;
-        return new JsonArray(call.Data.Items("Pruefungen").Where(p => (string?)p["KursKey"] == kursKey).Select(p =>
+        return new JsonArray(call.OfKurs("Pruefungen").Select(p =>
         {
             var libraries = p["Libraries"]!.AsArray().OfType<JsonObject>().Select(l => (JsonNode)new JsonObject(Data.NodeOptions)
             {
@@ -43,7 +42,7 @@ public static partial class LibraryApi
     {
         var library = call.Data.Items("Libraries").FirstOrDefault(l => (int?)l["LibraryId"] == libraryId)
             ?? throw new ApiException(HttpStatusCode.NotFound);
-        var kurse = call.Learner!["Kurse"]!.AsArray().Select(k => (string?)k!["KursKey"]).ToHashSet();
+        var kurse = call.Kurse.Select(k => (string?)k["KursKey"]).ToHashSet();
         if (!call.Data.Items("Pruefungen").Any(p => kurse.Contains((string?)p["KursKey"]) && p["Libraries"]!.AsArray().Any(l => (int?)l!["LibraryId"] == libraryId)))
         {
             throw new ApiException(HttpStatusCode.Forbidden);

@@ -22,7 +22,7 @@ public static partial class TeilnehmerApi
     public static AzureOpenAIResponse GetOpenAIResponse(Call call)
     {
         var index = (string?)call["request"]?["searchIndexName"];
-        var kurs = call.Learner!["Kurse"]?.AsArray().OfType<JsonObject>().FirstOrDefault(k => string.Equals((string?)k["SearchIndexAI"], index, StringComparison.OrdinalIgnoreCase))
+        var kurs = call.Kurse.FirstOrDefault(k => string.Equals((string?)k["SearchIndexAI"], index, StringComparison.OrdinalIgnoreCase))
             ?? throw new ApiException(HttpStatusCode.Forbidden);
         var gesucht = Woerter((string?)call["request"]?["prompt"]);
         var treffer = call.Data.Items("Dokumente").Where(d => (string?)d["KursKey"] == (string?)kurs["KursKey"] && d["Text"] is not null)

@@ -6,11 +6,7 @@ namespace A1WebApi.Areas;
 public static partial class TeilnehmerApi
 {
     /// <summary>The contacts of the learner's course.</summary>
-    public static JsonArray GetAnsprechpartnerAsync(Call call)
-    {
-        var kursKey = call.KursKey;
-        return new JsonArray(call.Data.Items("Ansprechpartner").Where(a => (string?)a["KursKey"] == kursKey).Select(a => a.DeepClone()).ToArray());
-    }
+    public static JsonArray GetAnsprechpartnerAsync(Call call) => new(call.OfKurs("Ansprechpartner").Select(a => a.DeepClone()).ToArray());
 
     /// <summary>
     /// The other community members of the learner's course ("k"), course of study ("s"), faculty

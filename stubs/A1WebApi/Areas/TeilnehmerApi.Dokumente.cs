@@ -14,7 +14,7 @@ public static partial class TeilnehmerApi
     /// <summary>A document of one of the learner's courses with its file; its bytes when asked for (LoadPdfBytes).</summary>
     public static JsonObject GetOrganisationsunterlagenDetails(Call call)
     {
-        var kurse = call.Learner!["Kurse"]?.AsArray().Select(k => (string?)k?["KursKey"]).ToHashSet() ?? new();
+        var kurse = call.Kurse.Select(k => (string?)k["KursKey"]).ToHashSet();
         var dokument = call.Data.Items("Dokumente").FirstOrDefault(d => (int?)d["DokumentId"] == (int?)call["dokument"]?["dokumentId"] && kurse.Contains((string?)d["KursKey"]))
             ?? throw new ApiException(HttpStatusCode.NotFound);
         var details = Dokument(call, dokument);
@@ -26,11 +26,7 @@ public static partial class TeilnehmerApi
     }
 
     /// <summary>The documents of a kind of the call's course.</summary>
-    private static IEnumerable<JsonObject> Dokumente(Call call, string art)
-    {
-        var kursKey = call.KursKey;
-        return call.Data.Items("Dokumente").Where(d => (string?)d["KursKey"] == kursKey && (string?)d["Art"] == art);
-    }
+    private static IEnumerable<JsonObject> Dokumente(Call call, string art) => call.OfKurs("Dokumente").Where(d => (string?)d["Art"] == art);
 
     /// <summary>The document with its file as the server has it: a podcast's MP3, a video's MP4, a training's address (its Dateiname), else the file of its text.</summary>
     private static JsonObject Dokument(Call call, JsonObject dokument)

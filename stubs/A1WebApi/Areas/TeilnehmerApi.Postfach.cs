@@ -34,7 +34,7 @@ public static partial class TeilnehmerApi
     public static JsonArray GetForumEmpfaenger(Call call)
     {
         var kursKey = call.KursKey;
-        var betreuer = call.Data.Items("Kursbetreuer").Where(b => (string?)b["KursKey"] == kursKey)
+        var betreuer = call.OfKurs("Kursbetreuer")
             .Select(b => new JsonObject(Data.NodeOptions) { ["BetreuerID"] = b["BetreuerID"]?.DeepClone(), ["Vorname"] = b["Vorname"]?.DeepClone(), ["Nachname"] = b["Nachname"]?.DeepClone() });
         var mitlernende = call.Data.Items("Teilnehmer")
             .Where(t => (int?)t["Studid"] != call.Studid && t["Kurse"]!.AsArray().Any(k => (string?)k?["KursKey"] == kursKey))

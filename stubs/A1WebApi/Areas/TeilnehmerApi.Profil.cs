@@ -18,7 +18,7 @@ public static partial class TeilnehmerApi
     public static JsonObject JoinAlumniCampus(Call call)
     {
         var profil = SaveProfil(call);
-        foreach (var kurs in call.Learner!["Kurse"]!.AsArray().OfType<JsonObject>().Where(k => (string?)k["StatusId"] is "m" or "o"))
+        foreach (var kurs in call.Kurse.Where(k => (string?)k["StatusId"] is "m" or "o"))
         {
             kurs["IsAlumni"] = true;
             kurs["Rolle"] = 3;

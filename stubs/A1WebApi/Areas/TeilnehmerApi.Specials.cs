@@ -8,7 +8,7 @@ public static partial class TeilnehmerApi
 {
     /// <summary>The databases of the course.</summary>
     public static JsonArray GetDatenbanken(Call call) =>
-        new(call.Data.Items("Datenbanken").Where(d => (string?)d["KursKey"] == call.KursKey).Select(d => d.DeepClone()).ToArray());
+        new(call.OfKurs("Datenbanken").Select(d => d.DeepClone()).ToArray());
 
     /// <summary>The actions of the learner's platform open to the course (or to every course), each with whether the learner has signed up.</summary>
     public static JsonArray GetAktionen(Call call) =>

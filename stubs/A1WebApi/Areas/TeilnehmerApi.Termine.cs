@@ -275,10 +275,9 @@ public static partial class TeilnehmerApi
     /// <summary>The units of the learner's course, or of the course module <c>teilnehmerModulId</c> names.</summary>
     private static IEnumerable<JsonObject> Einheiten(Call call)
     {
-        var kursKey = call.KursKey;
         var teilnehmerModulId = call.Arg<Guid?>("teilnehmerModulId");
         var modulId = teilnehmerModulId is null ? (Guid?)null : (Guid?)call.Mine("TeilnehmerModule").FirstOrDefault(tm => (Guid?)tm["TeilnehmerModulId"] == teilnehmerModulId)?["ModulId"] ?? Guid.Empty;
-        return call.Data.Items("SeminarEinheiten").Where(s => (string?)s["KursKey"] == kursKey && (modulId is null || (Guid?)s["ModulId"] == modulId));
+        return call.OfKurs("SeminarEinheiten").Where(s => modulId is null || (Guid?)s["ModulId"] == modulId);
     }
 
     private static IEnumerable<JsonObject> Buchbar(Call call, List<int>? formen)
@@ -294,7 +293,7 @@ public static partial class TeilnehmerApi
     }
 
     private static JsonObject EinheitDesKurses(Call call) =>
-        call.Data.Items("SeminarEinheiten").FirstOrDefault(s => (int?)s["SeminarEinheitId"] == (int?)call["seminarEinheitId"] && (string?)s["KursKey"] == call.KursKey)
+        call.OfKurs("SeminarEinheiten").FirstOrDefault(s => (int?)s["SeminarEinheitId"] == (int?)call["seminarEinheitId"])
         ?? throw new ApiException(HttpStatusCode.NotFound);
 
     private static DateTime? Frist(JsonObject einheit) => ((DateTime?)einheit["DatumVon"])?.Date.AddDays(-((int?)einheit["AnmeldeFristInTagenVorher"] ?? 0));

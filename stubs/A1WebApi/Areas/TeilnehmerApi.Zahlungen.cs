@@ -12,11 +12,7 @@ public static partial class TeilnehmerApi
     public static JsonArray GetZahlungen(Call call) => new(call.Mine("Zahlungen").Select(z => (JsonNode)Zahlung(z)).ToArray());
 
     /// <summary>The course's payee and how it takes payments ("Zahlungsinformationen"); none: 204.</summary>
-    public static JsonNode? GetZahlungsInformationen(Call call)
-    {
-        var kursKey = call.KursKey;
-        return call.Data.Items("Zahlungsinformationen").FirstOrDefault(z => (string?)z["KursKey"] == kursKey);
-    }
+    public static JsonNode? GetZahlungsInformationen(Call call) => call.OfKurs("Zahlungsinformationen").FirstOrDefault();
 
     /// <summary>
     /// Books what PayPal has captured for an open charge of the learner: paid now, by
