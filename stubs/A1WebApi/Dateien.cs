@@ -15,13 +15,13 @@ public static class Dateien
         return bytes is null ? Results.NotFound() : Results.File(bytes, ContentType(name), enableRangeProcessing: true);
     });
 
-    /// <summary>The study materials of all learners, each followed by its extra material.</summary>
-    public static IEnumerable<JsonObject> Studienmaterial(Data data) =>
-        data.Items("Studienmaterial").SelectMany(m => new[] { m }.Concat(m["ZusatzMaterial"]?.AsArray().OfType<JsonObject>() ?? []));
+    /// <summary>The study materials, each followed by its extra material.</summary>
+    public static IEnumerable<JsonObject> MitZusatzmaterial(IEnumerable<JsonObject> materialien) =>
+        materialien.SelectMany(m => new[] { m }.Concat(m["ZusatzMaterial"]?.AsArray().OfType<JsonObject>() ?? []));
 
     public static JsonObject? Item(Data data, string list, int id) => list switch
     {
-        "studienmaterial" => Studienmaterial(data).FirstOrDefault(m => (int?)m["StudiumDokumentId"] == id),
+        "studienmaterial" => MitZusatzmaterial(data.Items("Studienmaterial")).FirstOrDefault(m => (int?)m["StudiumDokumentId"] == id),
         "dokumente" => data.Items("Dokumente").FirstOrDefault(d => (int?)d["DokumentId"] == id),
         _ => null
     };

@@ -1,7 +1,6 @@
 // Stand-in for the document management service (area "dms"): the learner's certificate of
 // participation and his tax-office certificate, PDFs made from his data, addressed to one of his
 // addresses.
-using System.Globalization;
 using System.Net;
 using System.Text.Json.Nodes;
 
@@ -9,8 +8,6 @@ namespace A1WebApi.Areas;
 
 public static partial class DmsApi
 {
-    private static readonly CultureInfo De = CultureInfo.GetCultureInfo("de-DE");
-
     /// <summary>
     /// That the learner takes part in the course in his support period; with his record
     /// (showLeistung), the final documents he has received for it.
@@ -24,13 +21,13 @@ public static partial class DmsApi
             "",
             $"{TeilnehmerApi.Name(call.Learner!)}, Matrikelnummer {call.Studid}, nimmt am Lehrgang",
             $"{kurs["Studiengang"]} ({kurs["KursKey"]}) teil.",
-            $"Betreuungszeitraum: {TeilnehmerApi.Datum(kurs["BetreungszeitraumStart"], De)} - {TeilnehmerApi.Datum(kurs["BetreungszeitraumEnde"], De)}"]).ToList();
+            $"Betreuungszeitraum: {TeilnehmerApi.Datum(kurs["BetreungszeitraumStart"], TeilnehmerApi.De)} - {TeilnehmerApi.Datum(kurs["BetreungszeitraumEnde"], TeilnehmerApi.De)}"]).ToList();
         if ((bool?)call["showLeistung"] == true)
         {
             zeilen.AddRange(["", "Leistungsnachweis:"]);
-            zeilen.AddRange(call.Mine("Abschlussdokumente").OrderBy(d => (DateTime?)d["Druckdatum"]).Select(d => $"{TeilnehmerApi.Datum(d["Druckdatum"], De)}  {d["Name"]}").DefaultIfEmpty("Noch keine Leistungen."));
+            zeilen.AddRange(call.Mine("Abschlussdokumente").OrderBy(d => (DateTime?)d["Druckdatum"]).Select(d => $"{TeilnehmerApi.Datum(d["Druckdatum"], TeilnehmerApi.De)}  {d["Name"]}").DefaultIfEmpty("Noch keine Leistungen."));
         }
-        zeilen.AddRange(["", $"Ausgestellt am {DateTime.Today.ToString("d", De)}"]);
+        zeilen.AddRange(["", $"Ausgestellt am {DateTime.Today.ToString("d", TeilnehmerApi.De)}"]);
         return TeilnehmerApi.PdfAntwort(zeilen.ToArray());
     }
 
@@ -51,18 +48,18 @@ public static partial class DmsApi
             "",
             $"{TeilnehmerApi.Name(call.Learner!)}, Matrikelnummer {call.Studid}, hat im Jahr {jahr} für den Lehrgang",
             $"{kurs["Studiengang"]} ({kurs["KursKey"]}) folgende Zahlungen geleistet:",
-            ""]).Concat(zahlungen.Select(z => $"{TeilnehmerApi.Datum(z["Eingang"], De)}  {z["Gebuehrart"]}  {((decimal?)z["Betrag"])?.ToString("N2", De)} EUR")).Concat([
-            $"Summe: {zahlungen.Sum(z => (decimal?)z["Betrag"] ?? 0).ToString("N2", De)} EUR",
+            ""]).Concat(zahlungen.Select(z => $"{TeilnehmerApi.Datum(z["Eingang"], TeilnehmerApi.De)}  {z["Gebuehrart"]}  {((decimal?)z["Betrag"])?.ToString("N2", TeilnehmerApi.De)} EUR")).Concat([
+            $"Summe: {zahlungen.Sum(z => (decimal?)z["Betrag"] ?? 0).ToString("N2", TeilnehmerApi.De)} EUR",
             "",
-            $"Ausgestellt am {DateTime.Today.ToString("d", De)}"]).ToArray());
+            $"Ausgestellt am {DateTime.Today.ToString("d", TeilnehmerApi.De)}"]).ToArray());
     }
 
     /// <summary>The learner's course and the address the certificate goes to; another learner: 403, an address not his: 404.</summary>
     private static (JsonObject Kurs, JsonObject Adresse) Anfrage(Call call)
     {
-        if ((int?)call["studid"] != call.Studid) throw new ApiException(HttpStatusCode.Forbidden);
+        TeilnehmerApi.Eigene(call, (int?)call["studid"]);
         var kurs = call.Kurs();
-        var adresse = call.Data.Items("KontaktAdressen").FirstOrDefault(a => (int?)a["Studid"] == call.Studid && (int?)a["AID"] == (int?)call["aid"])
+        var adresse = TeilnehmerApi.Adressen(call).FirstOrDefault(a => (int?)a["AID"] == (int?)call["aid"])
             ?? throw new ApiException(HttpStatusCode.NotFound);
         return (kurs, adresse);
     }

@@ -20,7 +20,7 @@ public static partial class TeilnehmerApi
         return PdfAntwort(
             english ? "Transcript of Records" : "Leistungsübersicht",
             "",
-            $"{(english ? "Name" : "Name")}: {Name(call.Learner!)}",
+            $"Name: {Name(call.Learner!)}",
             $"{(english ? "Student ID" : "Matrikelnummer")}: {call.Studid}",
             $"{(english ? "Programme" : "Studiengang")}: {kurs["Studiengang"]}",
             $"{(english ? "Start of studies" : "Studienbeginn")}: {Datum(kurs["BetreungszeitraumStart"], c)}",
@@ -35,7 +35,7 @@ public static partial class TeilnehmerApi
     public static IResult GetImmatrikulationbescheinigungBytes(Call call)
     {
         var model = call["model"] ?? throw new ApiException(HttpStatusCode.BadRequest);
-        if ((int?)model["studid"] != call.Studid) throw new ApiException(HttpStatusCode.Forbidden);
+        Eigene(call, (int?)model["studid"]);
         var kurs = call.Kurs((string?)model["kurskey"]);
         if ((bool?)kurs["IsHochschule"] != true) throw new ApiException(HttpStatusCode.NotFound);
         var semester = (DateTime?)model["semester"] ?? throw new ApiException(HttpStatusCode.BadRequest);
@@ -61,7 +61,7 @@ public static partial class TeilnehmerApi
     public static IResult GetStudierendenAusweisBytes(Call call)
     {
         var model = call["model"] ?? throw new ApiException(HttpStatusCode.BadRequest);
-        if ((int?)model["studid"] != call.Studid) throw new ApiException(HttpStatusCode.Forbidden);
+        Eigene(call, (int?)model["studid"]);
         var kurs = call.Kurs((string?)model["kurskey"]);
         return PdfAntwort(
             (bool?)kurs["IsHochschule"] == true ? "Studierendenausweis" : "Studienausweis",
@@ -99,8 +99,4 @@ public static partial class TeilnehmerApi
 
     /// <summary>A file answer: the one-page PDF of the lines.</summary>
     internal static IResult PdfAntwort(params string[] zeilen) => Results.File(Pdf.Text(zeilen), "application/pdf");
-
-    internal static string Name(JsonObject learner) => $"{learner["Vorname"]} {learner["Nachname"]}";
-
-    internal static string Datum(JsonNode? datum, CultureInfo culture) => ((DateTime?)datum)?.ToString("d", culture) ?? "";
 }

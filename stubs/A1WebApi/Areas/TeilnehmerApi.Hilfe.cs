@@ -16,9 +16,8 @@ public static partial class TeilnehmerApi
         var betreff = (string?)call["email"]?["mailSubject"];
         var text = (string?)call["email"]?["mailBody"];
         if (string.IsNullOrWhiteSpace(betreff) || string.IsNullOrWhiteSpace(text)) throw new ApiException(HttpStatusCode.BadRequest);
-        var learner = call.Learner!;
         Outbox.Send(call.Data, SupportAdresse, betreff,
-            $"{learner["Vorname"]} {learner["Nachname"]} (Studid {call.Studid}, {kurs["KursKey"]}, {learner["Email"]}):<br/><br/>{text}");
+            $"{Name(call.Learner!)} (Studid {call.Studid}, {kurs["KursKey"]}, {call.Learner!["Email"]}):<br/><br/>{text}");
         return null;
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the institute's web API server(s): the learner's records and exams (/leistungen):
 // records by course, exam dates to book, change and cancel within the platform's deadlines,
 // exam registration, work handed in by upload, medical certificates and web tests.
-using System.Globalization;
 using System.Net;
 using System.Text.Json.Nodes;
 using lorvirex.AcademyOne.Models.Core.Enums;
@@ -107,8 +106,7 @@ public static partial class TeilnehmerApi
         {
             return new JsonObject(Data.NodeOptions) { ["SeminarEinheitId"] = klausur.Leistung["SeminarEinheitId"]?.DeepClone(), ["Titel"] = klausur.Leistung["Titel"]?.DeepClone() };
         }
-        var gebucht = call.Data.Items("Buchungen").Where(b => (int?)b["Studid"] == call.Studid).Select(b => (int?)b["SeminarEinheitId"]).ToHashSet();
-        var termin = call.Data.Items("SeminarEinheiten").FirstOrDefault(s => gebucht.Contains((int?)s["SeminarEinheitId"]) && Overlaps((DateTime?)s["DatumVon"], (DateTime?)s["DatumBis"]));
+        var termin = call.Data.Items("SeminarEinheiten").FirstOrDefault(s => Gebucht(call, (int?)s["SeminarEinheitId"]) && Overlaps((DateTime?)s["DatumVon"], (DateTime?)s["DatumBis"]));
         return termin is null ? null : new JsonObject(Data.NodeOptions) { ["SeminarEinheitId"] = termin["SeminarEinheitId"]?.DeepClone(), ["Titel"] = termin["Titel"]?.DeepClone() };
     }
 
@@ -310,7 +308,7 @@ public static partial class TeilnehmerApi
         return null;
     }
 
-    private static int Setting(Call call, string name) => (int?)call.Data.Root["Settings"]?[(string)call.Learner!["Plattform"]!]?[name] ?? 0;
+    private static int Setting(Call call, string name) => (int?)GetA1SettingsAsync(call)?[name] ?? 0;
 
     /// <summary>
     /// The exam dates of the learner's platform open for booking: their booking closes
@@ -351,10 +349,11 @@ public static partial class TeilnehmerApi
     {
         var view = (JsonObject)seminar.DeepClone();
         var von = (DateTime)seminar["DatumVon"]!;
-        view["DatumsAngabe"] = von.ToString("dd.MM.yyyy", CultureInfo.GetCultureInfo("de-DE"));
+        view["DatumsAngabe"] = von.ToString("dd.MM.yyyy", De);
         view["AblaufDatum"] = von.AddDays(-Setting(call, "MinFristAnmeldungKlausur"));
-        view["FreiePlaetze"] = FreiePlaetze(call, seminar);
-        view["HasFreiePlaetze"] = FreiePlaetze(call, seminar) > 0;
+        var frei = FreiePlaetze(call, seminar);
+        view["FreiePlaetze"] = frei;
+        view["HasFreiePlaetze"] = frei > 0;
         view["SeminarDetails"] = new JsonArray(seminar["SeminarDetails"]!.AsArray().OfType<JsonObject>().Select(d => (JsonNode)DetailView(call, d)).ToArray());
         return view;
     }

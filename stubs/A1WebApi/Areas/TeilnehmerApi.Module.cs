@@ -2,7 +2,6 @@
 // module list, a module's parts (teaching units, document pools, lecturer documents), the module and
 // study-booklet evaluations and the module's final exam. A learner module ("TeilnehmerModule") names
 // a module of the catalogue ("Module") by ModulId.
-using System.Globalization;
 using System.Net;
 using System.Text.Json.Nodes;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
@@ -35,7 +34,7 @@ public static partial class TeilnehmerApi
         var details = ModulZeile(call, tm);
         int Pool(int typ) => ModulDokumente(call, modulId, typ).Count();
         var termine = call.Data.Items("SeminarEinheiten").Where(s => (Guid?)s["ModulId"] == modulId).ToList();
-        var gebucht = termine.Count(s => Gebucht(call, s));
+        var gebucht = termine.Count(s => Gebucht(call, (int?)s["SeminarEinheitId"]));
 
         details["ModulNameMitCode"] = $"{modul["ModulCode"]} {modul["ModulTitel"]}";
         details["IsInBuchungszeitraum"] = DateTime.Today <= (DateTime?)tm["BuchungszeitraumBis"];
@@ -52,7 +51,7 @@ public static partial class TeilnehmerApi
         details["CountDozentenDokumente"] = call.Data.Items("ModulDozentDokumente").Count(d => (Guid?)d["ModulId"] == modulId);
         details["CountModulDozenten"] = modul["Dozenten"]?.AsArray().Count ?? 0;
         details["CountModulVeranstaltungen"] = gebucht;
-        details["CountModulveranstaltungenBuchbar"] = termine.Count(s => !Gebucht(call, s) && (DateTime?)s["DatumVon"] > DateTime.Now);
+        details["CountModulveranstaltungenBuchbar"] = termine.Count(s => !Gebucht(call, (int?)s["SeminarEinheitId"]) && (DateTime?)s["DatumVon"] > DateTime.Now);
         details["CountLeistungen"] = call.Data.Items("TeilnehmerLeistungen").Count(l => (Guid?)l["TeilnehmerModulId"] == (Guid?)tm["TeilnehmerModulId"]);
         return details;
     }
@@ -70,7 +69,7 @@ public static partial class TeilnehmerApi
     /// <summary>The file of a teaching unit of one of the learner's modules; its bytes only when asked for.</summary>
     public static JsonObject GetDokumentDetailsAsync(Call call)
     {
-        var lehreinheit = Lehreinheit(call, (string?)call["druckvorstufe"]);
+        var lehreinheit = Lehreinheit(call, (string?)call["druckvorstufe"]) ?? throw new ApiException(HttpStatusCode.NotFound);
         var dateiname = (string?)lehreinheit["Dateiname"];
         var datei = new JsonObject(Data.NodeOptions) { ["Druckvorstufe"] = lehreinheit["Druckvorstufe"]?.DeepClone(), ["Titel"] = lehreinheit["Titel"]?.DeepClone(), ["DateiVorhanden"] = dateiname is not null };
         if (dateiname is null) return datei;
@@ -127,7 +126,7 @@ public static partial class TeilnehmerApi
     public static JsonArray GetModulDozentDokumente(Call call)
     {
         var modulId = (Guid?)call["modulId"];
-        if (!call.Data.Items("TeilnehmerModule").Any(tm => (int?)tm["Studid"] == call.Studid && (Guid?)tm["ModulId"] == modulId)) throw new ApiException(HttpStatusCode.Forbidden);
+        if (!HatModul(call, modulId)) throw new ApiException(HttpStatusCode.Forbidden);
         return new(call.Data.Items("ModulDozentDokumente").Where(d => (Guid?)d["ModulId"] == modulId).Select(d => d.DeepClone()).ToArray());
     }
 
@@ -135,8 +134,7 @@ public static partial class TeilnehmerApi
     public static JsonObject GetModulDozentDokumentDetails(Call call)
     {
         var id = (int?)call["modulDokument"]?["modulDozentDokumentId"];
-        var dokument = call.Data.Items("ModulDozentDokumente").FirstOrDefault(d => (int?)d["ModulDozentDokumentId"] == id
-            && call.Data.Items("TeilnehmerModule").Any(tm => (int?)tm["Studid"] == call.Studid && (Guid?)tm["ModulId"] == (Guid?)d["ModulId"]))
+        var dokument = call.Data.Items("ModulDozentDokumente").FirstOrDefault(d => (int?)d["ModulDozentDokumentId"] == id && HatModul(call, (Guid?)d["ModulId"]))
             ?? throw new ApiException(HttpStatusCode.NotFound);
         var antwort = (JsonObject)dokument.DeepClone();
         antwort["DateiVorhanden"] = true;
@@ -265,8 +263,7 @@ public static partial class TeilnehmerApi
 
     private static JsonObject Modul(Call call, JsonObject tm) => Modul(call, (Guid?)tm["ModulId"]);
 
-    private static JsonObject Modul(Call call, Guid? modulId) =>
-        call.Data.Items("Module").FirstOrDefault(m => (Guid?)m["ModulId"] == modulId) ?? throw new ApiException(HttpStatusCode.NotFound);
+    private static JsonObject Modul(Call call, Guid? modulId) => KatalogModul(call.Data, modulId) ?? throw new ApiException(HttpStatusCode.NotFound);
 
     /// <summary>One of the learner's modules (of any of his courses) by its id; 404 otherwise.</summary>
     private static JsonObject TeilnehmerModul(Call call, Guid? teilnehmerModulId) =>
@@ -283,15 +280,13 @@ public static partial class TeilnehmerApi
     private static bool HatModul(Call call, Guid? modulId) =>
         call.Data.Items("TeilnehmerModule").Any(tm => (int?)tm["Studid"] == call.Studid && (Guid?)tm["ModulId"] == modulId);
 
-    /// <summary>A teaching unit of one of the learner's modules by its print stage; 404 otherwise.</summary>
     /// <summary>One of the learner's study booklets by its print stage: a teaching unit of his modules or a booklet of his study material.</summary>
     private static JsonObject? Studienheft(Call call, string? druckvorstufe) =>
-        call.Data.Items("Lehreinheiten").FirstOrDefault(l => (string?)l["Druckvorstufe"] == druckvorstufe && HatModul(call, (Guid?)l["ModulId"]))
-        ?? MeinStudienmaterial(call).FirstOrDefault(m => (string?)m["LehrformId"] == "l" && (string?)m["Dateiname"] == druckvorstufe);
+        Lehreinheit(call, druckvorstufe) ?? MeinStudienmaterial(call).FirstOrDefault(m => (string?)m["LehrformId"] == "l" && (string?)m["Dateiname"] == druckvorstufe);
 
-    private static JsonObject Lehreinheit(Call call, string? druckvorstufe) =>
-        call.Data.Items("Lehreinheiten").FirstOrDefault(l => (string?)l["Druckvorstufe"] == druckvorstufe && HatModul(call, (Guid?)l["ModulId"]))
-        ?? throw new ApiException(HttpStatusCode.NotFound);
+    /// <summary>A teaching unit of one of the learner's modules by its print stage.</summary>
+    private static JsonObject? Lehreinheit(Call call, string? druckvorstufe) =>
+        call.Data.Items("Lehreinheiten").FirstOrDefault(l => (string?)l["Druckvorstufe"] == druckvorstufe && HatModul(call, (Guid?)l["ModulId"]));
 
     /// <summary>The documents of a pool of a module that are released (no release date, or one that has come).</summary>
     private static IEnumerable<JsonObject> ModulDokumente(Call call, Guid modulId, int pool) =>
@@ -306,7 +301,7 @@ public static partial class TeilnehmerApi
     private static JsonObject? Position(Call call, int? modulDokumentId) =>
         call.Data.Items("ModulDokumentPositionen").FirstOrDefault(p => (int?)p["Studid"] == call.Studid && (int?)p["ModulDokumentId"] == modulDokumentId);
 
-    private static bool Gebucht(Call call, JsonObject seminarEinheit) =>
-        call.Data.Items("Buchungen").Any(b => (int?)b["Studid"] == call.Studid && (int?)b["SeminarEinheitId"] == (int?)seminarEinheit["SeminarEinheitId"]);
-
+    /// <summary>Whether the learner has booked the unit (in any of his courses).</summary>
+    private static bool Gebucht(Call call, int? seminarEinheitId) =>
+        call.Data.Items("Buchungen").Any(b => (int?)b["Studid"] == call.Studid && (int?)b["SeminarEinheitId"] == seminarEinheitId);
 }

@@ -32,7 +32,7 @@ public static partial class TeilnehmerApi
                 ["MessageId"] = call.Data.NextId("ForumMessages", "MessageId"),
                 ["FromUserId"] = call.Studid,
                 ["ToUserId"] = (int?)an["studid"] ?? (int?)an["betreuerID"],
-                ["FromUser"] = $"{call.Learner!["Vorname"]} {call.Learner["Nachname"]}",
+                ["FromUser"] = Name(call.Learner!),
                 ["ToUser"] = $"{an["vorname"]} {an["nachname"]}".Trim(),
                 ["KursKey"] = kursKey,
                 ["DatumVon"] = DateTime.Now,

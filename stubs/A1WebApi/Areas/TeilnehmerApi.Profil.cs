@@ -157,7 +157,7 @@ public static partial class TeilnehmerApi
         return adresse;
     }
 
-    private static IEnumerable<JsonObject> Adressen(Call call) => call.Data.Items("KontaktAdressen").Where(a => (int?)a["Studid"] == call.Studid);
+    internal static IEnumerable<JsonObject> Adressen(Call call) => call.Data.Items("KontaktAdressen").Where(a => (int?)a["Studid"] == call.Studid);
 
     /// <summary>
     /// Sends the chosen study-plan entries of the learner's course to another of his addresses

@@ -1,7 +1,6 @@
 // Stand-in for the institute's web API server(s): the learner's course of study and media (area
 // "teilnehmer") — the study plan, the study material sent to him with its extra material, videos and
 // podcasts (and where he stopped in them), the booklet evaluation and the course's work material.
-using System.Globalization;
 using System.Net;
 using System.Text.Json.Nodes;
 
@@ -12,11 +11,11 @@ public static partial class TeilnehmerApi
     /// <summary>The learner's plan of the course in date order, each entry with its month and the short address its booklet goes to.</summary>
     public static JsonObject GetStudienverlauf(Call call)
     {
-        var adressen = call.Data.Items("KontaktAdressen").Where(a => (int?)a["Studid"] == call.Studid).ToList();
+        var adressen = Adressen(call).ToList();
         var verlauf = call.Mine("Studienplan").OrderBy(p => (DateTime?)p["Datum"]).Select(p =>
         {
             var eintrag = (JsonObject)p.DeepClone();
-            eintrag["CalcDatum"] = ((DateTime)p["Datum"]!).ToString("MMM yyyy", CultureInfo.GetCultureInfo("de-DE"));
+            eintrag["CalcDatum"] = ((DateTime)p["Datum"]!).ToString("MMM yyyy", De);
             eintrag["AnschriftKurz"] = adressen.FirstOrDefault(a => (int?)a["AID"] == (int?)p["Adr_AID"])?["AnschriftKurz"]?.DeepClone();
             return (JsonNode)eintrag;
         });
@@ -76,8 +75,7 @@ public static partial class TeilnehmerApi
 
     /// <summary>The learner's materials of all his courses, each followed by its extra material (the stored items).</summary>
     private static IEnumerable<JsonObject> MeinStudienmaterial(Call call) =>
-        call.Data.Items("Studienmaterial").Where(m => (int?)m["Studid"] == call.Studid)
-            .SelectMany(m => new[] { m }.Concat(m["ZusatzMaterial"]?.AsArray().OfType<JsonObject>() ?? []));
+        Dateien.MitZusatzmaterial(call.Data.Items("Studienmaterial").Where(m => (int?)m["Studid"] == call.Studid));
 
     /// <summary>One of the learner's materials with its file; its bytes when asked for (LoadPdfBytes).</summary>
     private static JsonObject StudienmaterialDetails(Call call, string idField, int? id)

@@ -4,7 +4,6 @@
 // ("Warteliste") whose first entry gets the seat a cancellation frees. Bookable modules of a course
 // of study ("StudiengangModule", limits in "Modulbuchungsregeln") become learner modules
 // ("TeilnehmerModule") of the catalogue ("Module").
-using System.Globalization;
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -13,8 +12,6 @@ namespace A1WebApi.Areas;
 
 public static partial class TeilnehmerApi
 {
-    private static readonly CultureInfo De = CultureInfo.GetCultureInfo("de-DE");
-
     public static int CountBuchbareVeranstaltungen(Call call) => Buchbar(call, call.Arg<List<int>>("seminarTypes")).Count();
 
     public static int CountGebuchteVeranstaltungen(Call call) => MeineBuchungen(call).Count();
@@ -135,9 +132,8 @@ public static partial class TeilnehmerApi
     public static IResult GetIcalExport(Call call)
     {
         var ids = call["termine"]?.AsArray().Select(t => (int?)t?["seminarEinheitId"]).ToHashSet() ?? new();
-        var gebucht = call.Data.Items("Buchungen").Where(b => (int?)b["Studid"] == call.Studid && ids.Contains((int?)b["SeminarEinheitId"])).Select(b => (int?)b["SeminarEinheitId"]).ToHashSet();
         var ics = new StringBuilder("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//Online-Campus//DE\r\n");
-        foreach (var s in call.Data.Items("SeminarEinheiten").Where(s => gebucht.Contains((int?)s["SeminarEinheitId"])))
+        foreach (var s in call.Data.Items("SeminarEinheiten").Where(s => ids.Contains((int?)s["SeminarEinheitId"]) && Gebucht(call, (int?)s["SeminarEinheitId"])))
         {
             ics.Append($"BEGIN:VEVENT\r\nUID:{s["SeminarEinheitId"]}@online-campus\r\nDTSTAMP:{DateTime.UtcNow:yyyyMMdd'T'HHmmss'Z'}\r\n")
                .Append($"DTSTART:{(DateTime)s["DatumVon"]!:yyyyMMdd'T'HHmmss}\r\nDTEND:{(DateTime)s["DatumBis"]!:yyyyMMdd'T'HHmmss}\r\n")
@@ -150,7 +146,7 @@ public static partial class TeilnehmerApi
     public static JsonObject GetSkriptDetail(Call call)
     {
         var id = (int?)call["skript"]?["seminarEinheitId"];
-        if (!call.Data.Items("Buchungen").Any(b => (int?)b["Studid"] == call.Studid && (int?)b["SeminarEinheitId"] == id)) throw new ApiException(HttpStatusCode.Forbidden);
+        if (!Gebucht(call, id)) throw new ApiException(HttpStatusCode.Forbidden);
         var einheit = call.Data.Items("SeminarEinheiten").First(s => (int?)s["SeminarEinheitId"] == id);
         var skript = einheit["Skripte"]?.AsArray().OfType<JsonObject>().FirstOrDefault(k => (int?)k["SkriptId"] == (int?)call["skript"]?["skriptId"]) ?? throw new ApiException(HttpStatusCode.NotFound);
         var antwort = (JsonObject)skript.DeepClone();
@@ -232,7 +228,7 @@ public static partial class TeilnehmerApi
     {
         var buchung = call["modulBuchung"];
         var kurs = call.Kurs((string?)buchung?["kursKey"]);
-        if ((int?)buchung?["studid"] != call.Studid) throw new ApiException(HttpStatusCode.Forbidden);
+        Eigene(call, (int?)buchung?["studid"]);
         var vorlage = ModulVorlagen(call, kurs).FirstOrDefault(v => (Guid?)v["StudiengangModulId"] == (Guid?)buchung?["templateStudiengangModulId"]);
         if (vorlage is null || ModulGebucht(call, vorlage, kurs) || DateTime.Today > (DateTime?)vorlage["BuchungBis"] || DateTime.Today < (DateTime?)vorlage["BuchungVon"])
         {

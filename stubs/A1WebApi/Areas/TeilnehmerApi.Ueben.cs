@@ -114,10 +114,4 @@ public static partial class TeilnehmerApi
         call.Kurs((string?)pruefung["KursKey"]);
         return pruefung;
     }
-
-    /// <summary>A call about another learner's data is refused.</summary>
-    private static void Eigene(Call call, int? studid)
-    {
-        if (studid != call.Studid) throw new ApiException(HttpStatusCode.Forbidden);
-    }
 }

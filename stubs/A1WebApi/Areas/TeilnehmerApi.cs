@@ -51,7 +51,7 @@ public static partial class TeilnehmerApi
                 ["Typ"] = s["SeminarForm"]?.DeepClone(),
                 ["Titel"] = s["Titel"]?.DeepClone(),
                 ["Datum"] = s["DatumVon"]?.DeepClone(),
-                ["DatumString"] = ((DateTime)s["DatumVon"]!).ToString("dd.MM.yyyy HH:mm", CultureInfo.GetCultureInfo("de-DE")) + " Uhr",
+                ["DatumString"] = ((DateTime)s["DatumVon"]!).ToString("dd.MM.yyyy HH:mm", De) + " Uhr",
                 ["DeepLink"] = $"/veranstaltungen/{s["SeminarEinheitId"]}"
             }).ToArray());
     }
@@ -75,4 +75,19 @@ public static partial class TeilnehmerApi
     private static JsonObject Reservierung(Call call) =>
         call.Data.Items("Warteliste").FirstOrDefault(w => (int?)w["Studid"] == call.Studid && (int?)w["WartelisteId"] == (int?)call["reservierung"]?["wartelisteId"] && (bool?)w["Reserviert"] == true)
         ?? throw new ApiException(HttpStatusCode.NotFound);
+
+    // Helpers that the parts of the campus share (DmsApi too).
+
+    /// <summary>The culture of the dates and amounts the stand-in writes into its answers and files.</summary>
+    internal static readonly CultureInfo De = CultureInfo.GetCultureInfo("de-DE");
+
+    internal static string Name(JsonObject learner) => $"{learner["Vorname"]} {learner["Nachname"]}";
+
+    internal static string Datum(JsonNode? datum, CultureInfo culture) => ((DateTime?)datum)?.ToString("d", culture) ?? "";
+
+    /// <summary>A call about another learner's data is refused.</summary>
+    internal static void Eigene(Call call, int? studid)
+    {
+        if (studid != call.Studid) throw new ApiException(HttpStatusCode.Forbidden);
+    }
 }
