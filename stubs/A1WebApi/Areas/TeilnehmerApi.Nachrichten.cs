@@ -1,7 +1,6 @@
 // Stand-in for the institute's web API server(s): personal messages between the campus's users.
 // Forum ids: a learner's is his Studid, a member of staff's his BetreuerID; 1 is the campus itself.
 using System.Net;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace A1WebApi.Areas;
@@ -10,7 +9,8 @@ public static partial class TeilnehmerApi
 {
     /// <summary>
     /// Stores the message once for each recipient in the list "ForumMessages" (unread, sent now,
-    /// from the learner); an attachment named by its upload id carries that upload's file name.
+    /// from the learner); an attachment named by its upload id (the upload route's answer, see
+    /// Uploads.Claim) carries that upload's file name.
     /// No recipient: 400.
     /// </summary>
     public static object? SendForumMessage(Call call)
@@ -22,8 +22,7 @@ public static partial class TeilnehmerApi
         var fileName = (string?)message["fileName"];
         if (fileName?.StartsWith('[') == true)
         {
-            var uploadId = JsonSerializer.Deserialize<int[]>(fileName)!.FirstOrDefault();
-            fileName = (string?)call.Data.Items("Uploads").FirstOrDefault(u => (int?)u["UploadId"] == uploadId && (int?)u["Studid"] == call.Studid)?["Dateiname"];
+            fileName = (string?)Uploads.Claim(call, fileName).FirstOrDefault()?["Dateiname"];
         }
         foreach (var an in empfaenger)
         {
