@@ -7,8 +7,9 @@ namespace A1WebApi.Areas;
 public static partial class TeilnehmerApi
 {
     /// <summary>
-    /// The counts of the learner's modules and new messages in the course, the next dates and
-    /// the hints the course's entry in "StartseiteHinweise" asks for; a locked course gets 403.
+    /// The counts of the learner's modules ("TeilnehmerModule") and unread messages (as his
+    /// messages show them) in the course, the next dates and the hints the course's entry in
+    /// "StartseiteHinweise" asks for; a locked course gets 403.
     /// </summary>
     public static JsonObject GetTeilnehmerStartseiteInfosAsync(Call call)
     {
@@ -22,8 +23,8 @@ public static partial class TeilnehmerApi
         }
         return new JsonObject(Data.NodeOptions)
         {
-            ["AnzahlModule"] = call.Mine("Module").Count(),
-            ["AnzahlNeueNachrichten"] = call.Mine("Nachrichten").Count(n => (bool?)n["IsNew"] == true),
+            ["AnzahlModule"] = call.Mine("TeilnehmerModule").Count(),
+            ["AnzahlNeueNachrichten"] = GetNachrichten(call).Count(n => (bool?)n!["IsNew"] == true),
             ["NextTermine"] = termine,
             ["ShowHinweisFinanzamt"] = (bool?)hinweise?["ShowHinweisFinanzamt"] ?? false,
             ["ShowHinweisBetreuungszeitraum"] = (bool?)hinweise?["ShowHinweisBetreuungszeitraum"] ?? false
