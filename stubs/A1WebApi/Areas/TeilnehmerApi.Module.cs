@@ -52,7 +52,7 @@ public static partial class TeilnehmerApi
         details["CountModulDozenten"] = modul["Dozenten"]?.AsArray().Count ?? 0;
         details["CountModulVeranstaltungen"] = gebucht;
         details["CountModulveranstaltungenBuchbar"] = termine.Count(s => !Gebucht(call, (int?)s["SeminarEinheitId"]) && (DateTime?)s["DatumVon"] > DateTime.Now);
-        details["CountLeistungen"] = call.Data.Items("TeilnehmerLeistungen").Count(l => (Guid?)l["TeilnehmerModulId"] == (Guid?)tm["TeilnehmerModulId"]);
+        details["CountLeistungen"] = LeistungenOf(call, (string?)tm["KursKey"]).Count(l => (Guid?)l["TeilnehmerModulId"] == (Guid?)tm["TeilnehmerModulId"]);
         return details;
     }
 
