@@ -131,7 +131,6 @@ public class FontAwesomeIconClasses
     public string Zeitraum { get; } = "fa-solid fa-calendar-range";
     public string Zertifikat { get; } = "fa-solid fa-certificate";
     public string Zeugnis { get; } = "fa-solid fa-file-contract";
-    public string Zip { get; } = "fa-solid fa-file-zipper";
     public string Zurueck { get; } = "fa-solid fa-chevron-left";
     public string Zuruecksetzen { get; } = "fa-solid fa-arrow-rotate-left";
     public string Help { get; } = "fa-solid fa-circle-question";

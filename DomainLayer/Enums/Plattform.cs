@@ -1,9 +1,7 @@
 namespace lorvirex.AcademyOne.DomainLayer.Core.Enums;
 
-/// <summary>The platforms the campus runs on (the value of AppSettings:Plattform).</summary>
+/// <summary>A platform the campus runs on, by its name in AppSettings:Plattform (the files name only IST).</summary>
 public enum Plattform
 {
-    IST,
-    DORBEDEX,
-    Studieninstitut
+    IST
 }

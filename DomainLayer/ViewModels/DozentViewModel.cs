@@ -6,6 +6,4 @@ public class DozentViewModel
     public int DozentenId { get; set; }
     public string? Name { get; set; }
     public string? Funktion { get; set; }
-    public string? Email { get; set; }
-    public string? Vita { get; set; }
 }

@@ -5,7 +5,6 @@ namespace lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Studienmaterial;
 /// <summary>One item of the media library (video, podcast or document) as it is shown on its own.</summary>
 public class StudienMaterialViewModel
 {
-    public int StudiumDokumentId { get; set; }
     public string? Titel { get; set; }
     public DocumentType DokumentenTyp { get; set; }
     public string? VirtualFilePath { get; set; }

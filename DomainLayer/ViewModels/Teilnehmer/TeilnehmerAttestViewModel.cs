@@ -3,7 +3,6 @@ namespace lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 /// <summary>A medical certificate handed in for a booked exam, with its files and the office's decision.</summary>
 public class TeilnehmerAttestViewModel
 {
-    public int? AttestId { get; set; }
     public int Studid { get; set; }
     public string? Kurskey { get; set; }
     /// <summary>The record (its ModulLzDetailId) the certificate is for; the form binds <see cref="ValueAsInt"/>.</summary>

@@ -6,7 +6,6 @@ namespace lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 /// </summary>
 public class TeilnehmerBetreuungszeitBuchenViewModel
 {
-    public int Studid { get; set; }
     public string? KursKey { get; set; }
     public bool IsAlumni { get; set; }
     public DateTime BetreuungszeitStart { get; set; }

@@ -3,7 +3,6 @@ namespace lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 /// <summary>The learner's community profile: picture, self-description and what fellow learners may see.</summary>
 public class TeilnehmerProfilViewModel
 {
-    public int Studid { get; set; }
     public string? ImagePath { get; set; }
     public string? Profilbeschreibung { get; set; }
     public bool? CommunityFunktionen { get; set; }

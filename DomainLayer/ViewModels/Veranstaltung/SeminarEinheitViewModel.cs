@@ -11,7 +11,6 @@ public class SeminarEinheitViewModel
     public string? Beschreibung { get; set; }
     public bool BeschreibungAnzeigen { get; set; }
     public DateTime? DatumVon { get; set; }
-    public DateTime? DatumBis { get; set; }
     public string? DatumsAngabe { get; set; }
     public string? OrtsAngabe { get; set; }
     /// <summary>The last day to book or to cancel.</summary>
