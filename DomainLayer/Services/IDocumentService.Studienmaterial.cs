@@ -19,15 +19,3 @@ public partial interface IDocumentService
     /// <summary>Hands the study material's file (its <c>PdfBytes</c>) to the environment to show.</summary>
     Task LoadStudienmaterialExtern(TeilnehmerStudienmaterialViewModel material);
 }
-
-/// <summary>The video (a <see cref="ModulDokumenteViewModel"/>) whose position moved on.</summary>
-public class VideoProgressChangedEventArgs : EventArgs
-{
-    public object? Item { get; set; }
-}
-
-/// <summary>The material (a <see cref="ModulDokumenteViewModel"/>) that has been downloaded.</summary>
-public class MaterialDownloadedEventArgs : EventArgs
-{
-    public object? Item { get; set; }
-}

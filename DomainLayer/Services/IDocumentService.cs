@@ -11,8 +11,3 @@ public partial interface IDocumentService
 
     bool IsWebEnvironment();
 }
-
-public class ThemeChangedEventArgs : EventArgs
-{
-    public bool IsDark { get; set; }
-}
