@@ -1,7 +1,4 @@
-using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
-using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Classes;
 using Microsoft.AspNetCore.Components;
-using Telerik.Blazor;
 
 namespace A1TeilnehmerLibrary.Shared
 {

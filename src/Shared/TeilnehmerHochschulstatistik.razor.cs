@@ -1,4 +1,3 @@
-using A1TeilnehmerLibrary.Classes;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Hochschulstatistik;
 using Microsoft.AspNetCore.Components;
 

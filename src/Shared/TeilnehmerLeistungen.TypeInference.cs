@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Telerik.Blazor;
 using Telerik.Blazor.Components;
 
 namespace __Blazor.A1TeilnehmerLibrary.Shared.TeilnehmerLeistungen

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Telerik.Blazor.Components;
 
 namespace __Blazor.A1TeilnehmerLibrary.Shared.Zahlungen
 {

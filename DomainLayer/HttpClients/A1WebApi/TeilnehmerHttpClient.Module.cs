@@ -1,6 +1,5 @@
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
 using lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
-using lorvirex.AcademyOne.Models.Core.Enums;
 
 namespace lorvirex.AcademyOne.DomainLayer.Core.HttpClients.A1WebApi;
 
