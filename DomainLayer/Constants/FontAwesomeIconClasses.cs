@@ -22,7 +22,6 @@ public class FontAwesomeIconClasses
     public string Bewertungen { get; } = "fa-solid fa-star";
     public string BuchbareTermine { get; } = "fa-solid fa-calendar-plus";
     public string Checked { get; } = "fa-solid fa-square-check";
-    public string Datei { get; } = "fa-solid fa-file";
     public string Datenbanken { get; } = "fa-solid fa-database";
     public string Datum { get; } = "fa-solid fa-calendar";
     public string Dauer { get; } = "fa-solid fa-clock";

@@ -3,10 +3,8 @@ namespace lorvirex.AcademyOne.DomainLayer.Core.ViewModels;
 /// <summary>One of the learner's next dates.</summary>
 public class CampusStartseiteInfosNextTermineViewModel
 {
-    public int SeminarEinheitId { get; set; }
     public string? Typ { get; set; }
     public string? Titel { get; set; }
-    public DateTime? Datum { get; set; }
     public string? DatumString { get; set; }
     public string? DeepLink { get; set; }
     public DateTime Von { get; set; }

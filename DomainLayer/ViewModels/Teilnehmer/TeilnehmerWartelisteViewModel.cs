@@ -4,7 +4,6 @@ namespace lorvirex.AcademyOne.DomainLayer.Core.ViewModels.Teilnehmer;
 public class TeilnehmerWartelisteViewModel : NotificationItemViewModel
 {
     public int WartelisteId { get; set; }
-    public int SeminarEinheitId { get; set; }
     public string? SeminarForm { get; set; }
     public string? SeminarTitel { get; set; }
     public DateTime? SeminarDatumVon { get; set; }
