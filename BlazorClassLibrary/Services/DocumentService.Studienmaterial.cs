@@ -19,11 +19,6 @@ public partial class DocumentService
     public async Task DownloadVideoExtern(ModulDokumenteViewModel video) =>
         await js.InvokeVoidAsync("open", video.VirtualFilePathMP4, "_blank");
 
-    public async Task LoadStudienmaterialExtern(TeilnehmerStudienmaterialViewModel material)
-    {
-        if (material.PdfBytes is not null)
-        {
-            await SaveFile(material.Dateiname ?? material.Titel + ".pdf", "application/pdf", material.PdfBytes, true);
-        }
-    }
+    public Task LoadStudienmaterialExtern(TeilnehmerStudienmaterialViewModel material) =>
+        LoadDokumentExtern(new DokumenteViewModel { Titel = material.Titel, Dateiname = material.Dateiname, PdfBytes = material.PdfBytes });
 }
