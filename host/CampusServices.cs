@@ -11,6 +11,7 @@ using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Services;
 
 namespace A1Teilnehmer.Host;
 
+/// <summary>The registration of the campus's services, shared by the host and the tests.</summary>
 public static class CampusServices
 {
     /// <summary>

@@ -1,5 +1,6 @@
 namespace lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Enums;
 
+/// <summary>The direction of a swipe that SwipeArea reports; None until the first swipe.</summary>
 public enum SwipeDirection
 {
     None,
