@@ -22,7 +22,6 @@ public class FontAwesomeIconClasses
     public string Bewertungen { get; } = "fa-solid fa-star";
     public string BuchbareTermine { get; } = "fa-solid fa-calendar-plus";
     public string Checked { get; } = "fa-solid fa-square-check";
-    public string Datei { get; } = "fa-solid fa-file";
     public string Datenbanken { get; } = "fa-solid fa-database";
     public string Datum { get; } = "fa-solid fa-calendar";
     public string Dauer { get; } = "fa-solid fa-clock";
@@ -131,7 +130,6 @@ public class FontAwesomeIconClasses
     public string Zeitraum { get; } = "fa-solid fa-calendar-range";
     public string Zertifikat { get; } = "fa-solid fa-certificate";
     public string Zeugnis { get; } = "fa-solid fa-file-contract";
-    public string Zip { get; } = "fa-solid fa-file-zipper";
     public string Zurueck { get; } = "fa-solid fa-chevron-left";
     public string Zuruecksetzen { get; } = "fa-solid fa-arrow-rotate-left";
     public string Help { get; } = "fa-solid fa-circle-question";
