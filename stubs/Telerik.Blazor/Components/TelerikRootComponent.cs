@@ -27,53 +27,32 @@ public class TelerikRootComponent : ComponentBase, IDisposable
 
         foreach (var dialog in dialogs.Open)
         {
-            builder.OpenElement(4, "div");
-            builder.SetKey(dialog);
-            builder.AddAttribute(5, "class", "k-overlay");
-            builder.AddAttribute(6, "style", "position:fixed;inset:0;background:rgba(0,0,0,.5);z-index:20000;");
-            builder.CloseElement();
-
-            builder.OpenElement(7, "div");
-            builder.SetKey(dialog.Answer);
-            builder.AddAttribute(8, "class", "k-dialog k-window modal-content");
-            builder.AddAttribute(9, "role", "alertdialog");
-            builder.AddAttribute(10, "aria-modal", "true");
-            builder.AddAttribute(11, "style", "position:fixed;top:50%;left:50%;transform:translate(-50%,-50%);z-index:20001;min-width:300px;max-width:90vw;background:#fff;border:1px solid #ccc;border-radius:4px;box-shadow:0 4px 16px rgba(0,0,0,.3);");
-
-            builder.OpenElement(12, "div");
-            builder.AddAttribute(13, "class", "k-window-titlebar modal-header");
-            builder.AddAttribute(14, "style", "padding:8px 16px;border-bottom:1px solid #ddd;font-weight:bold;");
-            builder.AddContent(15, dialog.Title);
-            builder.CloseElement();
-
-            builder.OpenElement(16, "div");
-            builder.AddAttribute(17, "class", "k-window-content modal-body");
-            builder.AddAttribute(18, "style", "padding:16px;white-space:pre-wrap;");
-            builder.AddContent(19, dialog.Text);
-            builder.CloseElement();
-
-            builder.OpenElement(20, "div");
-            builder.AddAttribute(21, "class", "k-dialog-actions modal-footer");
-            builder.AddAttribute(22, "style", "display:flex;justify-content:flex-end;gap:8px;padding:8px 16px;border-top:1px solid #ddd;");
-            if (dialog.Confirm)
-            {
-                builder.OpenElement(23, "button");
-                builder.AddAttribute(24, "type", "button");
-                builder.AddAttribute(25, "class", "k-button btn btn-secondary");
-                builder.AddAttribute(26, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => dialogs.Close(dialog, false)));
-                builder.AddContent(27, "Abbrechen");
-                builder.CloseElement();
-            }
-
-            builder.OpenElement(28, "button");
-            builder.AddAttribute(29, "type", "button");
-            builder.AddAttribute(30, "class", "k-button k-button-solid-primary btn btn-primary");
-            builder.AddAttribute(31, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => dialogs.Close(dialog, true)));
-            builder.AddContent(32, "OK");
-            builder.CloseElement();
-            builder.CloseElement();
-
-            builder.CloseElement();
+            TelerikDialog.RenderModal(builder, dialog, "alertdialog", 20000, dialog.Title,
+                text =>
+                {
+                    text.OpenElement(0, "span");
+                    text.AddAttribute(1, "style", "white-space:pre-wrap;");
+                    text.AddContent(2, dialog.Text);
+                    text.CloseElement();
+                },
+                buttons =>
+                {
+                    if (dialog.Confirm)
+                    {
+                        buttons.OpenElement(0, "button");
+                        buttons.AddAttribute(1, "type", "button");
+                        buttons.AddAttribute(2, "class", "k-button btn btn-secondary");
+                        buttons.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => dialogs.Close(dialog, false)));
+                        buttons.AddContent(4, "Abbrechen");
+                        buttons.CloseElement();
+                    }
+                    buttons.OpenElement(5, "button");
+                    buttons.AddAttribute(6, "type", "button");
+                    buttons.AddAttribute(7, "class", "k-button k-button-solid-primary btn btn-primary");
+                    buttons.AddAttribute(8, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => dialogs.Close(dialog, true)));
+                    buttons.AddContent(9, "OK");
+                    buttons.CloseElement();
+                });
         }
     }
 
