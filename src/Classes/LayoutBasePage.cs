@@ -191,6 +191,11 @@ public class LayoutBasePage : LayoutComponentBase, IDisposable
 
             await SetSelectedKurs();
 
+            // The notices and dates of a learner signed in before in this tab go, so a learner
+            // who gets none loaded (an applicant) sees none of them.
+            Notifications = [];
+            NextTermine = [];
+
             // Compared with false so that a null learner skips settings, notices and dates.
             if (Teilnehmer?.IsAnmeldecenterOnly == false)
             {

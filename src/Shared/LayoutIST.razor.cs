@@ -80,6 +80,16 @@ namespace A1TeilnehmerLibrary.Shared
             await OnKursChanged(kurs);
         }
 
+        /// <summary>
+        /// Signs in through the base handler, then shows the AI button as the signed-in learner's
+        /// course has it, as KursChanged does for a course change.
+        /// </summary>
+        async Task LoginSubmitted(LoginAttributViewModel model)
+        {
+            await OnValidSubmitHandler(model);
+            showAIButton = Teilnehmer?.CurrentKurs?.UseCampusWithAI ?? false;
+        }
+
         private async Task ShowNotifications()
         {
             ShowNotificationWindow = true;
@@ -659,7 +669,7 @@ namespace A1TeilnehmerLibrary.Shared
             builder.AddAttribute(10, "class", "p-4 border bg-white shadow rounded");
             builder.AddMarkupContent(11, "<img src=\"_content/A1BlazorThemeLibrary/themes/IST/img/logo.jpg\" class=\"light-hidden\">\r\n                    <img src=\"_content/A1BlazorThemeLibrary/themes/IST/img/logo_dark.png\" class=\"dark-hidden\">\r\n                    ");
             builder.OpenComponent<lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.Login.Login>(12);
-            builder.AddComponentParameter(13, "OnValidSubmit", EventCallback.Factory.Create<LoginAttributViewModel>(this, OnValidSubmitHandler));
+            builder.AddComponentParameter(13, "OnValidSubmit", EventCallback.Factory.Create<LoginAttributViewModel>(this, LoginSubmitted));
             builder.AddComponentParameter(14, "ShowPasswortVergessen", true);
             builder.AddComponentParameter(15, "OnPasswortVergessenSubmit", EventCallback.Factory.Create<PasswortVergessenAttributViewModel>(this, OnPasswortVergessenSubmit));
             builder.AddComponentParameter(16, "PasswortVergessenSuccess", PasswortVergessenSuccess);

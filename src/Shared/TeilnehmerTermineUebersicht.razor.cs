@@ -168,9 +168,8 @@ namespace A1TeilnehmerLibrary.Shared
                 if (seminareItem != null)
                 {
                     ExpandedItems = new List<ContentTemplateItem> { seminareItem };
-                    // IndexOf works on the full list, while the tab strip only renders visible
-                    // entries. The index therefore only lines up when no earlier entry is hidden.
-                    ActiveTabIndex = contentTemplateItems.IndexOf(seminareItem);
+                    // The tab strip counts only the visible entries, ordered by Id.
+                    ActiveTabIndex = contentTemplateItems.Where(c => c.Visible).OrderBy(k => k.Id).ToList().IndexOf(seminareItem);
                 }
                 View = null;
             }
@@ -184,7 +183,7 @@ namespace A1TeilnehmerLibrary.Shared
                 if (viewItem != null)
                 {
                     ExpandedItems = new List<ContentTemplateItem> { viewItem };
-                    ActiveTabIndex = contentTemplateItems.IndexOf(viewItem);
+                    ActiveTabIndex = contentTemplateItems.Where(c => c.Visible).OrderBy(k => k.Id).ToList().IndexOf(viewItem);
                 }
                 View = null;
             }

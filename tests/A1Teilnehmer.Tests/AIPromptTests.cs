@@ -70,6 +70,17 @@ public class AIPromptTests() : CampusTestContext("aiprompt.json")
         page.WaitForAssertion(() => Assert.Empty(page.FindAll("#floating-ai-button")));
     }
 
+    [Fact]
+    public void TheAssistantButtonIsThereRightAfterSigningInThroughTheForm()
+    {
+        var page = Open("/notFound");
+        Act(() => page.Find("#username").Change("anna"));
+        Act(() => page.Find("#password").Change("Campus-2026"));
+        Act(() => page.Find("form.login-form").Submit());
+
+        page.WaitForElement("#floating-ai-button");
+    }
+
     /// <summary>Opens the campus, the assistant from its floating button, and asks.</summary>
     private IRenderedComponent<A1Teilnehmer.Host.Components.Routes> Ask(string frage)
     {

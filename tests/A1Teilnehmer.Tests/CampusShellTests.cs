@@ -13,9 +13,7 @@ public class CampusShellTests() : CampusTestContext()
     public void SigningInThroughTheLayoutsLoginFormShowsTheLearner()
     {
         var campus = Open("/notFound");
-        Act(() => campus.Find("#username").Change("anna"));
-        Act(() => campus.Find("#password").Change("Campus-2026"));
-        Act(() => campus.Find("form.login-form").Submit());
+        SignInThroughTheForm(campus, "anna");
 
         // On a small screen the learner is shown in the drawer that the app bar's menu opens.
         Act(() => campus.Find(".appbar-row .p-2").Click());
@@ -36,6 +34,22 @@ public class CampusShellTests() : CampusTestContext()
         Act(() => campus.Find("form.login-form").Submit());
 
         campus.WaitForAssertion(() => Assert.Contains("Die Login-Daten waren nicht korrekt", campus.Find(".alert-danger").TextContent));
+    }
+
+    [Fact]
+    public void AnApplicantSigningInAfterAnotherLearnerSeesNoneOfTheirNoticesOrDates()
+    {
+        var campus = Open("/notFound");
+        SignInThroughTheForm(campus, "anna");
+        campus.WaitForAssertion(() => Assert.Equal(2, campus.FindAll(".appbar-row .k-badge").Count));
+        Act(() => campus.Find(".appbar-row .p-2").Click());
+        Act(() => campus.Find(".login-info.k-cursor-pointer").Click());
+
+        SignInThroughTheForm(campus, "david");
+
+        Act(() => campus.Find(".appbar-row .p-2").Click());
+        campus.WaitForAssertion(() => Assert.Contains("David Test", campus.Markup));
+        Assert.Empty(campus.FindAll(".appbar-row .k-badge"));
     }
 
     [Fact]
@@ -85,5 +99,12 @@ public class CampusShellTests() : CampusTestContext()
 
         var navigation = Services.GetRequiredService<NavigationManager>();
         await Eventually(() => Assert.EndsWith("/anmeldecenter", navigation.Uri));
+    }
+
+    private void SignInThroughTheForm(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> campus, string username)
+    {
+        Act(() => campus.Find("#username").Change(username));
+        Act(() => campus.Find("#password").Change("Campus-2026"));
+        Act(() => campus.Find("form.login-form").Submit());
     }
 }

@@ -40,6 +40,17 @@ public class StartTests() : CampusTestContext("start.json")
     }
 
     [Fact]
+    public async Task TheNextDatesCardMovesOnToTheNextDateByItself()
+    {
+        await SignIn("anna");
+
+        var campus = Open("/");
+
+        campus.WaitForAssertion(() => Assert.Contains("Kostenrechnung", campus.Find(".k-scrollview-wrap").TextContent));
+        campus.WaitForAssertion(() => Assert.Contains("Statistik", campus.Find(".k-scrollview-wrap").TextContent));
+    }
+
+    [Fact]
     public async Task AForbiddenCourseLogsTheLearnerOut()
     {
         await SignIn("lisa");

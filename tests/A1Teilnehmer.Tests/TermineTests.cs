@@ -139,6 +139,16 @@ public class TermineTests() : CampusTestContext("termine.json")
     }
 
     /// <summary>Expands the event in the bookable list and opens the booking window of its date.</summary>
+    [Fact]
+    public async Task AViewInTheAddressOpensItsOwnTabAlsoBehindAHiddenOne()
+    {
+        await SignIn("anna");
+
+        var page = Open("/termine/Wahlmodule%20buchen");
+
+        page.WaitForAssertion(() => Assert.Contains("Wahlmodule buchen", page.Find(".k-tabstrip .nav-link.active").TextContent));
+    }
+
     private void OpenBookingWindow(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string titel, string datum)
     {
         Act(() => page.FindAll("button[role=tab]").First(t => t.TextContent.Contains("Seminare buchen")).Click());

@@ -8,7 +8,8 @@ namespace Telerik.Blazor.Components;
 
 /// <summary>
 /// Shows one Data item at a time through Template (or ItemTemplate). Page is 1-based; arrows and
-/// page dots move between items, and AutomaticPageChange moves on every five seconds.
+/// page dots move between items, and AutomaticPageChange (on unless turned off) moves on every
+/// five seconds.
 /// </summary>
 public class TelerikCarousel<TItem> : ComponentBase, IDisposable
 {
@@ -22,7 +23,7 @@ public class TelerikCarousel<TItem> : ComponentBase, IDisposable
     [Parameter] public int Page { get; set; } = 1;
     [Parameter] public bool Arrows { get; set; } = true;
     [Parameter] public bool Pageable { get; set; } = true;
-    [Parameter] public bool AutomaticPageChange { get; set; }
+    [Parameter] public bool AutomaticPageChange { get; set; } = true;
     [Parameter] public bool LoopPages { get; set; } = true;
     [Parameter] public bool MouseSwipeEnabled { get; set; } = true;
     [Parameter] public bool TouchSwipeEnabled { get; set; } = true;
