@@ -20,6 +20,14 @@ app.MapStaticAssets();
 // The campus opens the files the web API hands out (material/...) beside its own pages.
 app.MapGet("material/{**pfad}", (string pfad, IConfiguration configuration) =>
     Results.Redirect((configuration["A1WebApi:BaseUrl"] ?? "http://localhost:5081/") + "material/" + pfad));
+// The online editor's pages (editor/...) are fetched from its stand-in and served as the campus's
+// own, so that the editor in its frame may press the campus's helperBtn.
+app.Map("editor/{**pfad}", async (HttpContext context, IConfiguration configuration, IHttpClientFactory clients) =>
+{
+    var antwort = await clients.CreateClient().SendAsync(new HttpRequestMessage(new HttpMethod(context.Request.Method),
+        (configuration["A1WebApi:BaseUrl"] ?? "http://localhost:5081/") + context.Request.Path.Value![1..] + context.Request.QueryString));
+    return Results.Content(await antwort.Content.ReadAsStringAsync(), antwort.Content.Headers.ContentType?.ToString(), statusCode: (int)antwort.StatusCode);
+});
 app.MapRazorComponents<App>()
     .AddInteractiveServerRenderMode()
     .AddAdditionalAssemblies(typeof(A1TeilnehmerLibrary.DependencyInjection).Assembly);

@@ -27,6 +27,7 @@ public static class Api
         app.MapPost("api/upload/save", (HttpRequest request) => Uploads.Save(request.HttpContext, store));
         app.MapGet("api/upload/{id:int}", (int id, string? token) => Uploads.Download(id, token, store));
         AktenDateien.Map(app, store);
+        Editor.Map(app, store);
         app.MapPost("api/upload/profilbild/save", (HttpRequest request) => Uploads.SaveProfilbild(request.HttpContext, store));
         app.MapGet("profilbild/{id:int}", (int id) => Uploads.GetProfilbild(store, id));
         app.MapGet("dateien/{list}/{id:int}/{name}", (string list, int id, string name) => Dateien.Get(store, list, id, name));

@@ -2,6 +2,7 @@ using Bunit;
 using Bunit.TestDoubles;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using System.Net;
 using Xunit;
 
 namespace A1Teilnehmer.Tests;
@@ -63,6 +64,24 @@ public class AnmeldecenterTests() : CampusTestContext("anmeldecenter.json")
 
         Act(() => page.FindAll("span").First(s => s.TextContent.Contains("Download alt.pdf")).Click());
         page.WaitForAssertion(() => Assert.Contains("Fehler bei der Verbindung zum Datendienst", page.Markup));
+    }
+
+    [Fact]
+    public async Task AContractSignedInTheOnlineEditorIsRecordedAndTheNoticeShown()
+    {
+        await SignIn("eva");
+        var page = Open("/anmeldecenter");
+        Act(() => page.FindAll("button").First(b => b.TextContent.Contains("Voraussetzungen verwalten")).Click());
+        Act(() => page.FindAll("button").First(b => b.TextContent.Contains("Verträge")).Click());
+        Act(() => page.FindAll("span").First(s => s.TextContent.Trim() == "Ausbildungsvertrag").Click());
+
+        // What the editor in the frame does: its sign button posts to its own address, then it presses helperBtn.
+        var editor = page.WaitForElement("iframe").GetAttribute("src")!;
+        Assert.Equal(HttpStatusCode.OK, (await new HttpClient().PostAsync(editor, null)).StatusCode);
+        Act(() => page.Find("#helperBtn").Click());
+
+        page.WaitForAssertion(() => Assert.Contains("Das Dokument wurde erfolgreich signiert.", page.Markup));
+        Assert.True((bool?)ApiData("Vertraege").Single(v => (int?)v["StudentVoraussetzungenUploadId"] == 31)["Unterschriften"]![1]!["IsSignComplete"]);
     }
 
     [Fact]

@@ -61,6 +61,7 @@ public class CampusTestContext : BunitContext, IAsyncLifetime
             ["AppSettings:Plattform"] = Plattform,
             ["AppSettings:UseAnmeldecenter"] = "true",
             ["AppSettings:UseUebungsKataloge"] = "true",
+            ["AppSettings:OnlineEditorPath"] = ApiUrl + "editor",
         }).Build();
         Services.AddSingleton<IConfiguration>(configuration);
         // bunit stands in for authorization unless told otherwise; the campus brings its own.
