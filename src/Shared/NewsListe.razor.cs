@@ -25,8 +25,6 @@ namespace A1TeilnehmerLibrary.Shared
             ShowNewsDetail = true;
             SelectedNews = selectedNews;
             await InvokeAsync(StateHasChanged);
-            // The opening is tracked for the institute's statistics, as a database's is.
-            await teilnehmerService.InsertOCTracking(new OCTrackingViewModel { KursKey = CampusTeilnehmer?.KursKey ?? "", Bereich = "News", Titel = selectedNews.Headline });
         }
 
         [Parameter]

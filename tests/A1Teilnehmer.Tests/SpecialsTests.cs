@@ -8,7 +8,7 @@ namespace A1Teilnehmer.Tests;
 public class SpecialsTests() : CampusTestContext("specials.json")
 {
     [Fact]
-    public async Task TheSpecialsOfTheCourseShowByTabAndOpenInAWindowAndTheOpeningIsTracked()
+    public async Task TheSpecialsOfTheCourseShowByTabAndOpenInAWindow()
     {
         await SignIn("anna");
 
@@ -22,7 +22,6 @@ public class SpecialsTests() : CampusTestContext("specials.json")
         Act(() => Button(campus, "Mehr lesen").Click());
 
         campus.WaitForAssertion(() => Assert.Contains("Details für alle", campus.Markup));
-        await Eventually(() => Assert.Contains(ApiData("OCTracking"), t => (string?)t["KursKey"] == "K1" && (string?)t["oCTracking"]?["bereich"] == "News"));
     }
 
     [Fact]
