@@ -70,8 +70,8 @@ namespace A1TeilnehmerLibrary.Shared
         }
 
         /// <summary>
-        /// Used by the header course picker. It updates the AI button flag from the chosen course
-        /// before delegating to the base handler. A null UseCampusWithAI hides the button.
+        /// Used by the header and the drawer course pickers. It updates the AI button flag from the
+        /// chosen course before delegating to the base handler. A null UseCampusWithAI hides the button.
         /// </summary>
         async Task KursChanged(KursBaseViewModel kurs)
         {
