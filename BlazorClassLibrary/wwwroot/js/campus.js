@@ -52,7 +52,8 @@ window.campusVideo = function (video, dotnet, start) {
     });
 };
 
-// PayPal: the page keeps the .NET component that is told when the learner approved a payment.
+// Stand-in for PayPal's script (PayPal is not reachable here), with paypalButton below: the page
+// keeps the .NET component that is told when the learner approved a payment.
 window.GLOBAL = window.GLOBAL || {};
 window.GLOBAL.SetDotnetReference = function (reference) {
     window.GLOBAL.DotNetReference = reference;
