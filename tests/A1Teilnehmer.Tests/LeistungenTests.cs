@@ -116,6 +116,18 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
     }
 
     [Fact]
+    public async Task AnAttemptsDocumentButtonListsTheAttemptsFiles()
+    {
+        await SignIn("anna");
+        var page = OpenLeistungen();
+
+        Act(() => Row(page, "Einsendeaufgabe Kosten").QuerySelector(".k-hierarchy-cell button")!.Click());
+        Act(() => page.Find(".k-detail-row button").Click());
+
+        page.WaitForAssertion(() => Assert.Contains(page.FindAll(".k-window"), window => window.TextContent.Contains("versuch1.txt")));
+    }
+
+    [Fact]
     public async Task AMedicalCertificateIsKeptOnlyWithItsFile()
     {
         await SignIn("anna");
