@@ -18,13 +18,15 @@ public static partial class TeilnehmerApi
 
     /// <summary>
     /// Whether the learner may register for an exam: every record marked as a prerequisite must be
-    /// passed. The last issue date of his study material bounds the exams he can choose.
+    /// passed and he must not be registered already (a module's final exam aside). The last issue
+    /// date of his study material bounds the exams he can choose.
     /// </summary>
     public static JsonObject ValidateTeilnehmerLeistungenAsync(Call call) => new(Data.NodeOptions)
     {
         ["AblehnungsGründe"] = new JsonArray(LeistungenOf(call)
             .Where(l => (bool?)l["Voraussetzung"] == true && (bool?)l["Bestanden"] != true)
-            .Select(l => (JsonNode)$"„{l["Titel"]}“ ist noch nicht bestanden.").ToArray()),
+            .Select(l => (JsonNode)$"„{l["Titel"]}“ ist noch nicht bestanden.")
+            .Concat(call.Mine("PruefungsAnmeldungen").Where(a => a["TeilnehmerModulId"] is null).Take(1).Select(_ => (JsonNode)"Eine Prüfungsanmeldung liegt bereits vor.")).ToArray()),
         ["LastVersandDatum"] = LeistungenOf(call).Select(l => (DateTime?)l["LzDatum"]).Where(d => d <= DateTime.Today).Max()
     };
 
@@ -38,12 +40,11 @@ public static partial class TeilnehmerApi
             .Select(s => (JsonNode)SeminarView(call, s)).ToArray());
     }
 
-    /// <summary>Registers the learner once for an exam date with free places, when nothing speaks against it.</summary>
+    /// <summary>Registers the learner for an exam date with free places, when nothing speaks against it.</summary>
     public static bool AddTeilnehmerPruefungsAnmeldung(Call call)
     {
         var seminar = PruefungsSeminare(call).FirstOrDefault(s => (int?)s["SeminarEinheitId"] == (int?)call["seminarEinheitId"]);
-        if (seminar is null || FreiePlaetze(call, seminar) <= 0 || ValidateTeilnehmerLeistungenAsync(call)["AblehnungsGründe"]!.AsArray().Count > 0
-            || call.Mine("PruefungsAnmeldungen").Any(a => (int?)a["SeminarEinheitId"] == (int?)seminar["SeminarEinheitId"]))
+        if (seminar is null || FreiePlaetze(call, seminar) <= 0 || ValidateTeilnehmerLeistungenAsync(call)["AblehnungsGründe"]!.AsArray().Count > 0)
         {
             return false;
         }
