@@ -245,10 +245,16 @@ public static partial class TeilnehmerApi
             _ => false
         };
         if (voll) return false;
+        var start = (DateTime?)buchung?["startDatum"] ?? (DateTime?)vorlage["ModulStart"];
+        // A university course's module carries the semester it starts in, as the data names it: summer
+        // from April to September, winter from October to March; three months back, summer falls in
+        // the first half of the year.
+        var semester = (bool?)kurs["IsHochschule"] == true ? start?.AddMonths(-3) : null;
         call.Data.List("TeilnehmerModule").Add(new JsonObject(Data.NodeOptions)
         {
             ["TeilnehmerModulId"] = Guid.NewGuid(), ["Studid"] = call.Studid, ["KursKey"] = (string?)kurs["KursKey"], ["ModulId"] = (Guid?)vorlage["ModulId"],
-            ["ModulStartDatum"] = (DateTime?)buchung?["startDatum"] ?? (DateTime?)vorlage["ModulStart"], ["BuchungszeitraumBis"] = (DateTime?)vorlage["BuchungBis"]
+            ["Semester"] = semester is not { } s ? null : s.Month <= 6 ? $"SoSe {s.Year}" : $"WiSe {s.Year}/{(s.Year + 1) % 100:00}",
+            ["ModulStartDatum"] = start, ["BuchungszeitraumBis"] = (DateTime?)vorlage["BuchungBis"]
         });
         if ((bool?)buchung?["autoMail"] == true)
         {
