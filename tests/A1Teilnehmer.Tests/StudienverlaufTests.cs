@@ -28,6 +28,25 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
     }
 
     [Fact]
+    public async Task AnEventBookedFromThePlanClosesTheWindowAndStaysBookedAfterAReload()
+    {
+        await SignIn("anna");
+        var page = Open("/studienverlauf");
+        Act(() => Row(page, "Klausurvorbereitung").QuerySelector("button")!.Click());
+        Act(() => page.FindAll(".k-window tr.k-master-row").Last(r => r.TextContent.Contains("Klausurvorbereitung")).Click());
+        Act(() => page.FindAll(".k-window tr.k-master-row").Last(r => r.TextContent.Contains("13.02.2099")).Click());
+        Act(() => page.FindAll(".k-window button").Last(b => b.TextContent.Trim() == "Buchen").Click());
+        Act(() => page.FindAll(".k-dialog button").Last(b => b.TextContent.Trim() == "OK").Click());
+
+        page.WaitForAssertion(() => Assert.Contains("Du hast Dich erfolgreich zu \"Klausurvorbereitung\" angemeldet.", page.Markup));
+        Assert.Null(Row(page, "Klausurvorbereitung").QuerySelector("button"));
+        await Eventually(() => Assert.Contains(ApiData("Buchungen"), b => (int?)b["SeminarEinheitId"] == 31));
+
+        page = Open("/studienverlauf");
+        page.WaitForAssertion(() => Assert.Null(Row(page, "Klausurvorbereitung").QuerySelector("button")));
+    }
+
+    [Fact]
     public async Task PlayingAVideoStoresHowFarTheLearnerGotAndNeverGoesBack()
     {
         await SignIn("anna");
@@ -83,6 +102,9 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
         page = Open("/mediathek/999");
         page.WaitForAssertion(() => Assert.Contains("Fehler bei der Ermittlung des Studienmaterials.", page.Find(".k-dialog").TextContent));
     }
+
+    private static AngleSharp.Dom.IElement Row(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string text) =>
+        page.FindAll("tr").Last(r => r.TextContent.Contains(text));
 
     private JsonObject Vorlesung() => (JsonObject)ApiData("Studienmaterial").Single(m => (int?)m["LHID"] == 104)["ZusatzMaterial"]![0]!;
 }

@@ -8,15 +8,21 @@ namespace A1WebApi.Areas;
 
 public static partial class TeilnehmerApi
 {
-    /// <summary>The learner's plan of the course in date order, each entry with its month and the short address its booklet goes to.</summary>
+    /// <summary>
+    /// The learner's plan of the course in date order, each entry with its month, the short address
+    /// its booklet goes to and, for an event, the unit of it he booked.
+    /// </summary>
     public static JsonObject GetStudienverlauf(Call call)
     {
         var adressen = Adressen(call).ToList();
+        var buchungen = MeineBuchungen(call).ToList();
         var verlauf = call.Mine("Studienplan").OrderBy(p => (DateTime?)p["Datum"]).Select(p =>
         {
             var eintrag = (JsonObject)p.DeepClone();
             eintrag["CalcDatum"] = ((DateTime)p["Datum"]!).ToString("MMM yyyy", De);
             eintrag["AnschriftKurz"] = adressen.FirstOrDefault(a => (int?)a["AID"] == (int?)p["Adr_AID"])?["AnschriftKurz"]?.DeepClone();
+            eintrag["SeminarEinheitId"] ??= buchungen.Where(b => p["SeminarTemplateId"] is not null && (int?)b.Einheit["SeminarId"] == (int?)p["SeminarTemplateId"])
+                .Select(b => b.Einheit["SeminarEinheitId"]?.DeepClone()).FirstOrDefault();
             return (JsonNode)eintrag;
         });
         return new JsonObject(Data.NodeOptions) { ["KompletterVerlauf"] = new JsonArray(verlauf.ToArray()) };
