@@ -35,6 +35,22 @@ public class UebenTests() : CampusTestContext("ueben.json")
     }
 
     [Fact]
+    public async Task AWrongQuestionAnsweredRightLeavesTheWrongPile()
+    {
+        await SignIn("anna");
+        var page = Open("/ueben");
+        Act(() => Card(page, "Üben").Click());
+        Act(() => Card(page, "Management").Click());
+        Practise(page, "Unbeantwortet", "10112");
+        page.WaitForAssertion(() => Assert.Equal("1", Badge(page, "Falsch beantwortet")));
+
+        Practise(page, "Falsch beantwortet", "10111");
+
+        page.WaitForAssertion(() => Assert.Equal("0", Badge(page, "Falsch beantwortet")));
+        await Eventually(() => Assert.True((bool?)Assert.Single(ApiData("UebungsHistorie"), h => (int?)h["FrageId"] == 1011)["Antworten"]![0]!["IsChecked"]));
+    }
+
+    [Fact]
     public async Task ResettingThePracticeQuestionsClearsTheHistory()
     {
         await SignIn("anna");
@@ -92,6 +108,16 @@ public class UebenTests() : CampusTestContext("ueben.json")
         Act(() => Card(page, pruefung).Click());
 
         page.WaitForAssertion(() => Assert.Contains(meldung, page.Markup));
+    }
+
+    /// <summary>Answers the one question of a pile with the answer ticked, shows the solution and goes back to the piles.</summary>
+    private void Practise(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string stapel, string antwort)
+    {
+        Act(() => Card(page, stapel).Click());
+        Act(() => page.Find($"input[id='{antwort}']").Change(true));
+        Act(() => page.Find("button[title='Lösung anzeigen']").Click());
+        page.WaitForAssertion(() => Assert.Contains("Zur nächsten Frage", page.Markup));
+        Act(() => page.Find(".closable-header-close").Click());
     }
 
     private static IElement Card(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string titel) =>

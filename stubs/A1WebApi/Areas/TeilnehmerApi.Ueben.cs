@@ -26,13 +26,19 @@ public static partial class TeilnehmerApi
             }).ToArray());
     }
 
-    /// <summary>Adds each shown question with the learner's ticks to his practice history.</summary>
+    /// <summary>Keeps each shown question with the learner's ticks in his practice history, in place of his earlier answer to it.</summary>
     public static bool UpdateUebungsHistory(Call call)
     {
         var (kursKey, daten) = QuizDaten(call);
+        var liste = call.Data.List("UebungsHistorie");
         foreach (var frage in daten["fragen"]!.AsArray().OfType<JsonObject>())
         {
-            call.Data.List("UebungsHistorie").Add(new JsonObject(Data.NodeOptions)
+            foreach (var alt in liste.OfType<JsonObject>().Where(h => (int?)h["Studid"] == call.Studid && (string?)h["KursKey"] == kursKey
+                && (int?)h["LibraryId"] == (int?)frage["libraryId"] && (int?)h["FrageId"] == (int?)frage["frageId"]).ToList())
+            {
+                liste.Remove(alt);
+            }
+            liste.Add(new JsonObject(Data.NodeOptions)
             {
                 ["Studid"] = call.Studid,
                 ["KursKey"] = kursKey,
