@@ -168,6 +168,19 @@ public class ProfilTests() : CampusTestContext("profil.json")
         await Eventually(() => Assert.Contains(ApiData("OCTracking"), t => (int?)t["dokument"]?["dokumentId"] == 1 && (string?)t["KursKey"] == "K1"));
     }
 
+    [Fact]
+    public async Task AGroupHeaderOfTheOrganisationDocumentsOpensItsOwnGroup()
+    {
+        await SignIn("anna");
+        var page = Open("/profil/organisationsunterlagen");
+
+        Act(() => page.FindAll("a[role=button]").Single(a => a.TextContent.Contains("Merkblätter (2)")).Click());
+
+        page.WaitForAssertion(() => Assert.Contains("Auslandssemester", page.Markup));
+        Assert.Contains("Beurlaubung", page.Markup);
+        Assert.DoesNotContain("Prüfungsordnung", page.Markup);
+    }
+
     private System.Text.Json.Nodes.JsonObject Message(int id) => ApiData("ForumMessages").Single(m => (int?)m["MessageId"] == id);
 
     private static IElement Button(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string text) =>
