@@ -1,5 +1,6 @@
 using A1Teilnehmer.Host;
 using A1Teilnehmer.Host.Components;
+using Microsoft.AspNetCore.Rewrite;
 using System.Globalization;
 
 // The campus speaks German: dates, times and numbers as in Germany.
@@ -12,6 +13,8 @@ builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddCampus(builder.Configuration);
 
 var app = builder.Build();
+// Fellow learners' pictures ({BaseUrl}/userimages/{Bild}, so after a double slash) are the web API's, under their path.
+app.UseRewriter(new RewriteOptions().AddRedirect("^/?userimages/(.*)", (app.Configuration["A1WebApi:BaseUrl"] ?? "http://localhost:5081/") + "$1"));
 app.UseStaticFiles();
 // An address no page has gets the library's not-found page.
 app.UseStatusCodePagesWithReExecute("/notFound", createScopeForStatusCodePages: true);
