@@ -20,8 +20,7 @@ public static class Editor
     private static IResult Vertrag(Data data, int uploadId, string? authkey, bool signieren)
     {
         var learner = data.LearnerByToken(authkey ?? "");
-        var akten = data.Items("StudentAkten").Where(a => learner is not null && (int?)a["Studid"] == (int?)learner["Studid"]).Select(a => (int?)a["StudentAkteId"]).ToHashSet();
-        var vertrag = data.Items("Vertraege").FirstOrDefault(v => (int?)v["StudentVoraussetzungenUploadId"] == uploadId && akten.Contains((int?)v["StudentAkteId"]));
+        var vertrag = learner is null ? null : Areas.TeilnehmerApi.Vertrag(data, (int)learner["Studid"]!, uploadId);
         if (vertrag is null)
         {
             return Results.Content("<p>Dieser Vertrag kann mit diesem Schlüssel nicht geöffnet werden.</p>", "text/html; charset=utf-8", statusCode: 403);

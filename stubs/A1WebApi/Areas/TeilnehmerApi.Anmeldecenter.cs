@@ -116,11 +116,15 @@ public static partial class TeilnehmerApi
     /// <summary>The address (under material/) of a contract of the applicant's files; another's or an unknown one: 404.</summary>
     public static string GetVertragsDokumentAsync(Call call)
     {
-        var akten = Akten(call).Select(a => (int?)a["StudentAkteId"]).ToHashSet();
         var uploadId = (int?)call["uploadId"] ?? throw new ApiException(HttpStatusCode.NotFound);
-        var vertrag = call.Data.Items("Vertraege").FirstOrDefault(v => (int?)v["StudentVoraussetzungenUploadId"] == uploadId && akten.Contains((int?)v["StudentAkteId"]))
-            ?? throw new ApiException(HttpStatusCode.NotFound);
-        return Freigabe(vertrag);
+        return Freigabe(Vertrag(call.Data, call.Studid, uploadId) ?? throw new ApiException(HttpStatusCode.NotFound));
+    }
+
+    /// <summary>The contract of the learner's files with this upload id, or null (also the online editor's lookup).</summary>
+    public static JsonObject? Vertrag(Data data, int studid, int uploadId)
+    {
+        var akten = data.Items("StudentAkten").Where(a => (int?)a["Studid"] == studid).Select(a => (int?)a["StudentAkteId"]).ToHashSet();
+        return data.Items("Vertraege").FirstOrDefault(v => (int?)v["StudentVoraussetzungenUploadId"] == uploadId && akten.Contains((int?)v["StudentAkteId"]));
     }
 
     private static IEnumerable<JsonObject> Akten(Call call) => call.Data.Items("StudentAkten").Where(a => (int?)a["Studid"] == call.Studid);
