@@ -175,7 +175,7 @@ public class LayoutBasePage : LayoutComponentBase, IDisposable
         try
         {
             // HasRendered false hides the page content while signing in and loading; it is set
-            // back only on success.
+            // back on success and on failure.
             HasRendered = false;
             await InvokeAsync(StateHasChanged);
             // A login failure throws and lands in the catch: HttpRequestException means a
@@ -224,6 +224,7 @@ public class LayoutBasePage : LayoutComponentBase, IDisposable
         }
         catch (Exception ex)
         {
+            HasRendered = true;
             if (ex is HttpRequestException)
             {
                 Error = "Fehler bei der Kommunikation mit dem Server.";
