@@ -21,6 +21,8 @@ namespace A1TeilnehmerLibrary.Pages
 
         public StudienMaterialViewModel studienMaterial { get; set; }
 
+        private int? loadedIdStudienmaterial;
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.AddMarkupContent(0, "<h3>Mediathek</h3>");
@@ -36,20 +38,22 @@ namespace A1TeilnehmerLibrary.Pages
 
         protected override async Task OnParametersSetAsync()
         {
-            // Loads only while nothing is cached; navigating to another id on the same page
-            // instance keeps the first material.
-            if (IdStudienmaterial.HasValue && studienMaterial == null)
+            // Loads while nothing is cached or when the requested id differs from the loaded one.
+            if (IdStudienmaterial.HasValue && (studienMaterial == null || loadedIdStudienmaterial != IdStudienmaterial))
             {
                 (var response, var viewModel) = await teilnehmerHttpClient.GetStudienmaterialAsync(IdStudienmaterial.Value);
 
                 if (response.IsSuccessStatusCode)
                 {
                     studienMaterial = viewModel;
+                    loadedIdStudienmaterial = IdStudienmaterial;
                 }
                 else
                 {
-                    // On failure studienMaterial stays null and the item is rendered without
+                    // On failure studienMaterial is null and the item is rendered without
                     // material.
+                    studienMaterial = null;
+                    loadedIdStudienmaterial = null;
                     await this.Dialogs.AlertAsync("Fehler bei der Ermittlung des Studienmaterials.", "Fehler");
                 }
             }
