@@ -111,7 +111,7 @@ public class Specials : TeilnehmerBasePage
                 // character (for "ABC1", "abc"), the Studiengang key or name, or contains the
                 // Bereich. With Bereich null the Contains test uses "" and is always true.
                 foreach (var fm in filterItems)
-                    add = add || fm == CampusTeilnehmer?.CurrentKurs?.KursKey.ToLower() ||
+                    add = add || fm == CampusTeilnehmer?.CurrentKurs?.KursKey?.ToLower() ||
                               (
                                   CampusTeilnehmer?.CurrentKurs?.KursKey?.Length > 0 &&
                                   fm == CampusTeilnehmer?.CurrentKurs?.KursKey?.ToLower().Substring(
