@@ -101,28 +101,35 @@ namespace A1TeilnehmerLibrary.Shared
         }
 
         /// <summary>
-        /// async void means the form cannot await the save; a failure thrown by SaveAdresse is not
-        /// returned to the caller.
+        /// async void means the form cannot await the save, so a failure thrown by SaveAdresse is
+        /// caught here and shown like a failed save.
         /// </summary>
         private async void OnValidSubmitHandler()
         {
-            var (response, adresse) = await teilnehmerService.SaveAdresse(KontaktAdresse);
-
-            if (response.IsSuccessStatusCode)
+            try
             {
-                // Null-conditional because the notification reference is set only after rendering;
-                // the toast closes after 3000 ms.
-                NotificationComponent?.Show(new Telerik.Blazor.Components.NotificationModel
+                var (response, adresse) = await teilnehmerService.SaveAdresse(KontaktAdresse);
+
+                if (response.IsSuccessStatusCode)
                 {
-                    Text = $"Die Adresse wurde erfolgreich aktualisiert.",
-                    ThemeColor = "success",
-                    CloseAfter = 3000
-                });
+                    // Null-conditional because the notification reference is set only after rendering;
+                    // the toast closes after 3000 ms.
+                    NotificationComponent?.Show(new Telerik.Blazor.Components.NotificationModel
+                    {
+                        Text = $"Die Adresse wurde erfolgreich aktualisiert.",
+                        ThemeColor = "success",
+                        CloseAfter = 3000
+                    });
+                }
+                else
+                {
+                    await Dialogs.AlertAsync(ServiceErrorMessage, "Fehler");
+                    return;
+                }
             }
-            else
+            catch (Exception)
             {
                 await Dialogs.AlertAsync(ServiceErrorMessage, "Fehler");
-                return;
             }
         }
     }
