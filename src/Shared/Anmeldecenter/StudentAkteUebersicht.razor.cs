@@ -138,6 +138,11 @@ namespace A1TeilnehmerLibrary.Shared.Anmeldecenter
         {
             (_, StudentenAkte) = await teilnehmerService.GetStudentAkte(AktenId);
             (_, Vertraege) = await teilnehmerService.GetStudentAKtenVertraege(AktenId);
+            if (StudentenAkte is null || Vertraege is null)
+            {
+                isLoading = false;
+                return;
+            }
             // The content list reads counts from the loaded file and contracts, so it has to be
             // built after both loads.
             InitContentList();
