@@ -52,6 +52,24 @@ public class AnmeldecenterTests() : CampusTestContext("anmeldecenter.json")
     }
 
     [Fact]
+    public async Task OnASmallScreenEachDocumentShowsItsOwnStateUnderItsName()
+    {
+        await SignIn("eva");
+        var page = Open("/anmeldecenter");
+        page.WaitForAssertion(() => Assert.Equal(5, page.FindAll("tbody tr").Count));
+        // The browser reports a phone's window to every media query.
+        foreach (var query in page.FindComponents<Telerik.Blazor.Components.TelerikMediaQuery>())
+        {
+            await page.InvokeAsync(() => query.Instance.OnChange.InvokeAsync(query.Instance.Media.Contains("max-width")));
+        }
+
+        string Status(string name) => page.FindAll("tbody tr").Single(r => r.TextContent.Contains(name)).TextContent;
+        page.WaitForAssertion(() => Assert.Contains("Geprüft", Status("Personalausweis")));
+        Assert.Contains("In Prüfung", Status("Lebenslauf"));
+        Assert.DoesNotContain("Der Vertrag wird bearbeitet.", page.Find("tbody").TextContent);
+    }
+
+    [Fact]
     public async Task ACompletedContractOpensItsDocumentAndAMissingDocumentShowsTheErrorDialog()
     {
         await SignIn("eva");

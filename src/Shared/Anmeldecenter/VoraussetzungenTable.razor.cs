@@ -204,9 +204,20 @@ namespace A1TeilnehmerLibrary.Shared.Anmeldecenter
                                 cellBuilder.CloseComponent();
                                 cellBuilder.CloseElement();
                             }
-                            else
+                            else if (!voraus.Checked && voraus.UploadIntern)
                             {
                                 cellBuilder.AddMarkupContent(80, "<div>Der Vertrag wird bearbeitet.</div>");
+                            }
+                            else
+                            {
+                                cellBuilder.OpenElement(124, "span");
+                                cellBuilder.AddAttribute(125, "class", voraus.IconClass);
+                                cellBuilder.OpenElement(126, "i");
+                                cellBuilder.AddAttribute(127, "class", voraus.Icon);
+                                cellBuilder.CloseElement();
+                                cellBuilder.AddContent(128, " ");
+                                cellBuilder.AddContent(129, voraus.IconTitle);
+                                cellBuilder.CloseElement();
                             }
                             cellBuilder.CloseElement();
                         }
