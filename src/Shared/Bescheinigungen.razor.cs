@@ -392,8 +392,9 @@ public class Bescheinigungen : Classes.TeilnehmerComponentBaseClass
             year--;
         }
 
-        // Walks from the contract start in six-month steps and adds one entry per step. A start in
-        // April gives summer terms, any other month is taken as a winter term starting in October.
+        // Walks from the contract start in six-month steps and adds one entry per step. Each step
+        // goes to the term it falls in: summer term April to September, winter term October to
+        // March.
         // Example: a start on 2023-10-01 yields WS2023/2024, then SS2024 from the April 2024 step.
         DateTime tmpDate = vertragsBeginn;
         semesterList = new List<SemesterItem>();
@@ -405,18 +406,18 @@ public class Bescheinigungen : Classes.TeilnehmerComponentBaseClass
             // until the 70-day limit.
             if (tmpDate < vertragsEnde)
             {
-                if (tmpDate.Month == 4)
+                if (tmpDate.Month >= 4 && tmpDate.Month <= 9)
                 {
                     semesterList.Add(new SemesterItem() { Semester = $"SS{tmpDate.Year}", Datum = new DateTime(tmpDate.Year, 4, 1) });
                 }
                 else
                 {
-                    semesterList.Add(new SemesterItem() { Semester = $"WS{tmpDate.Year}/{tmpDate.Year + 1}", Datum = new DateTime(tmpDate.Year, 10, 1) });
+                    int wsYear = tmpDate.Month >= 10 ? tmpDate.Year : tmpDate.Year - 1;
+                    semesterList.Add(new SemesterItem() { Semester = $"WS{wsYear}/{wsYear + 1}", Datum = new DateTime(wsYear, 10, 1) });
                 }
             }
-            // Adding six months keeps the day of the month, so the April/October alternation only
-            // holds while the start month is April or October. Any other start month always
-            // produces winter entries.
+            // Adding six months keeps the day of the month, so the steps alternate between a
+            // summer and a winter term.
             tmpDate = tmpDate.AddMonths(6);
         }
 

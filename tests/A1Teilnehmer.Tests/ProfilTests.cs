@@ -92,6 +92,18 @@ public class ProfilTests() : CampusTestContext("profil.json")
     }
 
     [Fact]
+    public async Task TheEnrolmentCertificateOffersEachTermOfACourseStartingInJanuaryOnce()
+    {
+        await SignIn("greta");
+        var page = Open("/profil/bescheinigungen");
+        page.WaitForAssertion(() => Fieldset(page, "Immatrikulationsbescheinigung"));
+
+        Act(() => Fieldset(page, "Immatrikulationsbescheinigung").QuerySelector("button[role=combobox]")!.Click());
+        var semester = page.FindAll("li").Select(li => li.TextContent.Trim()).Where(t => t.StartsWith("WS") || t.StartsWith("SS"));
+        Assert.Equal(["WS2024/2025", "SS2025", "WS2025/2026", "SS2026"], semester.Take(4));
+    }
+
+    [Fact]
     public async Task APayPalPaymentCountsOnlyOncePayPalHasIt()
     {
         await SignIn("anna");
