@@ -56,11 +56,16 @@ namespace A1TeilnehmerLibrary.Shared
             // Goes through InvokeAsync because this is async void and may resume off the render
             // context after an await.
             await InvokeAsync(StateHasChanged);
-            // If the parent callback throws, the button stays disabled, since the re-enable below
-            // is skipped.
-            await OnValidSubmit.InvokeAsync(loginViewModel);
-            loginEnabled = true;
-            await InvokeAsync(StateHasChanged);
+            // The button is re-enabled in the finally block, even if the parent callback throws.
+            try
+            {
+                await OnValidSubmit.InvokeAsync(loginViewModel);
+            }
+            finally
+            {
+                loginEnabled = true;
+                await InvokeAsync(StateHasChanged);
+            }
         }
 
         private void HandleInvalidSubmit()
