@@ -61,7 +61,8 @@ namespace A1TeilnehmerLibrary.Shared
                 List<int?> userIdListe = new List<int?>();
                 foreach (var item in SelectedEmpfaenger)
                 {
-                    userIdListe.Add(EmpfaengerListe.FirstOrDefault(a => a.BetreuerID == item.BetreuerID && a.STUDID == item.STUDID && a.KURSKEY == item.KURSKEY).LfdNr);
+                    var treffer = EmpfaengerListe.FirstOrDefault(a => a.BetreuerID == item.BetreuerID && a.STUDID == item.STUDID && a.KURSKEY == item.KURSKEY);
+                    if (treffer != null) userIdListe.Add(treffer.LfdNr);
                 }
 
                 selectedUserIds = new List<int?>(userIdListe);
