@@ -269,9 +269,10 @@ namespace A1TeilnehmerLibrary.Shared
             // The tutoring period block is hidden during the alumni join flow, when no period is
             // loaded or the end is DateTime.MinValue, and for course members who already have
             // graduate status. A null betreuungszeitBuchen compares as not equal to MinValue, so
-            // this condition alone does not keep it out of the block.
+            // it is checked for null separately.
             if (!AlumniStart
-                && betreuungszeitBuchen?.BetreuungszeitEnde != DateTime.MinValue
+                && betreuungszeitBuchen != null
+                && betreuungszeitBuchen.BetreuungszeitEnde != DateTime.MinValue
                 && !(CampusTeilnehmer.CurrentKurs?.HasAbsolventenStatus ?? false))
             {
                 content.OpenElement(125, "div");
