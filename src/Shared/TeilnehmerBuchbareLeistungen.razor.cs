@@ -347,6 +347,13 @@ namespace A1TeilnehmerLibrary.Shared
                     }
                     else
                     {
+                        if (leistung is not null)
+                        {
+                            this.TeilnehmerLeistungen.Remove(teilnehmerLeistung);
+                            this.TeilnehmerLeistungen.Add(leistung);
+                            Grid?.Rebind();
+                        }
+
                         await Dialogs.AlertAsync("Fehler bei der Verbindung zum Datendienst! Bitte versuche es später noch einmal.",
                                          "Fehler");
                     }
