@@ -23,6 +23,7 @@ namespace A1TeilnehmerLibrary.Shared
         [Parameter, EditorRequired]
         public EventCallback CloseFragenkatalogUebersicht { get; set; }
         int? libraryId { get; set; }
+        bool leererKatalogGemeldet;
         public bool isSmallDown { get; set; }
         public bool isMediumDown { get; set; }
         public bool isLargeUp { get; set; }
@@ -36,6 +37,17 @@ namespace A1TeilnehmerLibrary.Shared
             // With exactly one catalog the card overview is skipped; libraryId is set once, so
             // later changes to Pruefungskatalog don't reset it.
             libraryId = (Pruefungskatalog?.Libraries.Count == 1) ? Pruefungskatalog.Libraries.First().LibraryId : null;
+        }
+
+        protected override async Task OnAfterRenderAsync(bool firstRender)
+        {
+            await base.OnAfterRenderAsync(firstRender);
+            // The alert for an empty catalog list is shown once, after rendering.
+            if (!leererKatalogGemeldet && libraryId is null && Pruefungskatalog?.Libraries.Count == 0)
+            {
+                leererKatalogGemeldet = true;
+                await Dialogs.AlertAsync("In dieser Kategorie sind derzeit keine Kataloge hinterlegt.", "Fehler");
+            }
         }
 
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
@@ -76,11 +88,9 @@ namespace A1TeilnehmerLibrary.Shared
             // No selected catalog: show the card overview, or an alert when there are none.
             if (libraryId is null)
             {
-                // The alert is started without awaiting, and since it runs during rendering it can
-                // fire again on every re-render while the list stays empty.
+                // The alert itself is shown once from OnAfterRenderAsync, not during rendering.
                 if (Pruefungskatalog?.Libraries.Count == 0)
                 {
-                    Dialogs.AlertAsync("In dieser Kategorie sind derzeit keine Kataloge hinterlegt.", "Fehler");
                     return;
                 }
                 // The check uses CountLibraries rather than Libraries.Count, so the cards appear
