@@ -187,7 +187,12 @@ namespace A1TeilnehmerLibrary.Shared
             // The answered items replace the loaded questions before the whole model is sent with
             // the course key.
             EvaluationViewModel.EvaluationFragen = evaluationItems;
-            await teilnehmerService.SaveStudienheftEvaluation(EvaluationViewModel, CampusTeilnehmer.KursKey);
+            var response = await teilnehmerService.SaveStudienheftEvaluation(EvaluationViewModel, CampusTeilnehmer.KursKey);
+            if (!response.IsSuccessStatusCode)
+            {
+                await Dialogs.AlertAsync(ServiceErrorMessage, "Fehler");
+                return;
+            }
             // Closing the window only after the save call means it stays open while the save is in
             // progress.
             showEvaluationsWindow = false;
