@@ -83,8 +83,8 @@ namespace A1TeilnehmerLibrary.Shared
             (HttpResponseMessage responseMessage, ModulDokumenteViewModel? dokument) =
                     await teilnehmerService.GetMaterialDetailsAsync(modulDokument);
 
-            // On a failed response the item keeps its previous values.
-            if (responseMessage.IsSuccessStatusCode)
+            // On a failed response or a missing document the item keeps its previous values.
+            if (responseMessage.IsSuccessStatusCode && dokument is not null)
             {
                 modulDokument.DateiVorhanden = dokument.DateiVorhanden;
                 modulDokument.Dateigroeße = dokument.Dateigroeße;
