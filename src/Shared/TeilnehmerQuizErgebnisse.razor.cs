@@ -283,7 +283,7 @@ namespace A1TeilnehmerLibrary.Shared
                             iconBuilder.AddAttribute(45, "class", "ms-2 k-text-warning");
                             iconBuilder.AddAttribute(46, "style", "text-align: left;");
                             iconBuilder.OpenComponent<FontAwesomeIcon>(47);
-                            iconBuilder.AddComponentParameter(48, "IconClass", fontawesome.Zuruecksetzen);
+                            iconBuilder.AddComponentParameter(48, "IconClass", fontAwesome.Zuruecksetzen);
                             iconBuilder.AddComponentParameter(49, "Size", (FontAwesomeIcon.IconSize?)FontAwesomeIcon.IconSize.X2);
                             iconBuilder.CloseComponent();
                             iconBuilder.CloseElement();
