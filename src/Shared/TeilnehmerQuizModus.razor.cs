@@ -594,8 +594,8 @@ namespace A1TeilnehmerLibrary.Shared
             fragenAktuellesSubset ??= new();
 
             // BereichLibraries is only assigned after a successful GetLibraries call. When the
-            // exam has no libraries, or the request fails, it stays null and this loop throws.
-            foreach (var lib in BereichLibraries)
+            // exam has no libraries, or the request fails, it stays null and no questions are added.
+            foreach (var lib in BereichLibraries ?? new())
             {
                 // This assumes every loaded library id appears in Quizkataloge.Libraries. If no
                 // entry matches, FirstOrDefault returns null and reading CountFragen throws.
@@ -739,12 +739,12 @@ namespace A1TeilnehmerLibrary.Shared
 
             // The final question is completed and scored here, not in NaechsteFrage, so it has to
             // be added to the history and the correct or wrong lists here as well.
-            abgeschlosseneFragen.Add(aktuelleFrage);
+            if (aktuelleFrage != null) abgeschlosseneFragen.Add(aktuelleFrage);
             int fehlerAnzahl = 0;
 
             if (Quizkataloge.BewertungsSchema != 2)
             {
-                foreach (var antwort in aktuelleFrage.Antworten)
+                foreach (var antwort in aktuelleFrage?.Antworten ?? Enumerable.Empty<AntwortViewModel>())
                 {
                     // For schema 1 every mismatch is counted in fehlerAnzahl inside the same loop.
                     // In schema 3 the continue skips the mismatch bookkeeping only for matching
@@ -777,7 +777,7 @@ namespace A1TeilnehmerLibrary.Shared
             {
                 int countLocal = 0;
 
-                foreach (var antwort in aktuelleFrage.Antworten)
+                foreach (var antwort in aktuelleFrage?.Antworten ?? Enumerable.Empty<AntwortViewModel>())
                 {
                     if ((antwort.Richtig == true && !antwort.IsChecked) || (antwort.Richtig == false && antwort.IsChecked))
                     {
@@ -785,11 +785,11 @@ namespace A1TeilnehmerLibrary.Shared
                         fehlerAnzahl++;
                     }
                 }
-                if (countLocal == 0) ErreichtePunktzahl += 1;
+                if (countLocal == 0 && aktuelleFrage != null) ErreichtePunktzahl += 1;
             }
 
             if (fehlerAnzahl > 0) falschBeantworteteFragen.Add(aktuelleFrage);
-            else richtigBeantworteteFragen.Add(aktuelleFrage);
+            else if (aktuelleFrage != null) richtigBeantworteteFragen.Add(aktuelleFrage);
 
             // Schema 3 subtracts a point for each wrong answer option, so the running total can go
             // negative; it is clamped to 0 here, once, before the percentage is computed.
@@ -798,9 +798,8 @@ namespace A1TeilnehmerLibrary.Shared
 
             // Integer points are cast to decimal before dividing, so the percentage keeps its
             // fraction; for example 7 of 9 points gives 77.777…, which is rounded to 77.8. A null
-            // maximum is replaced by 1, but a maximum of 0 is not, so an empty quiz divides by
-            // zero here.
-            decimal ergebnisProzent = 100m * ((decimal)(ErreichtePunktzahl ?? 0) / (MaximalePunktzahl ?? 1));
+            // or zero maximum is replaced by 1.
+            decimal ergebnisProzent = 100m * ((decimal)(ErreichtePunktzahl ?? 0) / ((MaximalePunktzahl ?? 0) == 0 ? 1 : MaximalePunktzahl.Value));
 
             this.ErgebnisProzentzahl = (float)Math.Round(ergebnisProzent, 1);
 
