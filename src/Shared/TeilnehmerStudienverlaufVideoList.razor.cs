@@ -455,6 +455,7 @@ public class TeilnehmerStudienverlaufVideoList : TeilnehmerComponentBaseClass, I
         if (documentService.IsWebEnvironment())
         {
             SelectedVideo = studienMaterial;
+            lastWrittenDokumentPosition = null;
             CurrentVirtualFilePath = studienMaterial.VirtualFilePathMP4;
             windowSize = "lg";
             // Horizontal Lernblitz videos and small screens open maximized. Everything else opens
@@ -470,7 +471,7 @@ public class TeilnehmerStudienverlaufVideoList : TeilnehmerComponentBaseClass, I
             {
                 DateigroeßeMP4 = studienMaterial.DateigroeßeMP4,
                 Dateiname = studienMaterial.Dateiname,
-                DateiVorhandenMP4 = studienMaterial.DateiVorhandenMP3,
+                DateiVorhandenMP4 = studienMaterial.DateiVorhandenMP4,
                 DatumVon = studienMaterial.DatumVon,
                 DokumentenTyp = studienMaterial.DokumentenTyp,
                 DokumentPosition = studienMaterial.DokumentPosition,
@@ -550,6 +551,7 @@ public class TeilnehmerStudienverlaufVideoList : TeilnehmerComponentBaseClass, I
         await Task.Run(() =>
         {
             SelectedVideo = modulDok;
+            lastWrittenDokumentPosition = null;
             // The audio track reuses the video popup at the smaller "sm" size with the MP3 path.
             // SelectedVideo still drives the title and progress.
             CurrentVirtualFilePath = modulDok.VirtualFilePathMP3;

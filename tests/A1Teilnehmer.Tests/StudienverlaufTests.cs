@@ -64,6 +64,24 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
     }
 
     [Fact]
+    public async Task TheNextVideoStoresItsOwnProgressFromTheStart()
+    {
+        await SignIn("anna");
+        var page = Open("/studienverlauf");
+        Act(() => page.FindAll("tr").First(r => r.TextContent.Contains("Online-Vorlesungen")).QuerySelector("button")!.Click());
+        Act(() => Start(page, "Vorlesung Marktforschung").Click());
+        await page.InvokeAsync(() => page.WaitForComponent<VideoItem>().Instance.TimeUpdated(25));
+        await Eventually(() => Assert.Equal("00:00:25", (string?)Vorlesung()["DokumentPosition"]));
+        Act(() => page.Find(".k-window button[data-action=Close]").Click());
+
+        Act(() => Start(page, "Vorlesung Statistik").Click());
+        page.WaitForAssertion(() => Assert.EndsWith("/statistik.mp4", page.Find("video").GetAttribute("src")));
+        await page.InvokeAsync(() => page.FindComponent<VideoItem>().Instance.TimeUpdated(12));
+
+        await Eventually(() => Assert.Equal("00:00:12", (string?)Vorlesung(1)["DokumentPosition"]));
+    }
+
+    [Fact]
     public async Task ABookletIsRatedOnceAndTheRatingIsSaved()
     {
         await SignIn("anna");
@@ -106,5 +124,8 @@ public class StudienverlaufTests() : CampusTestContext("studienverlauf.json")
     private static AngleSharp.Dom.IElement Row(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string text) =>
         page.FindAll("tr").Last(r => r.TextContent.Contains(text));
 
-    private JsonObject Vorlesung() => (JsonObject)ApiData("Studienmaterial").Single(m => (int?)m["LHID"] == 104)["ZusatzMaterial"]![0]!;
+    private static AngleSharp.Dom.IElement Start(IRenderedComponent<A1Teilnehmer.Host.Components.Routes> page, string titel) =>
+        page.FindAll(".k-card").Last(c => c.TextContent.Contains(titel)).QuerySelector("span[title=Start]")!;
+
+    private JsonObject Vorlesung(int index = 0) => (JsonObject)ApiData("Studienmaterial").Single(m => (int?)m["LHID"] == 104)["ZusatzMaterial"]![index]!;
 }
