@@ -90,7 +90,7 @@ namespace A1TeilnehmerLibrary.Shared
                         // Singular only for exactly one; zero and negative counts get the plural
                         // form.
                         builder.AddComponentParameter(20, "CountSuffix", pruefung.CountLibraries != 1 ? "Fragenkataloge" : "Fragenkatalog");
-                        builder.AddComponentParameter(21, "IconCssClass", fontawesome.Ueben);
+                        builder.AddComponentParameter(21, "IconCssClass", fontAwesome.Ueben);
                         // The lambda captures this loop's pruefung, so each card opens its own
                         // catalog.
                         builder.AddComponentParameter(22, "OnClick", EventCallback.Factory.Create<object>(this, () => OnPruefungClick(pruefung)));
