@@ -63,7 +63,7 @@ namespace A1TeilnehmerLibrary.Shared
                 builder.AddAttribute(11, "class", "col d-sm-flex flex-wrap");
 
                 builder.OpenComponent<QuizKatalogCard>(12);
-                builder.AddComponentParameter(13, "IconCssClass", fontawesome.Ueben);
+                builder.AddComponentParameter(13, "IconCssClass", fontAwesome.Ueben);
                 // Each card passes its own fixed LernModus, so the overview receives one of
                 // Uebung, Quiz or Ergebnisse.
                 builder.AddComponentParameter(14, "OnClick", EventCallback.Factory.Create<object>(this, () => OnKategorieClick(LernModus.Uebung)));
@@ -71,13 +71,13 @@ namespace A1TeilnehmerLibrary.Shared
                 builder.CloseComponent();
 
                 builder.OpenComponent<QuizKatalogCard>(17);
-                builder.AddComponentParameter(18, "IconCssClass", fontawesome.Quiz);
+                builder.AddComponentParameter(18, "IconCssClass", fontAwesome.Quiz);
                 builder.AddComponentParameter(19, "OnClick", EventCallback.Factory.Create<object>(this, () => OnKategorieClick(LernModus.Quiz)));
                 builder.AddComponentParameter(20, "Titel", "Quiz");
                 builder.CloseComponent();
 
                 builder.OpenComponent<QuizKatalogCard>(22);
-                builder.AddComponentParameter(23, "IconCssClass", fontawesome.Ergebnisse);
+                builder.AddComponentParameter(23, "IconCssClass", fontAwesome.Ergebnisse);
                 builder.AddComponentParameter(24, "OnClick", EventCallback.Factory.Create<object>(this, () => OnKategorieClick(LernModus.Ergebnisse)));
                 builder.AddComponentParameter(25, "Titel", "Meine Ergebnisse");
                 builder.CloseComponent();
