@@ -123,9 +123,9 @@ namespace A1TeilnehmerLibrary.Shared
             {
                 builder.OpenElement(15, "div");
                 builder.AddAttribute(16, "class", "container");
-                // Only an empty list shows the notice. A null catalogue falls into the else
-                // branch.
-                if (FragenKatalog?.Count == 0)
+                // The notice is shown whenever no question is drawn, e.g. for an empty or a null
+                // catalogue.
+                if (aktuelleFrage is null)
                 {
                     builder.AddMarkupContent(17, "<div class=\"row\">Es existieren keine Fragen in diesem Katalog</div>");
                 }
@@ -234,16 +234,16 @@ namespace A1TeilnehmerLibrary.Shared
                 // expected tick ("Soll") and the result icon.
                 builder.AddAttribute(73, "GridLayoutColumns", (RenderFragment)(columns =>
                 {
-                    columns.OpenComponent<GridColumn>(74);
+                    columns.OpenComponent<GridLayoutColumn>(74);
                     columns.AddComponentParameter(75, "Width", "*");
                     columns.CloseComponent();
-                    columns.OpenComponent<GridColumn>(77);
+                    columns.OpenComponent<GridLayoutColumn>(77);
                     columns.AddComponentParameter(78, "Width", "20px");
                     columns.CloseComponent();
-                    columns.OpenComponent<GridColumn>(80);
+                    columns.OpenComponent<GridLayoutColumn>(80);
                     columns.AddComponentParameter(81, "Width", "20px");
                     columns.CloseComponent();
-                    columns.OpenComponent<GridColumn>(83);
+                    columns.OpenComponent<GridLayoutColumn>(83);
                     columns.AddComponentParameter(84, "Width", "40px");
                     columns.CloseComponent();
                 }));
@@ -442,12 +442,12 @@ namespace A1TeilnehmerLibrary.Shared
         protected override async Task OnParametersSetAsync()
         {
 
-            if (!HasBeenLoaded) 
+            if (!HasBeenLoaded && FragenKatalog is not null) 
             {
                 // The catalogue is shuffled by ordering on fresh GUIDs and the first element is
-                // taken. The HasBeenLoaded guard limits this to the first parameter set, so a
-                // parent re-render does not swap the question the learner is answering. A null
-                // catalogue leaves aktuelleFrage null.
+                // taken. The HasBeenLoaded guard limits this to the first parameter set with a
+                // catalogue, so a parent re-render does not swap the question the learner is
+                // answering. A null catalogue leaves aktuelleFrage null.
                 aktuelleFrage = FragenKatalog?.OrderBy(x => Guid.NewGuid())?.FirstOrDefault();
                 HasBeenLoaded = true;
             }
