@@ -273,9 +273,9 @@ public class TeilnehmerUebungsmodus : TeilnehmerComponentBaseClass
         foreach (var show in beantworteteFragen!)
         {
             // Each answer record is tied to its question through the FrageId of its first answer.
-            if (!antwortetShowedFragen.Contains(show.Antworten.FirstOrDefault().FrageId))
+            if (!antwortetShowedFragen.Contains(show.Antworten.FirstOrDefault()?.FrageId))
             {
-                antwortetShowedFragen.Add(show.Antworten.FirstOrDefault().FrageId);
+                antwortetShowedFragen.Add(show.Antworten.FirstOrDefault()?.FrageId);
             }
         }
 
@@ -309,7 +309,7 @@ public class TeilnehmerUebungsmodus : TeilnehmerComponentBaseClass
                 bool imShow = false;
                 foreach (var Show in beantworteteFragen)
                 {
-                    if (vergleich.FrageId == Show.Antworten.FirstOrDefault().FrageId)
+                    if (vergleich.FrageId == Show.Antworten.FirstOrDefault()?.FrageId)
                     {
                         imShow = true;
                     }
@@ -333,8 +333,7 @@ public class TeilnehmerUebungsmodus : TeilnehmerComponentBaseClass
         {
             if (falschanswertedFragen.Contains(frage.Antworten.FirstOrDefault().FrageId))
             {
-                // The catalogue entry is looked up by FrageId. One entry is added per record, not
-                // per question.
+                // The catalogue entry is looked up by FrageId. One entry is kept per question.
                 vormalsFalschBeantworteteFragen.Add(fragenkatalog.Where(s=> s.FrageId == frage.Antworten.FirstOrDefault().FrageId).FirstOrDefault());
             }
             else
@@ -342,6 +341,8 @@ public class TeilnehmerUebungsmodus : TeilnehmerComponentBaseClass
                 vormalsKorrektBeantworteteFragen.Add(fragenkatalog.Where(s => s.FrageId == frage.Antworten.FirstOrDefault().FrageId).FirstOrDefault());
             }
         }
+        vormalsFalschBeantworteteFragen = vormalsFalschBeantworteteFragen.Where(f => f != null).Distinct().ToList();
+        vormalsKorrektBeantworteteFragen = vormalsKorrektBeantworteteFragen.Where(f => f != null).Distinct().ToList();
 
         // A question counts as unanswered when no answer in any record refers to its FrageId.
         // Example: a catalogue of 10 with answers to 4 ids gives 6.
