@@ -180,8 +180,12 @@ namespace A1TeilnehmerLibrary.Shared
         /// </summary>
         private async Task OnSaveEvaluationHandler(List<EvaluationViewModel> evaluationItems)
         {
-            // The result of the save is not checked, so no error is shown if it fails.
-            await teilnehmerService.SaveSeminarEinheitEvaluation(baseTeilnehmer.KursKey, teilnehmerSeminarEinheit.SeminarEinheitId, evaluationItems);
+            // If the save fails, an error is shown.
+            var result = await teilnehmerService.SaveSeminarEinheitEvaluation(baseTeilnehmer.KursKey, teilnehmerSeminarEinheit.SeminarEinheitId, evaluationItems);
+            if (!result.IsSuccessStatusCode)
+            {
+                await Dialogs.AlertAsync("Fehler beim Speichern der Evaluation.", "Fehler");
+            }
             await InvokeAsync(StateHasChanged);
         }
 
