@@ -97,7 +97,11 @@ namespace A1TeilnehmerLibrary.Pages
 			// is sent back.
 			Evaluation.EvaluationFragen = evaluationItems;
 			// Needs a current course; CurrentKurs is dereferenced without a null check.
-			await teilnehmerHttpClient.SaveStudienheftEvaluation(Evaluation, CampusTeilnehmer.CurrentKurs.KursKey);
+			var response = await teilnehmerHttpClient.SaveStudienheftEvaluation(Evaluation, CampusTeilnehmer.CurrentKurs.KursKey);
+			if (!response.IsSuccessStatusCode)
+			{
+				await Dialogs.AlertAsync(ServiceErrorMessage, "Fehler");
+			}
 			await InvokeAsync(StateHasChanged);
 		}
 	}
