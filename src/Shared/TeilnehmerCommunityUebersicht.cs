@@ -1,5 +1,4 @@
 using A1TeilnehmerLibrary.Classes;
-using boolean = System.Boolean;
 using lorvirex.AcademyOne.OnlineCampus.BlazorClassLibrary.ViewModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -14,7 +13,7 @@ namespace A1TeilnehmerLibrary.Shared
     {
         private List<ContentTemplateItem> contentTemplateItems { get; set; } = new();
         [Parameter] public string? View { get; set; }
-        private boolean isSmallDown { get; set; }
+        private bool isSmallDown { get; set; }
         public int ActiveTabIndex { get; set; }
         public IEnumerable<object> ExpandedItems { get; set; } = new List<object>();
 
