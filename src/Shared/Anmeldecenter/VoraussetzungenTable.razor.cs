@@ -210,14 +210,7 @@ namespace A1TeilnehmerLibrary.Shared.Anmeldecenter
                             }
                             else
                             {
-                                cellBuilder.OpenElement(124, "span");
-                                cellBuilder.AddAttribute(125, "class", voraus.IconClass);
-                                cellBuilder.OpenElement(126, "i");
-                                cellBuilder.AddAttribute(127, "class", voraus.Icon);
-                                cellBuilder.CloseElement();
-                                cellBuilder.AddContent(128, " ");
-                                cellBuilder.AddContent(129, voraus.IconTitle);
-                                cellBuilder.CloseElement();
+                                cellBuilder.AddContent(124, StatusIcon(voraus));
                             }
                             cellBuilder.CloseElement();
                         }
@@ -320,20 +313,29 @@ namespace A1TeilnehmerLibrary.Shared.Anmeldecenter
                     }
                     else
                     {
-                        cellBuilder.OpenElement(118, "span");
-                        cellBuilder.AddAttribute(119, "class", voraus.IconClass);
-                        cellBuilder.OpenElement(120, "i");
-                        cellBuilder.AddAttribute(121, "class", voraus.Icon);
-                        cellBuilder.CloseElement();
-                        cellBuilder.AddContent(122, " ");
-                        cellBuilder.AddContent(123, voraus.IconTitle);
-                        cellBuilder.CloseElement();
+                        cellBuilder.AddContent(118, StatusIcon(voraus));
                     }
                 }));
                 columnsBuilder.CloseComponent();
             }));
             __builder.CloseComponent();
         }
+
+        /// <summary>
+        /// The plain status of a row, its icon and title; the status column and the small-screen
+        /// cell both show it.
+        /// </summary>
+        private static RenderFragment StatusIcon(VoraussetzungInfo voraus) => cellBuilder =>
+        {
+            cellBuilder.OpenElement(118, "span");
+            cellBuilder.AddAttribute(119, "class", voraus.IconClass);
+            cellBuilder.OpenElement(120, "i");
+            cellBuilder.AddAttribute(121, "class", voraus.Icon);
+            cellBuilder.CloseElement();
+            cellBuilder.AddContent(122, " ");
+            cellBuilder.AddContent(123, voraus.IconTitle);
+            cellBuilder.CloseElement();
+        };
 
         /// <summary>
         /// The voraussetzungId argument is ignored; only the current StudentAkteId is raised.
