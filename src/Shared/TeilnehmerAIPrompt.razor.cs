@@ -59,7 +59,7 @@ namespace A1TeilnehmerLibrary.Shared
             {
                 CurrentAiResponse = response.azureOpenAIResponse;
 
-                var responseContent = response.azureOpenAIResponse?.Content ?? "";
+                var responseContent = WebUtility.HtmlEncode(response.azureOpenAIResponse?.Content ?? "");
                 var citations = response.azureOpenAIResponse?.Citations;
 
                 if (citations != null && citations.Any())

@@ -40,6 +40,15 @@ public class AIPromptTests() : CampusTestContext("aiprompt.json")
     }
 
     [Fact]
+    public async Task APassageWithAnAddressInAngleBracketsIsShownAsItsText()
+    {
+        await SignIn("anna");
+        var page = Ask("Wohin schicke ich den Antrag?");
+
+        page.WaitForAssertion(() => Assert.Contains("„Den Antrag schickst Du an <studienservice@campus.example>.“", page.Find(".k-prompt-output").TextContent));
+    }
+
+    [Fact]
     public async Task ACourseWithoutSearchIndexAndAFailedCallGetTheCodesOwnMessages()
     {
         await SignIn("anna");
