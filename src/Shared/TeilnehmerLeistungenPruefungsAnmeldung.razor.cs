@@ -49,20 +49,19 @@ public partial class TeilnehmerLeistungenPruefungsAnmeldung : TeilnehmerComponen
 
             if (selectedSemEinheitId.HasValue)
             {
-                // The full and outside-support flags are recomputed only when a date is selected
-                // and the course has a support period end; otherwise they keep their previous
-                // values.
+                // The full flag is recomputed whenever a date is selected; the outside-support flag
+                // only when the course has a support period end, otherwise it keeps its value.
+                var seminareinheit = PruefungsSeminare?.FirstOrDefault(a => a.SeminarEinheitId == selectedSemEinheitId);
+                // A date not found in PruefungsSeminare counts as full, so the sign-up button
+                // stays disabled.
+                IsVeranstaltungVoll = !(seminareinheit?.HasFreiePlaetze ?? false);
                 var betreuungszeitraumEnde = CampusTeilnehmer.CurrentKurs?.BetreungszeitraumEnde;
                 if (betreuungszeitraumEnde.HasValue)
                 {
-                    var seminareinheit = PruefungsSeminare?.FirstOrDefault(a => a.SeminarEinheitId == selectedSemEinheitId);
                     var vonPruefung = seminareinheit?.Von;
 
                     // wenn Betreuungszeitraumende vor der Prüfung liegt
                     isAußerhalbDesBZ = betreuungszeitraumEnde.HasValue && vonPruefung.HasValue && (betreuungszeitraumEnde.GetValueOrDefault() < vonPruefung.GetValueOrDefault());
-                    // A date not found in PruefungsSeminare counts as full, so the sign-up button
-                    // stays disabled.
-                    IsVeranstaltungVoll = !(seminareinheit?.HasFreiePlaetze ?? false);
                 }
             }
         }

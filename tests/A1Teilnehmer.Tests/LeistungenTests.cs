@@ -90,6 +90,11 @@ public class LeistungenTests() : CampusTestContext("leistungen.json")
         page.WaitForAssertion(() => Assert.Contains("„Statistik“ ist noch nicht bestanden.", page.Markup));
         Choose(page, ".k-window #pruefungsseminar", "Köln");
         Assert.True(Button(page, "Anmelden").HasAttribute("disabled"));
+        Assert.DoesNotContain("bereits ausgebucht", page.Markup);
+
+        // The course has no end of its support period; a full date is said to be full all the same.
+        Choose(page, ".k-window #pruefungsseminar", "Hamburg");
+        page.WaitForAssertion(() => Assert.Contains("Dieser Prüfungstermin ist leider bereits ausgebucht.", page.Markup));
     }
 
     [Fact]
