@@ -257,6 +257,7 @@ namespace A1TeilnehmerLibrary.Shared
 
                 countGebuchte = countGebuchte - 1;
                 contentTemplateItems[0].Count = countGebuchte;
+                contentTemplateItems[0].Visible = countGebuchte > 0;
 
                 await InvokeAsync(StateHasChanged);
             }
@@ -355,9 +356,13 @@ namespace A1TeilnehmerLibrary.Shared
                 // The booked module is removed from the shared list by ModulId. The settings are
                 // reloaded afterwards, because booking a module may change what else is allowed.
                 BuchbareModule.RemoveAll(s => s.ModulId == modul.ModulId);
-                // The module entries (Ids 4 to 6 for ModulTypId 2 to 4) count what is left.
+                // The module entries (Ids 4 to 6 for ModulTypId 2 to 4) count what is left and are
+                // hidden once nothing is left.
                 foreach (var item in contentTemplateItems.Where(c => c.Id >= 4))
+                {
                     item.Count = BuchbareModule.Count(bm => bm.ModulTypId == item.Id - 2);
+                    item.Visible = item.Count > 0;
+                }
 
             }
             var (respStudiengangSettings, settings) = await teilnehmerService.GetStudiengangsettingsForBuchbareModuleAsync(baseTeilnehmer);

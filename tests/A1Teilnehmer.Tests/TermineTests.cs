@@ -86,6 +86,19 @@ public class TermineTests() : CampusTestContext("termine.json")
     }
 
     [Fact]
+    public async Task CancellingTheOnlyBookingTakesAwayTheTabOfBookedDates()
+    {
+        ApiAdd("Buchungen", new { Studid = 2, KursKey = "K1", SeminarEinheitId = 11 });
+        await SignIn("ben");
+        var page = Open("/termine");
+        Act(() => Row(page, "Kostenrechnung").Click());
+        Act(() => Button(page, "Abmelden").Click());
+
+        page.WaitForAssertion(() => Assert.Equal("3", Anzahl(page, "Seminare buchen")));
+        Assert.Null(Anzahl(page, "Meine Veranstaltungstermine"));
+    }
+
+    [Fact]
     public async Task TheEvaluationOfAPastDateIsSaved()
     {
         await SignIn("anna");
@@ -136,6 +149,21 @@ public class TermineTests() : CampusTestContext("termine.json")
         // 5 booked + 10 would pass the limit of 10 points: no booking, the reason instead.
         Assert.Null(Row(page, "Controlling").QuerySelector("button"));
         Assert.Contains("maximal möglichen Wert in Höhe von 10 Punkten", Row(page, "Controlling").InnerHtml);
+    }
+
+    [Fact]
+    public async Task BookingTheLastModuleOfAKindTakesAwayItsTab()
+    {
+        await SignIn("anna");
+        var page = Open("/modulebuchen");
+        Act(() => page.FindAll("button[role=tab]").First(t => t.TextContent.Contains("Ergänzungsmodul buchen")).Click());
+        Act(() => Row(page, "Wirtschaftsenglisch").QuerySelector("button")!.Click());
+        Act(() => Button(page, "Anmelden").Click());
+        page.WaitForAssertion(() => Assert.Equal("Das Modul wurde erfolgreich gebucht.", page.Find(".modal-body").TextContent));
+        Act(() => Button(page, "OK").Click());
+
+        page.WaitForAssertion(() => Assert.Null(Anzahl(page, "Ergänzungsmodul buchen")));
+        Assert.Equal("2", Anzahl(page, "Wahlmodule buchen"));
     }
 
     /// <summary>Expands the event in the bookable list and opens the booking window of its date.</summary>
